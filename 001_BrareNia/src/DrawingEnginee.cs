@@ -601,9 +601,8 @@ namespace BrareNia
                         Vector3 curECurEV3 = new Vector3(curECurEV2.x, 0f, curECurEV2.y);
                         Vector3 curECurEV3_0 = new Vector3(curECurEV2.x, 0f, curECurEV2.y);
 
-                        // This branch reads nextWall with no null check, so it needs nextWall as
-                        // well as lastWall.
-                        Vector3 nextEV3 = new Vector3(nextWall.EndingPoint.X, 0f, nextWall.EndingPoint.Z);
+                        // With no next wall the third segment shrinks to the moved end.
+                        Vector3 nextEV3 = nextWall != null ? new Vector3(nextWall.EndingPoint.X, 0f, nextWall.EndingPoint.Z) : curECurEV3;
 
                         // Other points, leaving out the six endpoints of the three walls, must
                         // stay more than minLength from all three moved segments. The limit is
@@ -612,12 +611,12 @@ namespace BrareNia
                         for (int i = 0; i < points.Count; i++)
                         {
                             GaiaPoint roomP = points[i];
-                            if (roomP.GUID != lastWall.StartingPoint.GUID &&
-                                roomP.GUID != lastWall.EndingPoint.GUID &&
+                            if (roomP.GUID != lastWall?.StartingPoint.GUID &&
+                                roomP.GUID != lastWall?.EndingPoint.GUID &&
                                 roomP.GUID != curWall.StartingPoint.GUID &&
                                 roomP.GUID != curWall.EndingPoint.GUID &&
-                                roomP.GUID != nextWall.StartingPoint.GUID &&
-                                roomP.GUID != nextWall.EndingPoint.GUID)
+                                roomP.GUID != nextWall?.StartingPoint.GUID &&
+                                roomP.GUID != nextWall?.EndingPoint.GUID)
                             {
                                 float dis = Vector3Extensions.GetPointToLineDistance(roomP.ToVector3(), lastSV3, curSCurEV3);
                                 if (dis <= minLength)
@@ -649,8 +648,8 @@ namespace BrareNia
                             {
                                 GaiaWall roomW = wall[i];
                                 if (roomW.GUID != curWall.GUID &&
-                                    roomW.GUID != lastWall.GUID &&
-                                    roomW.GUID != nextWall.GUID
+                                    roomW.GUID != lastWall?.GUID &&
+                                    roomW.GUID != nextWall?.GUID
                                     )
                                 {
                                     float dis = Vector3Extensions.GetPointToLineDistance(curSCurEV3_0, roomW.StartingPoint.ToVector3(), roomW.EndingPoint.ToVector3());
@@ -747,8 +746,8 @@ namespace BrareNia
                             {
                                 GaiaWall roomW = wall[i];
                                 if (roomW.GUID != curWall.GUID &&
-                                    roomW.GUID != lastWall.GUID &&
-                                    roomW.GUID != nextWall.GUID
+                                    roomW.GUID != lastWall?.GUID &&
+                                    roomW.GUID != nextWall?.GUID
                                     )
                                 {
                                     float dis = Vector3Extensions.GetPointToLineDistance(curSCurEV3_0, roomW.StartingPoint.ToVector3(), roomW.EndingPoint.ToVector3());
@@ -788,9 +787,8 @@ namespace BrareNia
                         Vector2 curSCurEV2 = new Vector2(curStartV3.x + fixV3.x, curStartV3.y + fixV3.y);
                         Vector2 curECurEV2_0 = new Vector2(curEndV3.x + fixV3.x, curEndV3.y + fixV3.y);
 
-                        // Uses lastWall with no null check, so a next-wall move with no previous
-                        // wall relies on lastWall being set.
-                        Vector3 lastSV3 = new Vector3(lastWall.StartingPoint.X, 0f, lastWall.StartingPoint.Z);
+                        // With no previous wall the first segment shrinks to the moved start.
+                        Vector3 lastSV3 = lastWall != null ? new Vector3(lastWall.StartingPoint.X, 0f, lastWall.StartingPoint.Z) : new Vector3(curSCurEV2.x, 0f, curSCurEV2.y);
                         Vector3 curSCurEV3 = new Vector3(curSCurEV2.x, 0f, curSCurEV2.y);
                         Vector3 curSCurEV3_0 = new Vector3(curSCurEV2.x, 0f, curSCurEV2.y);
 
@@ -802,12 +800,12 @@ namespace BrareNia
                         for (int i = 0; i < points.Count; i++)
                         {
                             GaiaPoint roomP = points[i];
-                            if (roomP.GUID != lastWall.StartingPoint.GUID &&
-                                roomP.GUID != lastWall.EndingPoint.GUID &&
+                            if (roomP.GUID != lastWall?.StartingPoint.GUID &&
+                                roomP.GUID != lastWall?.EndingPoint.GUID &&
                                 roomP.GUID != curWall.StartingPoint.GUID &&
                                 roomP.GUID != curWall.EndingPoint.GUID &&
-                                roomP.GUID != nextWall.StartingPoint.GUID &&
-                                roomP.GUID != nextWall.EndingPoint.GUID)
+                                roomP.GUID != nextWall?.StartingPoint.GUID &&
+                                roomP.GUID != nextWall?.EndingPoint.GUID)
                             {
                                 float dis = Vector3Extensions.GetPointToLineDistance(roomP.ToVector3(), lastSV3, curSCurEV3);
                                 if (dis <= minLength)
@@ -838,8 +836,8 @@ namespace BrareNia
                             {
                                 GaiaWall roomW = wall[i];
                                 if (roomW.GUID != curWall.GUID &&
-                                    roomW.GUID != lastWall.GUID &&
-                                    roomW.GUID != nextWall.GUID
+                                    roomW.GUID != lastWall?.GUID &&
+                                    roomW.GUID != nextWall?.GUID
                                     )
                                 {
                                     float dis = Vector3Extensions.GetPointToLineDistance(curSCurEV3_0, roomW.StartingPoint.ToVector3(), roomW.EndingPoint.ToVector3());
@@ -867,7 +865,6 @@ namespace BrareNia
                     else
                     {
                         Vector2 curSCurEV2 = new Vector2(curStartV3.x + fixV3.x, curStartV3.y + fixV3.y);
-                        Vector2 curECurEV2 = new Vector2(curEndV3.x + fixV3.x, curEndV3.y + fixV3.y);
 
                         Vector2 nextSV2 = new Vector2(nextWall.StartingPoint.X, nextWall.StartingPoint.Z);  //下一堵墙的起点
 
@@ -929,8 +926,8 @@ namespace BrareNia
                             {
                                 GaiaWall roomW = wall[i];
                                 if (roomW.GUID != curWall.GUID &&
-                                    roomW.GUID != lastWall.GUID &&
-                                    roomW.GUID != nextWall.GUID
+                                    roomW.GUID != lastWall?.GUID &&
+                                    roomW.GUID != nextWall?.GUID
                                     )
                                 {
                                     float dis = Vector3Extensions.GetPointToLineDistance(curSCurEV3_0, roomW.StartingPoint.ToVector3(), roomW.EndingPoint.ToVector3());
@@ -958,7 +955,7 @@ namespace BrareNia
                         {
                             // Clearance from other points is tested here, after the wall test,
                             // using the meeting point as the corner.
-                            Vector3 lastSV3 = new Vector3(lastWall.StartingPoint.X, 0f, lastWall.StartingPoint.Z);
+                            Vector3 lastSV3 = lastWall != null ? new Vector3(lastWall.StartingPoint.X, 0f, lastWall.StartingPoint.Z) : new Vector3(curSCurEV2.x, 0f, curSCurEV2.y);
                             Vector3 curSCurEV3_0 = new Vector3(curSCurEV2.x, 0f, curSCurEV2.y);
                             Vector3 curSCurEV3_0_0 = new Vector3(curSCurEV2.x, 0f, curSCurEV2.y);
 
@@ -972,12 +969,12 @@ namespace BrareNia
                             for (int i = 0; i < points.Count; i++)//遍历判断处于上一堵墙中间的点
                             {
                                 GaiaPoint roomP = points[i];
-                                if (roomP.GUID != lastWall.StartingPoint.GUID &&
-                                    roomP.GUID != lastWall.EndingPoint.GUID &&
+                                if (roomP.GUID != lastWall?.StartingPoint.GUID &&
+                                    roomP.GUID != lastWall?.EndingPoint.GUID &&
                                     roomP.GUID != curWall.StartingPoint.GUID &&
                                     roomP.GUID != curWall.EndingPoint.GUID &&
-                                    roomP.GUID != nextWall.StartingPoint.GUID &&
-                                    roomP.GUID != nextWall.EndingPoint.GUID)
+                                    roomP.GUID != nextWall?.StartingPoint.GUID &&
+                                    roomP.GUID != nextWall?.EndingPoint.GUID)
                                 {
                                     float dis = Vector3Extensions.GetPointToLineDistance(roomP.ToVector3(), lastSV3, curSCurEV3_0);
                                     if (dis <= minLength)
@@ -1261,8 +1258,8 @@ namespace BrareNia
         }
         /// <summary>
         /// For anything other than a window that has a face wall, the face wall's length is set to
-        /// the new specification Length through SetWallDistance. That nested call runs its own
-        /// SafeCall, so it has its own backup and undo push inside this edit.
+        /// the new specification Length, inside this edit's own SafeCall, so a failed resize
+        /// rolls back the whole edit and a success makes one undo step.
         /// </summary>
         public ManagerDoubleFaceAttachment UpdateDoubleFaceAttachmentSpeication(DoubleFaceAttachment attachment, Specification3 specification, int? heightFromGround)
         {
@@ -1292,7 +1289,7 @@ namespace BrareNia
                         attachment.Type != AttachmentType.Window)
                     {
                         GaiaWall facewall = this.Result.DataContext.GetWall(attachment.AttachedWallFaceGUID);
-                        this.SetWallDistance(facewall.Room, facewall, specification.Length);
+                        new SetWallDistanceManager(facewall.Room, facewall, specification.Length).SetWallDistance();
                         result.AffactedWalls.Add(facewall);
                     }
 
@@ -1389,7 +1386,7 @@ namespace BrareNia
         public GetRelatedWallsResult GetRoomFloowMarkRelatedWalls(GaiaRoom room, RoomFloorMark mark, List<BoxPoint> boxPoints)
         {
             GetRelatedWallsResult result = new GetRelatedWallsResult();
-            this.SafeCall(result, () =>
+            result.Invoke(() =>
                 {
                     PointRelatedWallsManager manager = new PointRelatedWallsManager(room, boxPoints);
                     result.Results = manager.GetPointWallDistances();

@@ -10,7 +10,7 @@ namespace BrareNia.Attachment
     [System.Runtime.Serialization.DataContract(Namespace = "http://Gaia.Lantavia.com")]
     public class DoubleFaceAttachment : AttachmentBase
     {
-        private const string _XMLElementName = "DoubleFaceAttachment";
+        internal const string _XMLElementName = "DoubleFaceAttachment";
 
         /// <summary>
         /// Writes this attachment's own attributes and a Specification child into selfElement, then
@@ -62,7 +62,7 @@ namespace BrareNia.Attachment
                 this.HeightFromGround = int.Parse(selfElement.Attribute("HeightFromGround").Value);
             else
                 this.HeightFromGround = null;
-            this.AttachedWallFaceGUID = selfElement.Attribute("AttachedWallFaceGUID").Value;
+            XmlStringHelper.SetValueFromXml(this, "AttachedWallFaceGUID", selfElement);
             this.AttachedWallBackGUID = selfElement.Attribute("AttachedWallBackGUID").Value;
             // The offsets are parsed directly, so they skip the negative-value check in the Update
             // methods.

@@ -11,7 +11,7 @@ namespace BrareNia.Attachment
     [System.Runtime.Serialization.DataContract(Namespace = "http://Gaia.Lantavia.com")]
     public class RoomFloorMark : AttachmentBase
     {
-        private const string _XMLElementName = "RoomFloorMark";
+        internal const string _XMLElementName = "RoomFloorMark";
 
         /// <summary>
         /// Writes the mark type, a Position child, RoomGUID and a Specification child, then calls
@@ -122,13 +122,13 @@ namespace BrareNia.Attachment
             Position = newPosition;
         }
         /// <summary>
-        /// Unlike WallMark.Delete, this does not set IsDeleted, so a second call does not hit the
-        /// guard above.
+        /// Sets IsDeleted before removing the mark from the context, so a second Delete throws.
         /// </summary>
         internal void Delete()
         {
             if (IsDeleted)
                 throw new ExecutionEngineException("RoomFloorMark has been deleted.");
+            IsDeleted = true;
             DataContext.DeleteAttachment(this);
         }
 

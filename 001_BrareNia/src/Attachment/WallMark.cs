@@ -12,7 +12,7 @@ namespace BrareNia.Attachment
     public class WallMark : AttachmentBase
     {
         private GaiaWall _wall;
-        private const string _XMLElementName = "WallMark";
+        internal const string _XMLElementName = "WallMark";
         public override AttachmentType Type
         {
             get { return AttachmentType.WallMark; }
