@@ -476,7 +476,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
     /// 创建或修改当前room的2DGObj对象.
     /// </summary>
     /// <param name="curRoom">Current room.</param>
-    public void RenderCurrentRoom(GaiaRoom curRoom)
+    public void RenderCurrentRoom(GaiaRoom curRoom = null)
     {
         if (curRoom == null)
         {
@@ -1121,12 +1121,12 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
     {
         // Doors and passages cannot be moved once a face wall is attached. Windows become fixed
         // once a back wall is attached as well.
-        if (curDoubleFaceAttachment.AttachedWallFaceGUID != null && curDoubleFaceAttachment.Type != AttachmentType.TransActiveWindow)
+        if (curDoubleFaceAttachment.AttachedWallFaceGUID != null && curDoubleFaceAttachment.Type != AttachmentType.Window)
         {
             CSencesController.Instance.fnAlertMessage("已经创建房间,不能修改位置.");
             return;
         }
-        if (curDoubleFaceAttachment.AttachedWallBackGUID != null && curDoubleFaceAttachment.Type == AttachmentType.TransActiveWindow)
+        if (curDoubleFaceAttachment.AttachedWallBackGUID != null && curDoubleFaceAttachment.Type == AttachmentType.Window)
         {
             CSencesController.Instance.fnAlertMessage("两侧都有房间,不能修改位置.");
             return;
@@ -1141,7 +1141,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
         }
         GaiaWall wallRefrence = null;
 
-        if (curDoubleFaceAttachment.Type == AttachmentType.TransActiveWindow)
+        if (curDoubleFaceAttachment.Type == AttachmentType.Window)
         {
             wallRefrence = AccurateDrawShareMathods.current.GetGaiaWallByWallGUID(curDoubleFaceAttachment.AttachedWallFaceGUID);
         }
@@ -1168,7 +1168,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
         // it to the stored offset and type 2 subtracts it, so both ends of the marking line can be
         // edited.
         int totleLength = changedLength - curLength;
-        if (curDoubleFaceAttachment.Type == AttachmentType.TransActiveWindow)
+        if (curDoubleFaceAttachment.Type == AttachmentType.Window)
         {
             isFace = true;
             if (markLineData.type == 1)
@@ -1800,28 +1800,28 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
         BoxPoint topBoxPoint = new BoxPoint
         {
             Point = boxTop,
-            PositionType = DirectionType.VERTICAL
+            PositionType = DirectionType.Up
         };
         boxPointList.Add(topBoxPoint);
 
         BoxPoint bottomBoxPoint = new BoxPoint
         {
             Point = boxBottom,
-            PositionType = DirectionType.VERTICAL_OTHER
+            PositionType = DirectionType.Donw
         };
         boxPointList.Add(bottomBoxPoint);
 
         BoxPoint leftBoxPoint = new BoxPoint
         {
             Point = boxLeft,
-            PositionType = DirectionType.LEVEL
+            PositionType = DirectionType.Left
         };
         boxPointList.Add(leftBoxPoint);
 
         BoxPoint rightBoxPoint = new BoxPoint
         {
             Point = boxRight,
-            PositionType = DirectionType.LEVEL_OTHER
+            PositionType = DirectionType.Right
         };
         boxPointList.Add(rightBoxPoint);
         return boxPointList;
@@ -1856,28 +1856,28 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
         BoxPoint topBoxPoint = new BoxPoint
         {
             Point = boxTop,
-            PositionType = DirectionType.VERTICAL
+            PositionType = DirectionType.Up
         };
         boxPointList.Add(topBoxPoint);
 
         BoxPoint bottomBoxPoint = new BoxPoint
         {
             Point = boxBottom,
-            PositionType = DirectionType.VERTICAL_OTHER
+            PositionType = DirectionType.Donw
         };
         boxPointList.Add(bottomBoxPoint);
 
         BoxPoint leftBoxPoint = new BoxPoint
         {
             Point = boxLeft,
-            PositionType = DirectionType.LEVEL
+            PositionType = DirectionType.Left
         };
         boxPointList.Add(leftBoxPoint);
 
         BoxPoint rightBoxPoint = new BoxPoint
         {
             Point = boxRight,
-            PositionType = DirectionType.LEVEL_OTHER
+            PositionType = DirectionType.Right
         };
         boxPointList.Add(rightBoxPoint);
         return boxPointList;
@@ -2455,20 +2455,20 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
             Texture2D tex = null;
             switch (floorMark.RoomFloorMarkType)
             {
-                case RoomFloorMarkType.COLUME:
+                case RoomFloorMarkType.Pillar:
                     tex = zhuzi3D;
 
                     break;
-                case RoomFloorMarkType.TOILAT:
+                case RoomFloorMarkType.Toilet:
                     tex = matongwei;
                     break;
-                case RoomFloorMarkType.FLOORDRAIN:
+                case RoomFloorMarkType.Drain:
                     tex = dilou;
                     break;
-                case RoomFloorMarkType.UPPERWATERPOSITION:
+                case RoomFloorMarkType.UpWaterLevel:
                     tex = shangshuiwei;
                     break;
-                case RoomFloorMarkType.DOWNWATERPOSITION:
+                case RoomFloorMarkType.LowWaterLevel:
                     tex = xiashuiwei;
                     break;
                 default:
@@ -2667,40 +2667,40 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
         Texture2D tex = null;
         switch (wallMark.WallMarkType)
         {
-            case WallMarkType.LARGEMETER:
+            case WallMarkType.HangingStove:
                 tex = bigualu;
                 break;
-            case WallMarkType.SWITCH:
+            case WallMarkType.Switch:
                 tex = kaiguan;
                 break;
-            case WallMarkType.AIRCONDITIONING:
+            case WallMarkType.AirConditionVent:
                 tex = kongtiaokong;
                 break;
-            case WallMarkType.WARMMACHINE:
+            case WallMarkType.Radiator:
                 tex = nuanqipian;
                 break;
-            case WallMarkType.STRONGELECTRIC:
+            case WallMarkType.ForceElectricityBox:
                 tex = qiangdianxiang;
                 break;
-            case WallMarkType.GAS:
+            case WallMarkType.NaturalGasMeter:
                 tex = ranqibiao;
                 break;
-            case WallMarkType.WEAKELECTRIC:
+            case WallMarkType.WeekElectricityBox:
                 tex = ruodianxiang;
                 break;
-            case WallMarkType.CINEMAATTENA:
+            case WallMarkType.ThreeHoles:
                 tex = sankong;
                 break;
-            case WallMarkType.WATERMETER:
+            case WallMarkType.WaterMeter:
                 tex = shuibiao;
                 break;
-            case WallMarkType.WANGKOU:
+            case WallMarkType.NetWorkSocket:
                 tex = wangkou;
                 break;
-            case WallMarkType.WATERRESTRICT:
+            case WallMarkType.FineHoles:
                 tex = wukong;
                 break;
-            case WallMarkType.INTNET:
+            case WallMarkType.CableTV:
                 tex = youxian;
                 break;
             default:
@@ -2815,11 +2815,11 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
         {
             _3DAttachment = GameObject.Instantiate(my3DDoorPrefab);
         }
-        else if (attachment.Type == AttachmentType.TransActiveWindow)
+        else if (attachment.Type == AttachmentType.Window)
         {
             _3DAttachment = GameObject.Instantiate(my3DWindowPrefab);
         }
-        else if (attachment.Type == AttachmentType.Passway)
+        else if (attachment.Type == AttachmentType.Pass)
         {
             _3DAttachment = GameObject.Instantiate(my3DPassPrefab);
         }
@@ -2835,7 +2835,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
             Vector2 BPosition = new Vector2(wallA.EndingPoint.ToVector3().x, wallA.EndingPoint.ToVector3().z);
             float angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(APosition, BPosition);
             Vector3 pointPosition = Vector3.MoveTowards(wallA.StartingPoint.ToVector3(), wallA.EndingPoint.ToVector3(), (float)attachment.OffsetOfFaceWallLineStartingPoint);
-            if (attachment.Type == AttachmentType.TransActiveWindow)
+            if (attachment.Type == AttachmentType.Window)
             {
                 float xWindowScale = (float)((Specification2)attachment.Specification).Length / (float)my3DwinLength;
                 float yWindowScale = (float)attachment.Specification.Height / (float)my3DwinHeight;
@@ -2876,7 +2876,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
             Vector2 BPosition = new Vector2(wallB.EndingPoint.ToVector3().x, wallB.EndingPoint.ToVector3().z);
             float angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(APosition, BPosition);
             Vector3 pointPosition = Vector3.MoveTowards(wallB.StartingPoint.ToVector3(), wallB.EndingPoint.ToVector3(), (float)attachment.OffsetOfBackWallLineStartingPoint);
-            if (attachment.Type == AttachmentType.TransActiveWindow)
+            if (attachment.Type == AttachmentType.Window)
             {
                 float xWindowScale = (float)((Specification2)attachment.Specification).Length / (float)my3DwinLength;
                 float yWindowScale = (float)attachment.Specification.Height / (float)my3DwinHeight;
@@ -2918,7 +2918,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
     {
         if (current.curDoubleFaceAttachment.AttachedWallFaceGUID != null)
         {
-            if (current.curDoubleFaceAttachment.Type == AttachmentType.Door || current.curDoubleFaceAttachment.Type == AttachmentType.Passway)
+            if (current.curDoubleFaceAttachment.Type == AttachmentType.Door || current.curDoubleFaceAttachment.Type == AttachmentType.Pass)
             {
                 // Doors and passages with a face wall attached cannot be deleted.
                 CSencesController.Instance.fnAlertMessage("已经有房间,不能删除.");
@@ -2962,19 +2962,19 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
         string type = "柱子";
         switch (floorMark.RoomFloorMarkType)
         {
-            case RoomFloorMarkType.COLUME:
+            case RoomFloorMarkType.Pillar:
                 type = "柱子";
                 break;
-            case RoomFloorMarkType.TOILAT:
+            case RoomFloorMarkType.Toilet:
                 type = "马桶位";
                 break;
-            case RoomFloorMarkType.FLOORDRAIN:
+            case RoomFloorMarkType.Drain:
                 type = "地漏";
                 break;
-            case RoomFloorMarkType.UPPERWATERPOSITION:
+            case RoomFloorMarkType.UpWaterLevel:
                 type = "上水位";
                 break;
-            case RoomFloorMarkType.DOWNWATERPOSITION:
+            case RoomFloorMarkType.LowWaterLevel:
                 type = "下水位";
                 break;
             default:
@@ -3056,10 +3056,10 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
             case AttachmentType.Door:
                 curAccurateDrawUI = NGUITools.AddChild(accurateDraw2DParent, AccurateDrawDoorPrefab);
                 break;
-            case AttachmentType.TransActiveWindow:
+            case AttachmentType.Window:
                 curAccurateDrawUI = NGUITools.AddChild(accurateDraw2DParent, AccurateDrawWinPrefab);
                 break;
-            case AttachmentType.Passway:
+            case AttachmentType.Pass:
                 curAccurateDrawUI = NGUITools.AddChild(accurateDraw2DParent, AccurateDrawHolePrefab);
                 break;
             default:
@@ -3138,11 +3138,11 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
         if (curDoubleFaceAttachment == null)
             return;
         SetDoorMarkingLineDisplay();
-        if (curDoubleFaceAttachment.Type != AttachmentType.TransActiveWindow && curDoubleFaceAttachment.AttachedWallBackGUID == null)
+        if (curDoubleFaceAttachment.Type != AttachmentType.Window && curDoubleFaceAttachment.AttachedWallBackGUID == null)
         {
             Debug.Log("背面没有墙");
         }
-        else if (curDoubleFaceAttachment.Type == AttachmentType.TransActiveWindow)
+        else if (curDoubleFaceAttachment.Type == AttachmentType.Window)
         {
             GameObject pointA = ShareMethods.GetSubGameObjectBySubName(curTapObj, "rightpoint");
             GameObject pointB = ShareMethods.GetSubGameObjectBySubName(curTapObj, "leftpoint");
@@ -3237,7 +3237,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
 
         // Windows skip the back-side shift that doors and passages get when they hang on the back
         // wall.
-        if (attachment.Type != AttachmentType.TransActiveWindow && !zhengfangxiang)
+        if (attachment.Type != AttachmentType.Window && !zhengfangxiang)
         {
             GameObject closingfalngpoint = ShareMethods.GetSubGameObjectBySubName(curAccurateDrawUI, "closingfalngpoint");
             closingfalngpoint.transform.localPosition = new Vector3(0, ((Specification2)attachment.Specification).Width);

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DestMath;
 using BrareNia.ActionResults;
 using BrareNia;
 using BrareNia.Attachment;
-using BrareNia.Datastructures;
-using BrareNia.Internal;
 using System;
 
 /// <summary>
@@ -106,7 +103,7 @@ public class AccurateDrawRoom : MonoBehaviour {
         {
             data.name = "窗";
         }
-        else if (doubleFaceAttachment.Type == AttachmentType.Arch)
+        else if (doubleFaceAttachment.Type == AttachmentType.Pass)
         {
             data.name = "垭口";
         }
@@ -131,19 +128,19 @@ public class AccurateDrawRoom : MonoBehaviour {
         ChangeFloorMarkOrWallMarkData data = new ChangeFloorMarkOrWallMarkData();
         switch (roomFloorMark.RoomFloorMarkType)
         {
-            case BrareNia.Attachment.RoomFloorMarkType.Column:
+            case BrareNia.Attachment.RoomFloorMarkType.Pillar:
                 data.name = "柱子";
                 break;
-            case BrareNia.Attachment.RoomFloorMarkType.Closetool:
+            case BrareNia.Attachment.RoomFloorMarkType.Toilet:
                 data.name = "马桶位";
                 break;
-            case BrareNia.Attachment.RoomFloorMarkType.Floordrain:
+            case BrareNia.Attachment.RoomFloorMarkType.Drain:
                 data.name = "地漏位";
                 break;
-            case BrareNia.Attachment.RoomFloorMarkType.Upwater:
+            case BrareNia.Attachment.RoomFloorMarkType.UpWaterLevel:
                 data.name = "上水位";
                 break;
-            case BrareNia.Attachment.RoomFloorMarkType.Downwater:
+            case BrareNia.Attachment.RoomFloorMarkType.LowWaterLevel:
                 data.name = "下水位";
                 break;
         }
@@ -168,40 +165,40 @@ public class AccurateDrawRoom : MonoBehaviour {
         ChangeFloorMarkOrWallMarkData data = new ChangeFloorMarkOrWallMarkData();
         switch (wallMark.WallMarkType)
         {
-            case BrareNia.Attachment.WallMarkType.Boiler:
+            case BrareNia.Attachment.WallMarkType.HangingStove:
                 data.name = "壁挂炉";
                 break;
-            case BrareNia.Attachment.WallMarkType.Controlelectric:
+            case BrareNia.Attachment.WallMarkType.Switch:
                 data.name = "开关";
                 break;
-            case BrareNia.Attachment.WallMarkType.Conditioningwaterdrain:
+            case BrareNia.Attachment.WallMarkType.AirConditionVent:
                 data.name = "空调孔";
                 break;
-            case BrareNia.Attachment.WallMarkType.Heating:
+            case BrareNia.Attachment.WallMarkType.Radiator:
                 data.name = "暖气片";
                 break;
-            case BrareNia.Attachment.WallMarkType.Highelectric:
+            case BrareNia.Attachment.WallMarkType.ForceElectricityBox:
                 data.name = "强电箱";
                 break;
-            case BrareNia.Attachment.WallMarkType.Gasmeter:
+            case BrareNia.Attachment.WallMarkType.NaturalGasMeter:
                 data.name = "燃气表";
                 break;
-            case BrareNia.Attachment.WallMarkType.Lowelectric:
+            case BrareNia.Attachment.WallMarkType.WeekElectricityBox:
                 data.name = "弱电箱";
                 break;
-            case BrareNia.Attachment.WallMarkType.Threehole:
+            case BrareNia.Attachment.WallMarkType.ThreeHoles:
                 data.name = "三孔";
                 break;
-            case BrareNia.Attachment.WallMarkType.Watermeter:
+            case BrareNia.Attachment.WallMarkType.WaterMeter:
                 data.name = "水表";
                 break;
-            case BrareNia.Attachment.WallMarkType.Webport:
+            case BrareNia.Attachment.WallMarkType.NetWorkSocket:
                 data.name = "网口";
                 break;
-            case BrareNia.Attachment.WallMarkType.Fivehole:
+            case BrareNia.Attachment.WallMarkType.FineHoles:
                 data.name = "五孔";
                 break;
-            case BrareNia.Attachment.WallMarkType.Wirelessport:
+            case BrareNia.Attachment.WallMarkType.CableTV:
                 data.name = "有线";
                 break;
         }

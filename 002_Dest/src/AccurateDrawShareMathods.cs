@@ -1695,8 +1695,8 @@ public class AccurateDrawShareMathods : MonoBehaviour
         };
         Vector3 tmpV3 = new Vector3(FloorMarkPosint.x, 0, FloorMarkPosint.y);
         
-        // Unrecognised names fall back to SewerDown.
-        RoomFloorMarkType tmpFloorType = RoomFloorMarkType.SewerDown;
+        // Unrecognised names fall back to LowWaterLevel.
+        RoomFloorMarkType tmpFloorType = RoomFloorMarkType.LowWaterLevel;
         switch (markData.Name)
         {
             case "柱子":
@@ -1704,7 +1704,7 @@ public class AccurateDrawShareMathods : MonoBehaviour
                 break;
 
             case "马桶位":
-          		tmpFloorType = RoomFloorMarkType.WC;
+          		tmpFloorType = RoomFloorMarkType.Toilet;
               	break;
 
         case "地漏位":
@@ -1712,11 +1712,11 @@ public class AccurateDrawShareMathods : MonoBehaviour
 			break;
 
         case "上水位":
-            tmpFloorType = RoomFloorMarkType.SewerUp;
+            tmpFloorType = RoomFloorMarkType.UpWaterLevel;
 			break;
 
         case "下水位":
-            tmpFloorType = RoomFloorMarkType.SewerDown;
+            tmpFloorType = RoomFloorMarkType.LowWaterLevel;
 			break;
         }
 
@@ -2090,7 +2090,7 @@ public class AccurateDrawShareMathods : MonoBehaviour
             float FaceWall_Dis = Vector2.Distance(faceWallStart, (Vector2)faceWallIntersectionPoint);
 
             ManagerDoubleFaceAttachment managerDoubleFaceAttachmentResult = AccurateDrawCreateGObj.current.drawingEnginee.AddDoubleFaceAttachment(
-                    faceWall, getWall, AttachmentType.Hole,
+                    faceWall, getWall, AttachmentType.Pass,
                     tmpSpeci3,
                     (int)FaceWall_Dis, (int)whichStartDis,
                  0
@@ -2107,7 +2107,7 @@ public class AccurateDrawShareMathods : MonoBehaviour
         else
         {
 
-            ManagerDoubleFaceAttachment managerDoubleFaceAttachmentResult = AccurateDrawCreateGObj.current.drawingEnginee.AddDoubleFaceAttachment(getWall, AttachmentType.Hole, tmpSpeci3,
+            ManagerDoubleFaceAttachment managerDoubleFaceAttachmentResult = AccurateDrawCreateGObj.current.drawingEnginee.AddDoubleFaceAttachment(getWall, AttachmentType.Pass, tmpSpeci3,
                                                                                             (int)whichStartDis, 0, false);
             if (!managerDoubleFaceAttachmentResult.IsSuccess)
             {
@@ -2235,12 +2235,12 @@ public class AccurateDrawShareMathods : MonoBehaviour
         }
         else
         {
-            // Unrecognised names fall back to AirConditionerHole.
-            WallMarkType tmpWallMark = WallMarkType.AirConditionerHole;
+            // Unrecognised names fall back to AirConditionVent.
+            WallMarkType tmpWallMark = WallMarkType.AirConditionVent;
             switch (markData.Name)
             {
                 case "壁挂炉":
-                    tmpWallMark = WallMarkType.WallMountedBoiler;
+                    tmpWallMark = WallMarkType.HangingStove;
                     break;
 
                 case "开关":
@@ -2248,7 +2248,7 @@ public class AccurateDrawShareMathods : MonoBehaviour
                     break;
 
                 case "空调孔":
-                    tmpWallMark = WallMarkType.AirConditionerHole;
+                    tmpWallMark = WallMarkType.AirConditionVent;
                     break;
 
                 case "暖气片":
@@ -2256,19 +2256,19 @@ public class AccurateDrawShareMathods : MonoBehaviour
                     break;
 
                 case "强电箱":
-                    tmpWallMark = WallMarkType.StrongElectricBox;
+                    tmpWallMark = WallMarkType.ForceElectricityBox;
                     break;
 
                 case "燃气表":
-                    tmpWallMark = WallMarkType.GasTable;
+                    tmpWallMark = WallMarkType.NaturalGasMeter;
                     break;
 
                 case "弱电箱":
-                    tmpWallMark = WallMarkType.WeakElectricBox;
+                    tmpWallMark = WallMarkType.WeekElectricityBox;
                     break;
 
                 case "三孔":
-                    tmpWallMark = WallMarkType.ThreeHole;
+                    tmpWallMark = WallMarkType.ThreeHoles;
                     break;
 
                 case "水表":
@@ -2276,15 +2276,15 @@ public class AccurateDrawShareMathods : MonoBehaviour
                     break;
 
                 case "网口":
-                    tmpWallMark = WallMarkType.NetworkPort;
+                    tmpWallMark = WallMarkType.NetWorkSocket;
                     break;
 
                 case "五孔":
-                    tmpWallMark = WallMarkType.FiveHole;
+                    tmpWallMark = WallMarkType.FineHoles;
                     break;
 
                 case "有线":
-                    tmpWallMark = WallMarkType.WiredElectricity;
+                    tmpWallMark = WallMarkType.CableTV;
                     break;
             }
             // The wall GUID is the name of the hit object's parent.
@@ -2521,7 +2521,7 @@ public class AccurateDrawShareMathods : MonoBehaviour
             }
 
 
-             if (doubleFaceAttachment.Type == AttachmentType.Hole)
+             if (doubleFaceAttachment.Type == AttachmentType.Pass)
              {
                  RoomWallHoleDto tmpHole = new RoomWallHoleDto();
                  tmpHole.gUID = doubleFaceAttachment.GUID;

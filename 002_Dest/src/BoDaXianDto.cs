@@ -39,7 +39,7 @@ public class BoDaXianDto
     /// <summary>
     /// 波打线缝宽
     /// </summary>
-    public double Width { get; set; }
+    public float Width { get; set; }
     /// <summary>
     /// 删除状态：
     /// 0：默认
@@ -128,7 +128,7 @@ public class BoDaXianPointDto
     /// </summary>
     public BoDaXianPointDto Clone()
     {
-        // Every member is a string or a double, so a shallow copy is already a full copy.
+        // Every member is a string or a number, so a shallow copy is already a full copy.
         return (BoDaXianPointDto)this.MemberwiseClone();
     }
 
@@ -143,6 +143,6 @@ public class BoDaXianPointDto
     /// Kept alongside GUID and copied by Clone like every other member.
     /// </summary>
     public string temporaryGUID { get; set; }
-    public double X { get; set; }
-    public double Y { get; set; }
+    public float X { get; set; }
+    public float Y { get; set; }
 }

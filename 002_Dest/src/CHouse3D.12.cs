@@ -3,7 +3,6 @@ using UnityEngine;
 using LitJson;
 using System.Linq;
 using Dest.Math;
-using Dest.Math.Serialization;
 
 using BrareNia;
 using BrareNia.Attachment;
@@ -224,7 +223,7 @@ public partial class CHouse3D : MonoBehaviour {
                 case RoomFloorMarkType.Hole:
                     landMark.CurrentType = 3;
                     break;
-                case RoomFloorMarkType.Column:
+                case RoomFloorMarkType.Pillar:
                     landMark.CurrentType = 4;
                     break;
             }

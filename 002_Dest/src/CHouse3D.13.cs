@@ -1,6 +1,3 @@
-using com.lantavia.puduo;
-using DG.Tweening;
-using HighlightingSystem;
 using System;
 using System.Collections.Generic;
 using System.Linq;

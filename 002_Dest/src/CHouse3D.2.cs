@@ -4,7 +4,6 @@ using Dest.Math;
 using System.Collections.Generic;
 using LitJson;
 using System;
-using LantaviaUnityShare;
 
 public partial class CHouse3D : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DGame;
 using LitJson;
 using System;
 using BrareNia.Attachment;

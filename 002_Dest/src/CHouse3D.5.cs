@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System;
 using BrareNia;
-using DestMath;
 using System.Collections.Generic;
 using System.Linq;
-using LantaviaUnityShare;
 
 public partial class CHouse3D : MonoBehaviour
 {
@@ -213,8 +211,8 @@ public partial class CHouse3D : MonoBehaviour
 			return;
 		
 
-		currentChooseCustomData.Width = paramsArr.width;
-		currentChooseCustomData.Height = paramsArr.height;
+		currentChooseCustomData.Width = (float)paramsArr.width;
+		currentChooseCustomData.Height = (float)paramsArr.height;
 		if (paramsArr.isJuZhong == 1) {
 			switch (currentChooseCustomData.BelongCategory.ToLower ()) {
 			case "wall":

@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine;
-using CToolKit;
-using gyFIT.Entry;
-using DilitechUnityShare;
-using CHMath;
 
 using BrareNia;
-using DilitechUnityShare.Model;
 
 public partial class CHouse3D : MonoBehaviour
 {

@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using cenum;
-using Andrea;
-using DilitechUnityShare.Utility;
-using DestMath;
-using DilitechUnityShare;
 
 
 public partial class CHouse3D : MonoBehaviour

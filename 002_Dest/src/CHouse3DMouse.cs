@@ -2,14 +2,11 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 using System;
-using Util;
 using System.Linq;
-using DilitechUnityShare;
 #if UNITY_IPHONE || UNITY_ANDROID || UNITY_WP8
 using Deploy;
 using DilitechUnity;
 #else
-using  DestMath;
 #endif
 public partial class CHouse3D : MonoBehaviour
 {

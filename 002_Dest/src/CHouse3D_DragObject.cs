@@ -1037,11 +1037,11 @@ public class CHouse3D_DragObject : MonoBehaviour
 
                 // Example: marginLeft/exceptNum = 2 and width 0.8 give an opening from 1.6 to 2.4
                 // along the edge.
-                float _width = (float)my.marginLeft / ShareMethods.exceptNum - doorWinWidth / 2;
+                float _width1 = (float)my.marginLeft / ShareMethods.exceptNum - doorWinWidth / 2;
                 float _width2 = (float)my.marginLeft / ShareMethods.exceptNum + doorWinWidth / 2;
 
-                Vector3 hvec = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[0], vList[1], _width);
-                Vector3 hvec2 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[3], vList[2], _width);
+                Vector3 hvec = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[0], vList[1], _width1);
+                Vector3 hvec2 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[3], vList[2], _width1);
                 vList.Add(hvec);
                 vList.Add(hvec2);
                 // Solid wall between the previous cut (or the left end at 0/3) and this opening's
@@ -1068,7 +1068,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                     Vector3 hvec3 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[0], vList[1], _width2);
                     Vector3 hvec4 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[3], vList[2], _width2);
                     hvec4.y = _y;
-                    Vector3 hvec5 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[0], vList[1], _width);
+                    Vector3 hvec5 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[0], vList[1], _width1);
                     hvec5.y = _y;
 
                     vList.Add(hvec3);
@@ -1099,7 +1099,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                 {
 
                     float _y = doorWinMarginFloor;
-                    Vector3 hvec5 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[3], vList[2], _width);
+                    Vector3 hvec5 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[3], vList[2], _width1);
                     hvec5.y = _y;
                     Vector3 hvec6 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vList[3], vList[2], _width2);
                     hvec6.y = _y;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic; 
 using System; 
 using LitJson; 
-using Biaoge; 
-using GaiaDrawingEngine;
 using Object = UnityEngine.Object;
 
 public class CSencesController : MonoBehaviour

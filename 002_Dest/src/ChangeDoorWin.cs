@@ -31,7 +31,7 @@ public class ChangeDoorWin : MonoBehaviour
     /// <summary>
     /// 镜像选择的门窗
     /// </summary>
-    public void mirror_DoorAndWindow(string MirrorType, string cName, bool isUndoOrRedo, bool isParam)//isUndoOrRedo表示是最初的操作还是撤销或恢复的操作；isParam 是判断是不是调用方法的时候用的
+    public void mirror_DoorAndWindow(string MirrorType, string cName, bool isUndoOrRedo = false, bool isParam = false)//isUndoOrRedo表示是最初的操作还是撤销或恢复的操作；isParam 是判断是不是调用方法的时候用的
     {
         ShareMethods.shareMethods.AddLogStrMessage("mirror_DoorAndWindow begin");
         //获取门窗数据
@@ -346,7 +346,7 @@ public class ChangeDoorWin : MonoBehaviour
             }
             // The margin is divided by 10 before it is stored, so an input of 900 gives
             // marginFloor 90.
-            roomWallDoorDto.marginFloor = paramsData.margin / 10d;
+            roomWallDoorDto.marginFloor = (float)(paramsData.margin / 10d);
             marginValue = roomWallDoorDto.marginFloor;
             tempRoomWallDto = ShareMethods.GetWallDataByGUID(roomWallDoorDto.wallGUID);
             tempProGUID = roomWallDoorDto.doorProductID;
@@ -361,7 +361,7 @@ public class ChangeDoorWin : MonoBehaviour
             {
                 roomWallWindowDto.realSize = paramsData.width + "_" + tempRealSizeList[1] + "_" + paramsData.height;
             }
-            roomWallWindowDto.marginFloor = paramsData.margin / 10d;
+            roomWallWindowDto.marginFloor = (float)(paramsData.margin / 10d);
             marginValue = roomWallWindowDto.marginFloor;
             tempRoomWallDto = ShareMethods.GetWallDataByGUID(roomWallWindowDto.wallGUID);
             tempProGUID = roomWallWindowDto.doorProductID;
@@ -376,7 +376,7 @@ public class ChangeDoorWin : MonoBehaviour
             {
                 roomWallHoleDto.realSize = paramsData.width + "_" + tempRealSizeList[1] + "_" + paramsData.height;
             }
-            roomWallHoleDto.marginFloor = paramsData.margin / 10d;
+            roomWallHoleDto.marginFloor = (float)(paramsData.margin / 10d);
             marginValue = roomWallHoleDto.marginFloor;
             tempRoomWallDto = ShareMethods.GetWallDataByGUID(roomWallHoleDto.wallGUID);
             tempProGUID = roomWallHoleDto.doorProductID;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using LitJson;
-using DestMath;
 
 /// <summary>
 /// Edits products, walls, trim lines and lights in both the 2D plan and the 3D scene, keeping each
@@ -304,7 +303,7 @@ public class ChangeProduct : MonoBehaviour
     /// <param name="angle"></param>
     /// <param name="Is3D"></param>
     /// <param name="Is3DRecord"></param>
-    public void fnRotateProduct(GameObject proObj,double angle,bool Is3D, bool Is3DRecord)
+    public void fnRotateProduct(GameObject proObj,double angle,bool Is3D = true, bool Is3DRecord = true)
     {
         if (proObj == null)
             return;
@@ -566,7 +565,7 @@ public class ChangeProduct : MonoBehaviour
     /// <param name="tuningType"></param>
     /// <param name="_Obj"></param>
     /// <param name="Is3D"></param>
-    public void FurnitureFineTuning(string tuningType,GameObject _Obj,bool Is3D)
+    public void FurnitureFineTuning(string tuningType,GameObject _Obj,bool Is3D = true)
     {
         if (_Obj == null)
             return;
@@ -1015,7 +1014,7 @@ public class ChangeProduct : MonoBehaviour
     /// <param name="_Obj"></param>
     /// <param name="isInsertUndoAndRedo"></param>
     /// <param name="Is3D"></param>
-    public void DeleteFurniture(GameObject _Obj,bool isInsertUndoAndRedo  ,bool Is3D)
+    public void DeleteFurniture(GameObject _Obj,bool isInsertUndoAndRedo = true,bool Is3D = true)
     {
         if (_Obj == null)
             return;
@@ -1284,7 +1283,7 @@ public class ChangeProduct : MonoBehaviour
     /// </summary>
     /// <param name="_Obj"></param>
     /// <param name="Is3D"></param>
-    public IEnumerator FurnitureCopyTo(GameObject _Obj, bool Is3D)
+    public IEnumerator FurnitureCopyTo(GameObject _Obj, bool Is3D = true)
     {
         if (_Obj != null)
         {
@@ -1971,7 +1970,7 @@ public class ChangeProduct : MonoBehaviour
     /// <param name="_Obj"></param>
     /// <param name="Is3D"></param>
     /// <param name="IsRecord"></param>
-    public void FurnitureMirrorImage(string MirrorType, GameObject _Obj, bool Is3D, bool IsRecord)
+    public void FurnitureMirrorImage(string MirrorType, GameObject _Obj, bool Is3D = true, bool IsRecord = true)
     {
         if (_Obj == null)
             return;
@@ -2217,7 +2216,7 @@ public class ChangeProduct : MonoBehaviour
     /// </summary>
     /// <param name="paramsData"></param>
     /// <param name="_3dObj"></param>
-    public void ModificationFurredCeilingWidthAndLength(Params paramsData, GameObject _3dObj, bool isInfoIOS)
+    public void ModificationFurredCeilingWidthAndLength(Params paramsData, GameObject _3dObj, bool isInfoIOS = true)
     {
         ShareMethods.shareMethods.AddLogStrMessage("ModificationFurredCeilingWidthAndLength begin");
 
@@ -3074,7 +3073,7 @@ public class ChangeProduct : MonoBehaviour
     {
         YaoXianDto yaoXianDto = ShareMethods.shareMethods.getYaoXianDtoByGUID(_3dObj.GetComponent<FurnitureInfo3D>().yaoXianDto.GUID);
         yaoXianDto.Width = paramsAry.width;
-        yaoXianDto.MarginFloor = paramsAry.margin;
+        yaoXianDto.MarginFloor = (float)paramsAry.margin;
 
         bool isUseAllRoom = true;
         if (paramsAry.isUseAllRoom == 1)
@@ -3157,7 +3156,7 @@ public class ChangeProduct : MonoBehaviour
                     if (theGroupYaoXian!=null)
                     {
                         theGroupYaoXian.Width = paramsAry.width;
-                        theGroupYaoXian.MarginFloor = paramsAry.margin;
+                        theGroupYaoXian.MarginFloor = (float)paramsAry.margin;
 
                     }
                     else if (noUseYaoXian!=null && noUseYaoXian.Count < 2)

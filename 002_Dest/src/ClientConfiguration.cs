@@ -55,11 +55,11 @@ public class Params
 
     public int isBeFullOf { get; set; }
 
-    public double LightValue { get; set; }
+    public float LightValue { get; set; }
 
-    public double rangeValue { get; set; }
+    public float rangeValue { get; set; }
 
-    public double intensityValue { get; set; }
+    public float intensityValue { get; set; }
 
     public int MakeupID { get; set; }
 

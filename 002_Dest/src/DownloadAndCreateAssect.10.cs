@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LanbeTro.persistent;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour
 {

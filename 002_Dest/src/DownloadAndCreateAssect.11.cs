@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using DownloadCache;
 using Dest.Math;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Common.Utils;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -182,7 +182,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                     //加默认碰撞器
                                     pro.AddComponent<BoxCollider>().size = new Vector3(_xValue, _yValue, 1);
 
-                                    pro.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, _roomProDto.angle));
+                                    pro.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, (float)_roomProDto.angle));
                                     ShareMethods.shareMethods.AddLogStrMessage("CreateProductGobj create 2D 4444");
 
 
@@ -217,7 +217,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                             z = float.Parse(coordinateStr[2]);
                                         }
                                         pro.transform.localPosition = new Vector3(float.Parse(coordinateStr[0]), float.Parse(coordinateStr[1]), z);
-                                        pro.transform.localEulerAngles = new Vector3(0, 0, _roomProDto.angle);
+                                        pro.transform.localEulerAngles = new Vector3(0, 0, (float)_roomProDto.angle);
                                         pro.transform.localScale = new Vector3(1, 1, 1);
                                         ChangeProduct.Instance.MirrorOverturn(_roomProDto.FlipStatus, pro, false, false);
                                     }

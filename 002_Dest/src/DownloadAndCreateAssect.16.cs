@@ -1,23 +1,11 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using DH3D;
 using System.Collections.Generic;
-using Dili.WWWCertificateHandler;
 using BrareNia.Attachment;
 using BrareNia;
-using BrareNia.ObjectType;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour {
-    GameObject _tempGobj;
-	[HideInInspector]
-	public Dictionary<string,string> waitingLoadDic;
-
-    public Dictionary<string, GameObject> _2DLoadingBoxDic;
-    public Dictionary<string, GameObject> _3DLoadingBoxDic;
-    Dictionary<string, RoomWallDoorDto> _doorDtoDic;
-    public Dictionary<string, string> loadingBoxs;
-
 
     void CreateDoorData(Products proDto, bool is3D, GameObject curHitObj, Vector3 curHitPoint)
     {

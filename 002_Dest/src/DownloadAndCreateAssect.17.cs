@@ -2,10 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Gala.DataWrapper;
-using Evnoren.UnityShare;
-using Mono.Data.Sqlite;
-using DataAdapter;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour {
 

@@ -574,7 +574,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 // In that case the margin is (2800 - height - 10) / 10. For example, height 1800
                 // gives 1800 + 1200 = 3000 > 2800, so the margin is 99. Height 1500 gives 2700, so
                 // the margin is 120.
-                if ((realHeight + 600 + 600) > 2800) windowDto.marginFloor = (2800 - realHeight - 10) / 10f;
+                if ((realHeight + 600 + 600) > 2800) windowDto.marginFloor = (float)((2800 - realHeight - 10) / 10f);
                 else windowDto.marginFloor = 120;
             }
             else

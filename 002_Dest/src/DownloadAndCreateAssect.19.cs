@@ -1,4 +1,3 @@
-using Gaia.Cconstant;
 using BrareNia;
 using BrareNia.Attachment;
 using System;

@@ -1,23 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
-using HouseAPI;
-using LantaviaUnityShare;
-using LantaviaUnityShare.houseDrawRoom;
-using Houses.RenderingEngeniee;
-using HySDKMethod;
-using HyUtil;
-using TalroVex.App.MessageWyWy;
-using UnityEngine.SceneManagement;
 using System.Linq;
 using System;
-using LantaviaOnline2.Data;
-using Ionic.Zip;
-using UnityEngine.Networking;
-using Houses.SceneEngineering;
-using Houses.RenderingEngineering;
-using DrawingEngenee;
 public partial class DownloadAndCreateAssect : MonoBehaviour
 {
 
@@ -699,7 +684,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             _newCustomImage.BelongCategory = "bodaxianfenqu";
             ShareMethods.currentProgramData.HouseUsedCustomImage.Add(_newCustomImage);
             StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(_newCustomImage, true));
-            LantaviaUnityShare.Params p = new LantaviaUnityShare.Params();
+            Params p = new Params();
             p.width = _newCustomImage.Width;
             p.height = _newCustomImage.Height;
             if (_newCustomImage.ShowType == CustomImageType.JuZhong)

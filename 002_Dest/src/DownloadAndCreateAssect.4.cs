@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using pumpkin.util;
-using pumpkin.http;
-using pumpkin.events;
 using System.Security.Cryptography;
 using System.Linq;
 
@@ -593,8 +590,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             string[] cPDtoArr = points[i].Split(new char[] { '_' });
             BoDaXianPointDto curDto = new BoDaXianPointDto();
-            curDto.X = double.Parse(cPDtoArr[0]);
-            curDto.Y = double.Parse(cPDtoArr[1]);
+            curDto.X = (float)double.Parse(cPDtoArr[0]);
+            curDto.Y = (float)double.Parse(cPDtoArr[1]);
             // Every parsed point gets a fresh GUID. Parsing the same strings twice therefore gives
             // points that share no identity.
             curDto.GUID = Guid.NewGuid() + string.Empty;

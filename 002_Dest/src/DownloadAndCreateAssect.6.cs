@@ -2,10 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Assets.Scripts.common.Entity;
-using LantaviaUnity.NetWork;
-using LantaviaUnity.Extend;
-using Mono.Data.Sqlite;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour
 {

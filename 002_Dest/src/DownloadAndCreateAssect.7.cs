@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using LitJson;
-using Mono.Data.Sqlite;
-using DynamicMeshCS;
-using KdGeom.examples;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour{
 

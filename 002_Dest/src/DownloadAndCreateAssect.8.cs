@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DORLATIX.Dtos;
 
-using DownloadTools;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// 下载资源并创建模型

@@ -2,16 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using Gaia3D;
 using BrareNia.Attachment;
 using BrareNia;
-using BrareNia.Common;
-using RoomDataJson;
-using RoomDataDLL;
-using RoomDataDLL.SqliteOperat;
-using HomeMaxDataAccess;
-using HomeMaxDBAccess;
-using DilitechAssetBundleManager;
 public partial class DownloadAndCreateAssect : MonoBehaviour
 {
     #region 下载壁纸模型

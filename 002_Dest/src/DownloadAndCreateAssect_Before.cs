@@ -1,24 +1,10 @@
 using System;
 using System.Collections.Generic;
-using DestMath;
 using UnityEngine;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour
 {
     #region 变量
-
-    [HideInInspector]
-    public string currentChooseBox;
-    [HideInInspector]
-    public Dictionary<string, string> waitingLoadDic;//1、key（id） 2.产品品类（id） 3.产品的guid
-    public Dictionary<string, GameObject> _2DLoadingBoxDic;
-    public Dictionary<string, GameObject> _3DLoadingBoxDic;
-    Dictionary<string, RoomWallDoorDto> _doorDtoDic;
-    Dictionary<string, RoomWallWindowDto> _winDtoDic;
-    Dictionary<string, RoomWallHoleDto> _holeDtoDic;
-    public Dictionary<string, string> loadingBoxs;//指定人物标记类别下载  guid-->指定guid下标签类<zuhe,api.roomtexture,api.boda,api.wall,api.wallmeshhole>
-
-    private float doorWinBoxFixNum = 0f;
 
     #endregion
 
@@ -599,15 +585,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         }
                         break;
                     case "product":
-                        RoomProductDto delproDto = ShareMethods.GetProductDataByGUID(idGUID);
-                        if (delproDto != null)
+                        RoomProductDto delproDto2 = ShareMethods.GetProductDataByGUID(idGUID);
+                        if (delproDto2 != null)
                         {
-                            delproDto.DeleteStatus = 1;
+                            delproDto2.DeleteStatus = 1;
                         }
                         //删除组合body此时应主动删除组合产品
                         HouseGroupProduct groupDtoTmp;
                         HouseGroupProduct level1ParentGroupTmp;
-                        ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(delproDto.gUID, out groupDtoTmp, out level1ParentGroupTmp);
+                        ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(delproDto2.gUID, out groupDtoTmp, out level1ParentGroupTmp);
                         if (level1ParentGroupTmp != null && level1ParentGroupTmp.Products != null && level1ParentGroupTmp.Products.Length > 0)
                         {
                             // The product is removed from the comma list, keeping the order of the
@@ -618,7 +604,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             List<string> oldProductsList = new List<string>();
                             for (int i = 0; i < tempArray.Length; i++)
                             {
-                                if (tempArray[i] == delproDto.gUID)
+                                if (tempArray[i] == delproDto2.gUID)
                                 {
                                     continue;
                                 }
@@ -648,7 +634,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             List<string> oldProductsList = new List<string>();
                             for (int i = 0; i < tempArray.Length; i++)
                             {
-                                if (tempArray[i] == delproDto.gUID)
+                                if (tempArray[i] == delproDto2.gUID)
                                 {
                                     continue;
                                 }

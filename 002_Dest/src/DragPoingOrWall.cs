@@ -15,7 +15,7 @@ public class DragPoingOrWall : MonoBehaviour {
 	}
 
 	//开始拖动物品
-	public void OnDragBeing(GameObject _currentObj,Vector2 fingerPos,bool isUI)
+	public void OnDragBeing(GameObject _currentObj,Vector2 fingerPos,bool isUI = false)
 	{
 		if(_currentObj.CompareTag("Wall")) 
 		{
@@ -48,7 +48,7 @@ public class DragPoingOrWall : MonoBehaviour {
 	}
 
 	//拖动物品--结束
-	public void OnDragEnd(Vector2 fingerPos,bool isUI)
+	public void OnDragEnd(Vector2 fingerPos,bool isUI = false)
 	{
 		if(currentObj==null)
 		{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Gaia;
 using System;
 
 public class DrawHouseImage : MonoBehaviour {
@@ -33,7 +32,7 @@ public class DrawHouseImage : MonoBehaviour {
 	private int rectRoomMin=50;
 	/// <summary>
 	/// 房屋标墙线绘制类型
-	/// CenterWall为中线墙,IndoorWall:为内墙,OutdoorWall:为外墙
+	/// CenterWall为中线墙,InteriorWall:为内墙,ExteriorWall:为外墙
 	/// </summary>
 	DrawRoomScript.WallMarkingLine wallMarkingLineType=DrawRoomScript.WallMarkingLine.CenterWall;
 	
@@ -1378,9 +1377,9 @@ public class DrawHouseImage : MonoBehaviour {
 		}else{
 		
 			int yyy=0;
-			// OutdoorWall with isClockwise measures along one side (yyy 0), and IndoorWall with
+			// ExteriorWall with isClockwise measures along one side (yyy 0), and InteriorWall with
 			// isClockwise along the other. A false isClockwise swaps the two.
-			if(wallMarkingLineType == DrawRoomScript.WallMarkingLine.OutdoorWall)
+			if(wallMarkingLineType == DrawRoomScript.WallMarkingLine.ExteriorWall)
 			{
 				if(isClockwise)
 				{
@@ -1802,8 +1801,8 @@ public class DrawHouseImage : MonoBehaviour {
 					roomPointDtos.Add(rp);
 					if(isAddPoint)
 					{
-						rp.x=rp.x+0.001;
-						rp.y=rp.y+0.001;
+						rp.x=rp.x+0.001f;
+						rp.y=rp.y+0.001f;
 					}
 				}
 			}

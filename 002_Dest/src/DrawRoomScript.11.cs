@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using LantaviaUnityShare;
 
 /// <summary>
 /// Draw room main script.

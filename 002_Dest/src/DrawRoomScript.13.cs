@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DilitechUnityShare;
 using System;
 
 public partial class DrawRoomScript : MonoBehaviour

@@ -1,5 +1,3 @@
-using DestMath;
-using DilitechUnityShare;
 using LitJson;
 using System;
 using System.Collections;

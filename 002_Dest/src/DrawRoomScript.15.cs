@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using LitJson;
-using DilitechUnityShare;
 
 public partial class DrawRoomScript : MonoBehaviour
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using LitJson;
-using DilitechUnityShare;
-using DestMath;
 
 /// <summary>
 /// 绘制房间操作类
@@ -226,7 +224,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         {
                             // The removed point and wall a are recorded together with survivor b,
                             // so undo can restore the split.
-                            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeletePoint, ShareMethods.currentProgramData.PointList[i], a, (RoomDto)null, (RoomPointDto)null, (RoomPointDto)null, (RoomHoleDto)null, (RoomPointDto)null, (RoomWallHoleDto)null, (YaoXianDto)null, null, null, null, null, b, null, null, null, null, null, null, null, null);
+                            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeletePoint, ShareMethods.currentProgramData.PointList[i], a, (RoomDto)null, (RoomProductDto)null, (RoomWallDoorDto)null, (RoomWallWindowDto)null, (RoomWallHoleDto)null, (List<RoomPointDto>)null, (YaoXianDto)null, null, null, null, null, b, null, null, null, null, null, null, null, null);
                         }
                     }
                     // Point GUIDs are treated as unique: once the named point has been handled,

@@ -1,5 +1,3 @@
-using DestMath;
-using LantaviaUnityShare;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -189,7 +187,7 @@ public partial class DrawRoomScript : MonoBehaviour {
 
         // Free drawing only switches into drawing mode; the room is built later from the user's
         // clicks.
-        if (roomType == CreateRoomType.RoomTypeFree)
+        if (roomType == CreateRoomType.RoomTypeDraw)
         {
             isAccurateDrawRoom = false;
             isDrawRoom = true;

@@ -3,12 +3,7 @@ using System.Collections;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Gaia;
-using Connect;
-using MiniJSON;
 using LitJson;
-using Voronoi_DestMath;
-using Dilitech.Graphic;
 
 public partial class DrawRoomScript : MonoBehaviour
 {
@@ -787,7 +782,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     // for products.
                     groupParentObj.transform.localPosition = new Vector3(float.Parse(coor[0]) / ShareMethods.exceptNum, 0, float.Parse(coor[1]) / ShareMethods.exceptNum);
                     // The plan angle is negated to give the yaw in 3D.
-                    groupParentObj.transform.localEulerAngles = new Vector3(0f, -group.angel, 0);
+                    groupParentObj.transform.localEulerAngles = new Vector3(0f, -(float)group.angel, 0);
                     // The scale is reset before mirroring so flips do not pile up over repeated
                     // calls.
                     groupParentObj.transform.localScale = new Vector3(1, 1, 1);

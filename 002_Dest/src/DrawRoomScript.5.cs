@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using LitJson;
-using DestMath;
 
-using LantaviaUnityShare;
 
 public partial class DrawRoomScript : MonoBehaviour
 {

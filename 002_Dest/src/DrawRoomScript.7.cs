@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using GaiaDrawingEngine;
-using LantaviaSDK;
-using UnityEngine.UI;
 using System.Xml.Serialization;
-using DG.Tweening;
 using System.Linq;
 
 public partial class DrawRoomScript : MonoBehaviour

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using DilitechUnityShare;
 using BrareNia;
 
 public partial class DrawRoomScript : MonoBehaviour
@@ -243,17 +240,6 @@ public partial class DrawRoomScript : MonoBehaviour
 
 
     #region draw wall
-
-    /// <summary>
-    /// Picks which wall line a drawn path follows: left edge, centre, or right edge. The default is
-    /// the centre.
-    /// </summary>
-    enum WallMarkingLine
-    {
-        LeftWall,
-        CenterWall,
-        RightWall
-    }
 
     WallMarkingLine wallMarkingLineType = WallMarkingLine.CenterWall;
 

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Diagnostics;
 using LitJson;
-using LantaviaUnityShare;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

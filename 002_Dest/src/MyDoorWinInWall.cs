@@ -13,5 +13,5 @@ public class MyDoorWinInWall
     public RoomWallDoorDto _myDoor { get; set; }
     public RoomWallHoleDto _myHole { get; set; }
     public DoubleFaceAttachment doubleFaceAttachment { get; set; }
-    public double marginLeft { get; set; }
+    public float marginLeft { get; set; }
 }

@@ -121,12 +121,12 @@ public class RoomProductDto
     /// <summary>
     /// 灯具照射设置
     /// </summary>
-    public double lightRange { get; set; }
+    public float lightRange { get; set; }
 
     /// <summary>
     /// 灯具亮度设置
     /// </summary>
-    public double lightness { get; set; }
+    public float lightness { get; set; }
 
     /// <summary>
     /// Not documented or set here, so it starts at 0.

@@ -77,7 +77,7 @@ public class RoomWallHoleDto
     /// <summary>
     /// 门离地高度
     /// </summary>
-    public double marginFloor { get; set; }
+    public float marginFloor { get; set; }
 
     /// <summary>
     /// 门的产品ID

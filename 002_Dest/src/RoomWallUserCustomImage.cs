@@ -57,12 +57,12 @@ public class RoomWallUserCustomImage
     /// <summary>
     /// 图片宽
     /// </summary>
-    public double Width { get; set; }
+    public float Width { get; set; }
 
     /// <summary>
     /// 图片高
     /// </summary>
-    public double Height { get; set; }
+    public float Height { get; set; }
 
     /// <summary>
     /// 展示类型(普通0，平铺1)

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Mono.Data.Sqlite;
-using 	HighlightingSystem;
 using Dest.Math;
 #if UNITY_EDITOR
 using Map3D;
@@ -389,7 +387,7 @@ public partial class ShareMethods : MonoBehaviour
 	/// 获取房子的中心位置
 	/// </summary>
 	/// <param name="pointList">Point list.</param>
-	public static void Goto3DSetHouseCenterPoint (List<RoomPointDto> pointList)
+	public static void Goto3DSetHouseCenterPoint (List<RoomPointDto> pointList = null)
 	{
 
 		shareMethods.AddLogStrMessage ("Goto3DSetHouseCenterPoint");

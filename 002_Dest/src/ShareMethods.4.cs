@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using LitJson;
 using System.Linq;
 using System.IO;
-using LantaviaUnityShare;
 
 public partial class ShareMethods : MonoBehaviour
 {

@@ -1,20 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using DilitechUnityShare;
 
 public partial class ShareMethods : MonoBehaviour 
 {
-	public static ShareMethods shareMethods;
-	[HideInInspector]
-	public static HouseLayoutSolutionDto  currentProgramData;
-	[HideInInspector]
-	public static float exceptNum;
-	[HideInInspector]
-	public static float furnitureScale;
-	[HideInInspector]
-	public static int newDizhuanID;
-
 	/// <summary>
 	/// 更改有显的mesh信息
 	/// </summary>
@@ -657,7 +646,7 @@ public partial class ShareMethods : MonoBehaviour
 	/// <param name="meshGObj">Mesh G object.</param>
 	/// <param name="texture">Texture.</param>
 	/// <param name="houseHeight">House height.</param>
-	public static void Refresh3DWallMesh(GameObject meshGObj,Texture texture,float houseHeight,bool isOld,Products proLocal)
+	public static void Refresh3DWallMesh(GameObject meshGObj,Texture texture,float houseHeight,bool isOld = false,Products proLocal = null)
 	{
 		int width;
 		int height;

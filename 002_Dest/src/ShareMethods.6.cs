@@ -4,7 +4,6 @@ using System;
 using LitJson;
 using System.Xml.Serialization;
 using System.Runtime.InteropServices;
-using UnityEngine.UI;
 
 /// <summary>
 ///   <para>类说明: 共用的函数</para>
@@ -388,7 +387,7 @@ public partial class ShareMethods : MonoBehaviour
 
 
 
-    public static void Refresh3DFloorMesh(GameObject meshGObj, float width, float height, bool isOld, bool isDiBan )
+    public static void Refresh3DFloorMesh(GameObject meshGObj, float width, float height, bool isOld, bool isDiBan = false)
     {
         //更新地板的贴图尺寸
         if (meshGObj.CompareTag("Floor"))
@@ -1150,7 +1149,7 @@ public partial class ShareMethods : MonoBehaviour
             // Without a 2D node for the group, realSize is left unchanged.
             if (groupGObj != null)
             {
-                List<string> allChildProducts = ShareMethods.GetGroupAllSubProduct(cGroup);
+                List<string> allChildProducts = GetGroupAllSubProduct(cGroup);
                 // A product object is counted only once even when it appears more than once.
                 List<GameObject> allProGroup = new List<GameObject>();
                 for (int j = 0; j < allChildProducts.Count; j++)

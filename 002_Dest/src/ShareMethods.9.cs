@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using BrareNia;
 using System.Linq;
-using DestMath;
 
 public partial class ShareMethods : MonoBehaviour {
     #region var

@@ -4,7 +4,6 @@ using LitJson;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using LantaviaUnityShare;
 using System.Linq;
 using BrareNia;
 
@@ -171,7 +170,7 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 			{
 				DrawRoomScript.drawRoomScript.ontapGObj = UICamera.lastHit.collider.gameObject;
 				ShareMethods.shareMethods.AddLogStrMessage ("OnTap UICamera.lastHit.collider tag Furniture");
-				DrawLineTo2D.current.OnDragMoveBegin (1,gesture.Position,BrareNia.My2DFingerGestureType.My2DOneTap);
+				DrawLineTo2D.current.OnDragMoveBegin (1,gesture.Position,My2DFingerGestureType.My2DOneTap);
 				DrawLineTo2D.current.refreshWallSize (gesture.Position);
 				DrawRoomScript.drawRoomScript.currentChooseProduct = UICamera.lastHit.collider.gameObject;
 			}
@@ -185,7 +184,7 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 					lastDraw2DProductObj = UICamera.lastHit.collider.gameObject;
 					DrawRoomScript.drawRoomScript.ontapGObj = UICamera.lastHit.collider.gameObject;
 					ShareMethods.shareMethods.AddLogStrMessage ("OnTap UICamera.lastHit.collider tag  Door");
-					DrawLineTo2D.current.OnDragMoveBegin (1,gesture.Position,BrareNia.My2DFingerGestureType.My2DOneTap);
+					DrawLineTo2D.current.OnDragMoveBegin (1,gesture.Position,My2DFingerGestureType.My2DOneTap);
 					DrawLineTo2D.current.refreshDoorWallSize (gesture.Position);
 					DrawRoomScript.drawRoomScript.currentChooseProduct = UICamera.lastHit.collider.gameObject;
 				}
@@ -708,9 +707,9 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 							ShareMethods.shareMethods.AddLogStrMessage ("OnTap UICamera.lastHit.collider tag Furniture");
 							// A one-tap drag start is issued before the long-press one so the
 							// one-tap state exists when the long press begins.
-							DrawLineTo2D.current.OnDragMoveBegin (1, gesture.Position, BrareNia.My2DFingerGestureType.My2DOneTap);
+							DrawLineTo2D.current.OnDragMoveBegin (1, gesture.Position, My2DFingerGestureType.My2DOneTap);
 
-							DrawLineTo2D.current.OnDragMoveBegin (1, gesture.Position, BrareNia.My2DFingerGestureType.My2DLongPress);
+							DrawLineTo2D.current.OnDragMoveBegin (1, gesture.Position, My2DFingerGestureType.My2DLongPress);
 							DrawLineTo2D.current.setCurDrawLine2DObj (UICamera.lastHit.collider.gameObject, DrawLineTo2D.current.lastTapPos);
 							DrawRoomScript.drawRoomScript.ontapGObj = UICamera.lastHit.collider.gameObject;
 							DrawLineTo2D.current.setGroupObjsColor (DrawLineTo2D.current.currentDrawLine2DProductObj, Color.white);
@@ -800,7 +799,7 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 							lastDraw2DProductObjGreen ();
 							isDoreturn = false;
 							ShareMethods.shareMethods.AddLogStrMessage ("OnLongPress Window");	
-							DrawLineTo2D.current.OnDragMoveBegin (1, gesture.Position, BrareNia.My2DFingerGestureType.My2DLongPress);
+							DrawLineTo2D.current.OnDragMoveBegin (1, gesture.Position, My2DFingerGestureType.My2DLongPress);
 							lastDraw2DProductObj = UICamera.lastHit.collider.gameObject;
 							CHouse3D.cHouse3D.currentChooseProduct = UICamera.lastHit.collider.gameObject;
 							if (CHouse3D.cHouse3D.currentChooseProduct != null) {
@@ -835,7 +834,7 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 							lastDraw2DProductObjGreen ();
 							isDoreturn = false;
 							ShareMethods.shareMethods.AddLogStrMessage ("OnLongPress Door");	
-							DrawLineTo2D.current.OnDragMoveBegin (1, gesture.Position, BrareNia.My2DFingerGestureType.My2DLongPress);
+							DrawLineTo2D.current.OnDragMoveBegin (1, gesture.Position, My2DFingerGestureType.My2DLongPress);
 							lastDraw2DProductObj = UICamera.lastHit.collider.gameObject;
 							CHouse3D.cHouse3D.currentChooseProduct = UICamera.lastHit.collider.gameObject;
 							if (CHouse3D.cHouse3D.currentChooseProduct != null) {
@@ -868,7 +867,7 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 							lastDraw2DProductObjGreen ();
 							isDoreturn = false;
 							ShareMethods.shareMethods.AddLogStrMessage ("OnLongPress Hole");	
-							DrawLineTo2D.current.OnDragMoveBegin (1, gesture.Position, BrareNia.My2DFingerGestureType.My2DLongPress);
+							DrawLineTo2D.current.OnDragMoveBegin (1, gesture.Position, My2DFingerGestureType.My2DLongPress);
 							lastDraw2DProductObj = UICamera.lastHit.collider.gameObject;
 							CHouse3D.cHouse3D.currentChooseProduct = UICamera.lastHit.collider.gameObject;
 							if (CHouse3D.cHouse3D.currentChooseProduct != null) {
@@ -1869,9 +1868,9 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 			List<RoomPointDto> ponitList=new List<RoomPointDto>();
 			if(room!=null&&room.PointGUIDList!=null&&room.PointGUIDList.Count>0)
 			{
-				foreach(string guid in room.PointGUIDList)
+				foreach(string pointGUID in room.PointGUIDList)
 				{
-					RoomPointDto getPonit=ShareMethods.GetPointDataByGUID(guid);
+					RoomPointDto getPonit=ShareMethods.GetPointDataByGUID(pointGUID);
 					ponitList.Add(getPonit);
 					
 				}

@@ -103,6 +103,7 @@ public enum ProduceSortList
     defaultKouBan = 22390,
     defaultGuiZaoNiShangPin = 22260,
     defaultGuiZaoNiSuCai = 22270,
+    defaultDingDi,//ID unknown; only the editor's drag preview compares it
 }
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Pathfinding.Serialization.JsonFx;
 using LitJson;
 
 public partial class CHouse3D : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Evrivio.Lantavia.Share;
 
 
 public partial class ShareMethods : MonoBehaviour {

@@ -24,7 +24,7 @@ public class TBOrbit : MonoBehaviour
     /// <summary>World units per pixel of two-finger drag.</summary>
     public float panningSensitivity = 0.01f;
 
-    float idealDistance = 10f;
+    public float idealDistance = 10f;
     Vector3 idealPanOffset = Vector3.zero;
     float pitch;
 
