@@ -39,11 +39,12 @@ public class CDataBaseLocal
 	#region Products
 
 	/// <summary>
-	/// A product with its models, their textures and shader groups; null when there is no such product.
+	/// A product with its models, their textures and shader groups; a blank product when there is
+	/// no such product (a room without a ceiling or floor texture asks for one).
 	/// </summary>
 	public Products fnGetReleaseData( string strID )
 	{
-		return ReadProducts( "WHERE p.ID = @p0", strID ).FirstOrDefault();
+		return ReadProducts( "WHERE p.ID = @p0", strID ).FirstOrDefault() ?? new Products();
 	}
 
 	public List<Products> fnGetProductReleaseDataByProductIDs( List<string> productIDs )
@@ -89,9 +90,14 @@ public class CDataBaseLocal
 
 	/// <summary>
 	/// IDs of the category with this name and of all its sub categories, joined with ','.
+	/// The scene's first start asks before the host has set the catalogue: then there are none.
 	/// </summary>
 	public string fnGetCategorysOnName( string name )
 	{
+		if ( connection.DataSource == string.Empty )
+		{
+			return string.Empty;
+		}
 		List<string> ids = Column( "WITH RECURSIVE Sub(ID) AS (SELECT ID FROM ProductCategories WHERE Name = @p0 " +
 			"UNION SELECT c.ID FROM ProductCategories c JOIN Sub ON c.ParentID = Sub.ID) SELECT ID FROM Sub", name );
 		return string.Join( ",", ids.ToArray() );

@@ -48,12 +48,13 @@ public class MathD
     }
 
     /// <summary>
-    /// Direction of the line from start to end, in degrees counter-clockwise from +x, 0 to 360.
+    /// Direction from end back to start, in degrees counter-clockwise from +x, 0 to 360: a plan
+    /// line placed at start and turned by this angle + 180 runs along +x towards end.
     /// </summary>
     public float anglefromLine(Vector2 start, Vector2 end)
     {
         // Degrees in [0, 360): callers test ranges such as 135..315 and add 180 for the back side.
-        float angle = (float)(Math.Atan2(end.y - start.y, end.x - start.x) * 180.0 / Math.PI);
+        float angle = (float)(Math.Atan2(start.y - end.y, start.x - end.x) * 180.0 / Math.PI);
         if (angle < 0)
         {
             angle += 360f;

@@ -11,11 +11,14 @@ public class RoomWallDto
 {
     /// <summary>
     /// A new wall has empty lists and blank side textures, so callers can add to them at once.
+    /// A blank side still has the normal 800_800 tile size, which the 3D wall mesh reads.
     /// </summary>
     public RoomWallDto()
     {
         WallMeshATex = new MyTextureDto();
         WallMeshBTex = new MyTextureDto();
+        WallMeshATex.TexSize = "800_800";
+        WallMeshBTex.TexSize = "800_800";
     }
 
     /// <summary>
