@@ -295,8 +295,9 @@ public partial class ShareMethods : MonoBehaviour {
     {
         GameObject res = null;
 
-        // Walls are looked up among the children of a different parent when ProviderVersion is 2.
-        // Otherwise GlobalObject.lines is used. The child name must equal the wall gUID exactly.
+        // With ProviderVersion 2 the accurate-draw walls are looked up first; GlobalObject.lines
+        // (which also holds a dragged rectangle room's walls) comes next. The child name must
+        // equal the wall gUID exactly.
         if (currentProgramData.ProviderVersion == 2)
         {
             if (res == null)
@@ -318,7 +319,7 @@ public partial class ShareMethods : MonoBehaviour {
                 }
             }
         }
-        else
+        if (res == null)
         {
             if (GlobalObject.lines != null)
             {
