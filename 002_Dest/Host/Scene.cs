@@ -23,8 +23,8 @@ public static class Scene
         gestureObjects.Clear();
         placeholders = Add("Placeholders", null);
 
-        // 2D: an orthographic UI camera one unit to the pixel; the plan hangs below it and is panned
-        // (houseParent) and zoomed (houseAnParent) as a whole.
+        // 2D: an orthographic UI camera one unit to the pixel; the plan (HouseAnchor, which is also
+        // DrawRoomScript's houseParent) hangs below it and is panned and zoomed as a whole.
         GameObject uiRoot = Add("UI Root", null);
         Camera camera2D = Add("Camera2D", uiRoot, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
         camera2D.orthographic = true;
@@ -239,7 +239,7 @@ public static class Scene
 
         // DrawRoomScript: the plan's parents, cameras and its point, wall and floor prefabs.
         DrawRoomScript drawRoomScript = houseAnchor.AddComponent<DrawRoomScript>();
-        drawRoomScript.houseParent = houseParent;
+        drawRoomScript.houseParent = houseAnchor;
         drawRoomScript.houseAnParent = houseAnParent.transform;
         drawRoomScript.floors = floors;
         drawRoomScript.cam = camera2D;

@@ -127,7 +127,8 @@ public class DownloadManage : MonoBehaviour
 			{
 				IntelligenceIsPut.current.isZhiNengBaiFang = false ;
 			}
-			if(DrawRoomScript.drawRoomScript.loadScene && dontDownloadList.Count == 0 && waitingLoadList.Count == 0 && loadingList.Count == 0 && callbackList.Count == 0)
+			// A house load whose products are all in is first reported by DrawRoomScript.Update (_HouseLoadingComplete).
+			if(DrawRoomScript.drawRoomScript.loadScene && !(DrawRoomScript.drawRoomScript.beginLoad && DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0) && dontDownloadList.Count == 0 && waitingLoadList.Count == 0 && loadingList.Count == 0 && callbackList.Count == 0)
 			{
 				if(IntelligenceIsPut.current.isZhiNengBaiFang){
 					IntelligenceIsPut.current.isZhiNengBaiFang = false ;
