@@ -287,10 +287,6 @@ namespace Dest.Tests
                 h.Send("fnSaveProgramDataSuccess");
                 Assert.Equal(new[] { "_ModifyRecordMessageIOS 0" }, h.Send("fnClickHomepageLeave3D"));
 
-                // The house stored by the host gets its number.
-                h.Send("fnReloadRoomData 12");
-                Assert.Equal(12, h.House.id);
-
                 // The host's room type and style pick the floor of the current room (0, 0: the default).
                 Assert.Equal(new[] { "_IsShowNoopsuchePutButton 1_0_0" }, h.Send("fnEnterDecoModifyfloor"));
                 Assert.Same(GlobalObject.defWallMat.mainTexture, Children(GlobalObject.flools).Single().GetComponent<Renderer>().material.mainTexture);
@@ -313,6 +309,33 @@ namespace Dest.Tests
 
                 h.Send("fnSetHouseOwnerRequestID owner-9", "fnClearHouseOwnerRequestID", "fnClearCurrentProgramData x");
                 Assert.Equal("", h.House.HouseOwnerRequestID);
+            }
+        }
+
+        /// <summary>
+        /// A house the host stored gets its number, and the pictures of the customer's room their
+        /// addresses from the catalogue.
+        /// </summary>
+        [Fact]
+        public void ReloadRoomData_NumbersTheHouseAndRefreshesTheRoomsPictures()
+        {
+            using (Harness h = new Harness())
+            {
+                h.Start();
+                h.Send("fnSetDataBase " + h.Catalogue, "fnCreateOneRoomByType 1_0");
+                string saved = Argument(h.Send("fnModifySaveDataBase"), "_HouseSaveToDataBase");
+                JsonData json = JsonMapper.ToObject(saved);
+                string room = (string)json["RoomList"][0]["gUID"];
+                string picture = (string)json["solutionTextures"][0]["gUID"];
+                h.Sql("INSERT INTO D3ProductScreenshotRelationship (gUID, downLoadUrl, SmallImageUrl, RoomGUID, Type) VALUES (@p0, 'http://127.0.0.1/p.png', 'http://127.0.0.1/p_s.png', @p1, 2)", picture, room);
+                PlayU3DData customer = new PlayU3DData { houseLayoutSolutionData = saved, ProviderVersion = 2, IsFromC = 1, RoomGUID = room };
+                h.Send("fnLoadLevel0", "fnLoadProgectList " + JsonMapper.ToJson(customer));
+
+                h.Send("fnReloadRoomData 12");
+
+                Assert.Equal(12, h.House.id);
+                D3ProductScreenshotRelationshipDto shot = h.House.solutionTextures.Single();
+                Assert.Equal(new object[] { "http://127.0.0.1/p.png", "http://127.0.0.1/p_s.png", 2 }, new object[] { shot.downLoadUrl, shot.SmallImageUrl, shot.Type });
             }
         }
 
