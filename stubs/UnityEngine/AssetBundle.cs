@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.AssetBundle, AssetBundleCreateRequest and AsyncOperation. Unity's bundle
 // format can't be read here: the main asset is a blank placeholder, a Texture2D when the bytes are an image,
-// else an empty GameObject (an asset, out of the scene) named after the bundle.
+// else a product model (an asset, out of the scene) named after the bundle, with the parts the code looks up.
 using System;
 
 namespace UnityEngine
@@ -45,9 +45,32 @@ namespace UnityEngine
             {
                 GameObject placeholder = new GameObject(bundle.name);
                 Player.MakePrefab(placeholder);
+                ModelParts(placeholder);
                 bundle.mainAssetValue = placeholder;
             }
             return new AssetBundleCreateRequest(bundle);
+        }
+
+        /// <summary>
+        /// The parts a product model of the catalogue has below its root: the model, and in it the
+        /// hidden box ("Furniture_XNT") that taps hit, a unit cube standing on the origin.
+        /// </summary>
+        static void ModelParts(GameObject root)
+        {
+            GameObject model = new GameObject("Model");
+            model.transform.parent = root.transform;
+            GameObject box = new GameObject("Furniture_XNT");
+            box.transform.parent = model.transform;
+            box.tag = "Furniture";
+            Mesh mesh = box.AddComponent<MeshFilter>().mesh;
+            Vector3[] corners = new Vector3[8];
+            for (int i = 0; i < 8; i++)
+                corners[i] = new Vector3((i & 1) - 0.5f, (i >> 1) & 1, ((i >> 2) & 1) - 0.5f);
+            mesh.vertices = corners;
+            mesh.triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 };
+            mesh.RecalculateBounds();
+            box.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+            box.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
         }
 
         /// <summary>With true, the loaded assets go too.</summary>
