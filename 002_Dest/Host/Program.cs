@@ -62,7 +62,7 @@ public static class Program
     }
 
     /// <summary>
-    /// One input line: skipped when blank or a comment, else a touch or a host message.
+    /// One input line: skipped when blank or a comment, else a wait, a touch or a host message.
     /// </summary>
     public static void Line(string line)
     {
@@ -76,7 +76,12 @@ public static class Program
         string argument = space < 0 ? string.Empty : line.Substring(space + 1);
         try
         {
-            if (!Touch.Send(word, argument))
+            if (word == "wait")
+            {
+                // The app is left alone: frames run for that many seconds.
+                Player.RunUntilIdle((int)(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture) / Time.deltaTime), () => false);
+            }
+            else if (!Touch.Send(word, argument))
             {
                 Send(word, argument);
             }
