@@ -16,8 +16,9 @@ namespace Dest.Tests
     /// <summary>
     /// The floor-plan picture, the price and purchase lists, the downloads, the operation log and
     /// the selection reports, run through the start on a house of a living room: a wall paint on two
-    /// walls, an oak floor, a door, a window, two sofas in the room and a tea table before the door,
-    /// each product with a plan image and an encrypted model served from 127.0.0.1.
+    /// walls, an oak floor, a door and an opening in the front wall, a window, two sofas in the room
+    /// and a tea table before the front wall, each product with a plan image and an encrypted model
+    /// served from 127.0.0.1.
     /// </summary>
     public class ReportsTests
     {
@@ -100,6 +101,7 @@ namespace Dest.Tests
             new object[] { 201, "白色乳胶漆", 1, 621, 50.0, 1 },
             new object[] { 301, "实木门", 30, 631, 1500.0, 1 },
             new object[] { 302, "铝合金窗", 31, 632, 800.0, 0 },
+            new object[] { 303, "垭口", 32, 633, 500.0, 1 },
             new object[] { 401, "橡木地板", 40, 641, 200.0, 1 },
             new object[] { 501, "三人沙发", 20, 601, 1200.0, 1 },
             new object[] { 502, "茶几", 20, 602, 350.0, 1 },
@@ -111,7 +113,7 @@ namespace Dest.Tests
         /// </summary>
         static void Catalogue(Harness h, Served served)
         {
-            h.Sql("INSERT INTO ProductCategories (ID, Name, ParentID, proSort) VALUES (20, '沙发', 0, NULL), (30, '门', 0, 2335), (31, '窗', 0, 6020), (40, '地板', 0, 2380)");
+            h.Sql("INSERT INTO ProductCategories (ID, Name, ParentID, proSort) VALUES (20, '沙发', 0, NULL), (30, '门', 0, 2335), (31, '窗', 0, 6020), (32, '垭口', 0, 7375), (40, '地板', 0, 2380)");
             foreach (object[] p in products)
             {
                 h.Sql("INSERT INTO Products (ID, Name, CategoryID, CanUseIn3D, CanSell, DefaultPriceID, DefaultFinallyPrice, AreaSizeSquareMeters, SmallImageURL) VALUES (@p0, @p1, @p2, 1, @p5, @p3, @p4, @p6, @p7)",
@@ -134,7 +136,7 @@ namespace Dest.Tests
 
         static byte[] Png()
         {
-            return new Texture2D(4, 2, TextureFormat.RGBA32, false).EncodeToPNG();
+            return new Texture2D(64, 32, TextureFormat.RGB24, false).EncodeToPNG();
         }
 
         /// <summary>
@@ -154,10 +156,10 @@ namespace Dest.Tests
 
         /// <summary>
         /// The living room: the template room saved by the client, given its finishes, openings and
-        /// products, and loaded from the host. change alters the house before it is loaded; printed
-        /// gets what the load printed.
+        /// products, and loaded from the host (by a customer when isFromC is 1). change alters the
+        /// house before it is loaded; printed gets what the load printed.
         /// </summary>
-        static HouseLayoutSolutionDto LoadHouse(Harness h, Action<HouseLayoutSolutionDto> change = null, List<string> printed = null)
+        static HouseLayoutSolutionDto LoadHouse(Harness h, Action<HouseLayoutSolutionDto> change = null, List<string> printed = null, int isFromC = 0)
         {
             h.Send("fnSetDataBase " + h.Catalogue, "fnCreateOneRoomByType 1_0");
             HouseLayoutSolutionDto house = JsonMapper.ToObject<HouseLayoutSolutionDto>(Arg(h.Send("fnModifySaveDataBase"), "_HouseSaveToDataBase"));
@@ -171,6 +173,7 @@ namespace Dest.Tests
                 house.WallList[i].WallmeshBTextureID = "201";
             }
             house.WallList[0].WallDoorList.Add(new RoomWallDoorDto { gUID = Guid.NewGuid().ToString(), wallGUID = house.WallList[0].gUID, distanceFromStart = 100, originalSize = "900_100_2100", realSize = "900_100_2100", FlipStatus = "0_0", doorProductID = "301" });
+            house.WallList[0].WallHoleList.Add(new RoomWallHoleDto { gUID = Guid.NewGuid().ToString(), wallGUID = house.WallList[0].gUID, distanceFromStart = 400, originalSize = "900_100_2100", realSize = "900_100_2100", FlipStatus = "0_0", doorProductID = "303" });
             house.WallList[1].WallWindowList.Add(new RoomWallWindowDto { gUID = Guid.NewGuid().ToString(), wallGUID = house.WallList[1].gUID, distanceFromStart = 100, originalSize = "1200_100_1500", realSize = "1200_100_1500", FlipStatus = "0_0", marginFloor = 90, doorProductID = "302" });
             Product(house, "501", "601", 1000, "-100_-100");
             Product(house, "501", "601", 1000, "100_100");
@@ -179,7 +182,7 @@ namespace Dest.Tests
             {
                 change(house);
             }
-            PlayU3DData play = new PlayU3DData { houseLayoutSolutionData = JsonMapper.ToJson(house), houseLayoutSolutionID = 7, ProviderVersion = 2 };
+            PlayU3DData play = new PlayU3DData { houseLayoutSolutionData = JsonMapper.ToJson(house), houseLayoutSolutionID = 7, ProviderVersion = 2, IsFromC = isFromC, RoomGUID = room.gUID };
             List<string> loaded = h.Send("fnLoadProgectList " + JsonMapper.ToJson(play));
             if (printed != null)
             {
@@ -288,16 +291,17 @@ namespace Dest.Tests
                 RoomData room = Assert.Single(print.RoomList);
                 Assert.Equal("客厅", room.Name);
                 Dictionary<int, ProductDtos> rows = room.ProductsList.ToDictionary(p => p.productID);
-                Assert.Equal(new[] { 501, 502, 301, 201, 302, 401 }, room.ProductsList.Select(p => p.productID));
+                Assert.Equal(new[] { 501, 502, 301, 303, 201, 302, 401 }, room.ProductsList.Select(p => p.productID));
                 // Two sofas at the sale price of their price ID, not the 1000 stored in the house.
                 Assert.Equal(2, rows[501].count);
                 Assert.Equal(999.0, rows[501].price);
                 Assert.Equal(1998.0, rows[501].amount);
                 Assert.Equal(299.0, rows[502].price);
                 Assert.Equal(1500.0, rows[301].price);
-                // The paint covers two 5 m walls 2.8 m high less the door and the window: 24.31 m2,
-                // 3 packages of 10 m2.
-                Assert.Equal(24310000.0, rows[201].area, 0);
+                Assert.Equal(500.0, rows[303].price);
+                // The paint covers two 5 m walls 2.8 m high less the door, the opening and the window:
+                // 22.42 m2, 3 packages of 10 m2.
+                Assert.Equal(22420000.0, rows[201].area, 0);
                 Assert.Equal(3, rows[201].count);
                 Assert.Equal(1, rows[201].isWucai);
                 Assert.Equal(25.0, rows[401].area, 2);
@@ -305,14 +309,14 @@ namespace Dest.Tests
                 Assert.Equal("三人沙发", rows[501].name);
 
                 BuyProductsData buy = JsonMapper.ToObject<BuyProductsData>(Arg(h.Send("fnGetBuyProductsData"), "_BuyProductsData"));
-                Assert.Equal(new[] { "501", "502", "301", "201", "401" }, buy.onlineList.Select(p => p.productID));
+                Assert.Equal(new[] { "501", "502", "301", "303", "201", "401" }, buy.onlineList.Select(p => p.productID));
                 Assert.Empty(buy.lineList);
                 BuyProduct sofa = buy.onlineList[0];
                 Assert.Equal(new[] { "灰色", "布艺" }, sofa.priceOption);
                 Assert.Equal(served.Url + "s501.png", sofa.imageurl);
                 Assert.Equal(2, sofa.count);
 
-                string article = "{\"AllFurnitureGUIDList\":[\"401\",\"501\",\"501\",\"502\",\"201\",\"201\",\"301\",\"201\",\"201\",\"302\"]}";
+                string article = "{\"AllFurnitureGUIDList\":[\"401\",\"501\",\"501\",\"502\",\"201\",\"201\",\"301\",\"303\",\"201\",\"201\",\"302\"]}";
                 Assert.Equal(article, Arg(h.Send("fnRenderingMoneyArticle 0"), "_RenderingAllArticle"));
                 Assert.Equal(article, Arg(h.Send("fnRenderingMoneyArticleTotalPrice 0"), "_RenderingAllArticleTotalPrice"));
                 Assert.Equal("1", Arg(h.Send("fnOpenRenderingInform 0"), "_InformCurrentHaveSomeRoom"));
@@ -342,8 +346,8 @@ namespace Dest.Tests
                 Assert.False(rows.ContainsKey(901));
                 Assert.Equal(300.0, rows[502].price);
                 Assert.False(rows[902].IfShowPrice);
-                // Without the window the paint covers 26.11 m2.
-                Assert.Equal(26110000.0, rows[201].area, 0);
+                // Without the window the paint covers 24.22 m2.
+                Assert.Equal(24220000.0, rows[201].area, 0);
 
                 BuyProductsData buy = JsonMapper.ToObject<BuyProductsData>(Arg(h.Send("fnGetBuyProductsData"), "_BuyProductsData"));
                 Assert.DoesNotContain("902", buy.onlineList.Select(p => p.productID));
@@ -359,7 +363,7 @@ namespace Dest.Tests
             using (Served served = new Served())
             {
                 HouseLayoutSolutionDto house;
-                string cache;
+                string copy = Path.Combine(Path.GetTempPath(), "Dest.Tests", Guid.NewGuid().ToString("N"));
                 using (Harness h = new Harness())
                 {
                     h.Start();
@@ -368,15 +372,15 @@ namespace Dest.Tests
                     house = LoadHouse(h, null, loaded);
                     List<string> printed = h.Send("fnGo3D");
 
-                    // Two doors and windows, three products: each counted to the host once drawn.
-                    Assert.Equal(new[] { "5_0", "5_1", "5_2", "5_3", "5_4", "5_5" }, Args(loaded, "_returnDownloadNum2D"));
-                    Assert.Equal(new[] { "5_0", "5_1", "5_2", "5_3" }, Args(printed, "_returnDownloadNum3D").Take(4));
+                    // A door, an opening, a window and three products: each counted to the host once drawn.
+                    Assert.Equal(new[] { "6_0", "6_1", "6_2", "6_3", "6_4", "6_5", "6_6" }, Args(loaded, "_returnDownloadNum2D"));
+                    Assert.Equal(new[] { "6_0", "6_1", "6_2", "6_3" }, Args(printed, "_returnDownloadNum3D").Take(4));
                     Assert.Contains("_finishLoad3D ", printed);
                     foreach (string file in served.Files.Keys)
                     {
                         Assert.Equal(1, served.Requests(file));
                     }
-                    cache = Path.Combine(h.DataFolder, "Furnitures");
+                    string cache = Path.Combine(h.DataFolder, "Furnitures");
                     Assert.Equal(served.Files["p501.png"], File.ReadAllBytes(Path.Combine(cache, "501", "p501.png")));
                     Assert.Equal(served.Files["m501.unity3d"], File.ReadAllBytes(Path.Combine(cache, "501", "m501.unity3d")));
                     Assert.IsType<Texture2D>(ShareMethods.shareMethods.textureAssetDic[served.Url + "p501.png"]);
@@ -385,14 +389,13 @@ namespace Dest.Tests
                     Assert.Equal(new Vector3(-1f, 0f, -1f), sofa.transform.position);
                     Assert.NotNull(sofa.GetComponentInChildren<FurnitureInfo3D>());
                     Assert.NotNull(h.Find(house.WallList[0].WallDoorList[0].gUID + "_3D"));
-                    CopyFolder(cache, Path.Combine(Path.GetTempPath(), "Dest.Tests", "cache16"));
+                    CopyFolder(cache, copy);
                 }
                 // A new session reads the cache; only the model cut short there is fetched again.
                 using (Harness h = new Harness())
                 {
                     h.Start();
                     Catalogue(h, served);
-                    string copy = Path.Combine(Path.GetTempPath(), "Dest.Tests", "cache16");
                     CopyFolder(copy, Path.Combine(h.DataFolder, "Furnitures"));
                     Directory.Delete(copy, true);
                     File.WriteAllBytes(Path.Combine(h.DataFolder, "Furnitures", "502", "m502.unity3d"), new byte[5]);
@@ -419,7 +422,7 @@ namespace Dest.Tests
         }
 
         [Fact]
-        public void Downloads_RetryAFailedFile_AndGiveUpOnOneOfTheWrongSizeAfterFourTries()
+        public void Downloads_RetryAFailedFile_GiveUpOnOneOfTheWrongSize_AndKeepTheTextureOfTheQualityChosen()
         {
             using (Served served = new Served())
             using (Harness h = new Harness())
@@ -428,6 +431,11 @@ namespace Dest.Tests
                 Catalogue(h, served);
                 served.FailFirst["p502.png"] = 2;
                 h.Sql("UPDATE ProductModels SET U3DFileResourceSize = 99 WHERE ProductID = 302");
+                // The sofa's make-up, large and small: the host asks for low quality.
+                h.Sql("INSERT INTO ProductModelTextures (ID, ModelID, ImageU3DUrl, smallImageU3DUrl) VALUES (50111, 5011, @p0, @p1)", served.Url + "k501.png", served.Url + "k501s.png");
+                served.Files["k501.png"] = Png();
+                served.Files["k501s.png"] = Png();
+                h.Send("fnSetTextureQuality Low_U3DGet");
                 HouseLayoutSolutionDto house = LoadHouse(h);
                 Assert.Equal(3, served.Requests("p502.png"));
                 Assert.True(File.Exists(Path.Combine(h.DataFolder, "Furnitures", "502", "p502.png")));
@@ -440,6 +448,9 @@ namespace Dest.Tests
                 Assert.Null(h.Find(house.WallList[1].WallWindowList[0].gUID + "_3D"));
                 Assert.NotNull(h.Find(house.WallList[0].WallDoorList[0].gUID + "_3D"));
                 Assert.Contains("_finishLoad3D ", printed);
+                Assert.True(File.Exists(Path.Combine(h.DataFolder, "Furnitures", "501", "k501.png")));
+                Assert.True(ShareMethods.shareMethods.textureAssetDic.ContainsKey(served.Url + "k501s.png"));
+                Assert.False(ShareMethods.shareMethods.textureAssetDic.ContainsKey(served.Url + "k501.png"));
             }
         }
 
@@ -524,6 +535,8 @@ namespace Dest.Tests
                 Assert.Equal("301", doorPicked.paramsAry.productID);
                 Assert.Equal(900f, doorPicked.paramsAry.width);
                 Assert.Equal(2100f, doorPicked.paramsAry.height);
+                string hole = house.WallList[0].WallHoleList[0].gUID;
+                Assert.Equal("303", JsonMapper.ToObject<ChangeType>(Arg(h.Send(Touch("doubletap", hole, false)), "_WindowAndDoorChickMessage2D")).paramsAry.productID);
                 ChangeType windowPicked = JsonMapper.ToObject<ChangeType>(Arg(h.Send(Touch("longpress", window, false)), "_WindowAndDoorChickMessage2D"));
                 Assert.Equal("302", windowPicked.paramsAry.productID);
                 Assert.Equal(900f, windowPicked.paramsAry.margin);
@@ -535,8 +548,34 @@ namespace Dest.Tests
                 Assert.Equal("502", product.RoomProduct.productID);
                 ChangeType door3D = JsonMapper.ToObject<ChangeType>(Arg(h.Send(Touch("longpress", door + "_3D", true)), "_WindowAndDoorChickMessage3D"));
                 Assert.Equal("301", door3D.paramsAry.productID);
-                // The front wall left of the door: its paint's tile size, no tile product.
-                Assert.Equal("800_800_1_", Arg(h.Send(Touch("doubletap", new Vector3(-1.5f, 1.4f, -2.5f), true)), "_CiZhuanViewMessageToiOS"));
+                ChangeType hole3D = JsonMapper.ToObject<ChangeType>(Arg(h.Send(Touch("doubletap", hole + "_3D", true)), "_HouseChickHoleMessage3D"));
+                Assert.Equal("ClickHoule", hole3D.methodType);
+                Assert.Equal("303", hole3D.paramsAry.productID);
+                // The front wall above the tea table: its paint's tile size, no tile product.
+                Assert.Equal("800_800_1_", Arg(h.Send(Touch("doubletap", new Vector3(-0.5f, 2f, -2.5f), true)), "_CiZhuanViewMessageToiOS"));
+            }
+        }
+
+        [Fact]
+        public void Selection_ByACustomer_IsReportedOnASingleTap()
+        {
+            using (Served served = new Served())
+            using (Harness h = new Harness())
+            {
+                h.Start();
+                Catalogue(h, served);
+                HouseLayoutSolutionDto house = LoadHouse(h, null, null, 1);
+                Assert.Equal(1, h.House.CurUsePort);
+                string door = house.WallList[0].WallDoorList[0].gUID;
+
+                DoubleClickProduct product = JsonMapper.ToObject<DoubleClickProduct>(Arg(h.Send(Touch("tap", house.RoomProductDtoList[0].gUID, false)), "_HouseChickMessage2D"));
+                Assert.Equal(house.RoomProductDtoList[0].gUID, product.RoomProduct.gUID);
+                Assert.Equal("301", JsonMapper.ToObject<ChangeType>(Arg(h.Send(Touch("tap", door, false)), "_WindowAndDoorChickMessage2D")).paramsAry.productID);
+                Assert.Null(Arg(h.Send(Touch("doubletap", house.RoomProductDtoList[0].gUID, false)), "_HouseChickMessage2D"));
+
+                h.Send("fnGo3D");
+                product = JsonMapper.ToObject<DoubleClickProduct>(Arg(h.Send(Touch("tap", house.RoomProductDtoList[2].gUID + "_3D", true)), "_HouseChickMessage3D"));
+                Assert.Equal("502", product.RoomProduct.productID);
             }
         }
 
