@@ -56,7 +56,9 @@ public static class Scene
         GameObject cameraRoam = Add("CameraRoam", null, typeof(Camera));
         cameraRoam.SetActive(false);
         GameObject taiYang = Add("TaiYang", house3D);
-        Add("Sun", taiYang, typeof(MeshFilter), typeof(MeshRenderer));
+        // The sun's body: a double tap on it opens the sun's settings. It shows while lights are set.
+        Add("taiyang", taiYang, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider)).tag = "MyLightTag";
+        taiYang.SetActive(false);
         GameObject quanJing = Add("QuanJing", house3D);
         quanJing.SetActive(false);
 
@@ -95,6 +97,11 @@ public static class Scene
         TBOrbit orbit = camera3DObj.AddComponent<TBOrbit>();
         orbit.target = target3D.transform;
         camera3DObj.AddComponent<DragRecognizer>();
+        // Two fingers pan the orbit camera, a pinch moves it nearer or farther.
+        DragRecognizer pan = camera3DObj.AddComponent<DragRecognizer>();
+        pan.EventMessageName = "OnDoubleDrag";
+        pan.RequiredFingerCount = 2;
+        camera3DObj.AddComponent<PinchRecognizer>();
 
         // The gestures: on the house anchor for 2D, on CHouse3D (off until 3D) for 3D.
         Recognizers(houseAnchor, true);
@@ -112,7 +119,7 @@ public static class Scene
         globalObject._points = points;
         globalObject._flools = floors;
         globalObject._taiYang = taiYang;
-        globalObject._furniturePanel = Add("FurniturePanel", houseAnchor);
+        globalObject._furniturePanel = Add("FurniturePanel", house3D);
         globalObject._BoDaXianParent_2D = Add("BoDaXianParent_2D", houseAnchor);
         globalObject._wall_choosestate = Add("wall_choosestate", lines, typeof(UISprite));
         globalObject._wallChooseState = Add("ChooesWallState", lines, typeof(UISprite));
@@ -136,6 +143,9 @@ public static class Scene
         // The light range is the disc a dragged light must stay over; the panorama camera is dragged.
         globalObject._lightRange = Add("LightRange", house3D, typeof(BoxCollider));
         globalObject._lightRange.tag = "LightRange";
+        // It lies on the floor: its x and y scale span the room.
+        globalObject._lightRange.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
+        globalObject._lightRange.GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.02f);
         globalObject._lightRange.SetActive(false);
         globalObject._quanJingXiangJi = Add("QuanJingXiangJi", house3D, typeof(BoxCollider));
         globalObject._quanJingXiangJi.tag = "QuanJingXiangJi";
@@ -146,7 +156,9 @@ public static class Scene
         }
         foreach (string name in new[] { "_sheDeng1", "_sheDeng2", "_sheDeng3", "_sheDeng4", "_sheDeng5", "_sheDeng6", "_sheDeng7", "_mianGuang", "_qiuGuang" })
         {
-            GameObject light = Prefab(name.Substring(1), typeof(Light), typeof(BoxCollider));
+            GameObject light = Prefab(name.Substring(1), typeof(Light));
+            // The lamp's body, which taps hit: the light is its parent.
+            Add("Lamp", light, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider)).tag = "MyLightTag";
             typeof(GlobalObject).GetField(name).SetValue(globalObject, light);
         }
         globalObject._ChuangHuObj = Plan2DPrefab("ChuangHuObj", "ChuangHu");
@@ -159,6 +171,11 @@ public static class Scene
         {
             typeof(GlobalObject).GetField(name).SetValue(globalObject, Prefab(name.Substring(1), typeof(MeshFilter), typeof(MeshRenderer)));
         }
+        // A skirting or crown moulding strip is tapped through its box.
+        globalObject._tijiaoxian.AddComponent<BoxCollider>();
+        // A row of the model face count list: the model's name and its number of triangles.
+        Add("NameLabel", globalObject._faceMeshItemObj, typeof(UILabel));
+        Add("NumberLabel", globalObject._faceMeshItemObj, typeof(UILabel));
         Fill(globalObject);
 
         // CHouse2D: the 2D product and loading boxes, each a root with a sprite child.

@@ -270,11 +270,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         GameObject obj3D = ShareMethods.GetProduct3DGObj(live.gUID);
         if (live.DeleteStatus != 1 && (obj3D == null || isRebuild))
         {
-            // Built again as the 3D view builds it when entered.
+            // Built again as the 3D view builds it when entered. The old model goes at once: the
+            // download callback may come within this frame and must not find it.
             if (obj3D != null)
             {
                 obj3D.transform.parent = null;
-                Destroy(obj3D);
+                DestroyImmediate(obj3D);
             }
             Products proDto = CSencesController.Instance.fnGetProducts(live.productID);
             StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn3D(live, proDto));

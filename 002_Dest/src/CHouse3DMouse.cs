@@ -352,6 +352,9 @@ public partial class CHouse3D : MonoBehaviour
     }
     private void closeSetLight()
     {
+        // Once the 3D view has settled again, DownloadManage tells the host (_CloseSetLightEnd).
+        isCloseSetLightGo3D = true;
+        DrawRoomScript.drawRoomScript.loadScene = true;
         if (!isSetQuanJingCamera)
         {
             CHouse3D.isShowHideWallSwitch = false;

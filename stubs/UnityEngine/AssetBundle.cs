@@ -1,6 +1,8 @@
 // Stand-in for Unity's UnityEngine.AssetBundle, AssetBundleCreateRequest and AsyncOperation. Unity's bundle
 // format can't be read here: the main asset is a blank placeholder, a Texture2D when the bytes are an image,
-// else an empty GameObject (an asset, out of the scene) named after the bundle.
+// else a GameObject (an asset, out of the scene) named after the bundle, shaped as the client's model bundles
+// are: the root, its model node and the model's virtual body "XNT" (tagged Furniture), a unit box with renderer
+// and box collider.
 using System;
 
 namespace UnityEngine
@@ -45,9 +47,29 @@ namespace UnityEngine
             {
                 GameObject placeholder = new GameObject(bundle.name);
                 Player.MakePrefab(placeholder);
+                GameObject model = new GameObject("Model");
+                model.transform.parent = placeholder.transform;
+                GameObject body = new GameObject("Model_XNT");
+                body.transform.parent = model.transform;
+                body.tag = "Furniture";
+                body.AddComponent<MeshFilter>().mesh = UnitBox();
+                body.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+                body.AddComponent<BoxCollider>();
                 bundle.mainAssetValue = placeholder;
             }
             return new AssetBundleCreateRequest(bundle);
+        }
+
+        /// <summary>A box of one unit standing on its origin.</summary>
+        static Mesh UnitBox()
+        {
+            Vector3[] corners = new Vector3[8];
+            for (int i = 0; i < 8; i++)
+                corners[i] = new Vector3((i & 1) - 0.5f, (i >> 1) & 1, ((i >> 2) & 1) - 0.5f);
+            Mesh mesh = new Mesh();
+            mesh.vertices = corners;
+            mesh.triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 };
+            return mesh;
         }
 
         /// <summary>With true, the loaded assets go too.</summary>

@@ -368,7 +368,11 @@ namespace UnityEngine
                 else if (child.failed)
                     End(c, true);
                 else
+                {
+                    // As in Unity, a coroutine that has already ended is passed at once.
                     c.waitFor = null;
+                    Step(c);
+                }
             }
         }
 
