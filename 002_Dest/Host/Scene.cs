@@ -26,10 +26,14 @@ public static class Scene
         // 2D: an orthographic UI camera one unit to the pixel; the plan hangs below it and is panned
         // (houseParent) and zoomed (houseAnParent) as a whole.
         GameObject uiRoot = Add("UI Root", null);
+        // Far behind the 3D house, so that rays from the 3D camera never meet the plan.
+        uiRoot.transform.position = new Vector3(0f, 0f, -100000f);
         Camera camera2D = Add("Camera2D", uiRoot, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
         camera2D.orthographic = true;
         camera2D.orthographicSize = Screen.height / 2f;
-        camera2D.nearClipPlane = -1000f;
+        // Rays start at the near plane: a dragged product's ray reaches 50 units (the plan at 0, the
+        // background at 10; nothing of the plan lies nearer than -15).
+        camera2D.nearClipPlane = -20f;
         GameObject houseParent = Add("HouseParent", camera2D.gameObject);
         GameObject drawBG = Add("DrawBG", houseParent, typeof(UITexture), typeof(BoxCollider));
         drawBG.tag = "DrawBG";
@@ -112,7 +116,7 @@ public static class Scene
         globalObject._points = points;
         globalObject._flools = floors;
         globalObject._taiYang = taiYang;
-        globalObject._furniturePanel = Add("FurniturePanel", houseAnchor);
+        globalObject._furniturePanel = Add("FurniturePanel", house3D);
         globalObject._BoDaXianParent_2D = Add("BoDaXianParent_2D", houseAnchor);
         globalObject._wall_choosestate = Add("wall_choosestate", lines, typeof(UISprite));
         globalObject._wallChooseState = Add("ChooesWallState", lines, typeof(UISprite));
@@ -159,6 +163,8 @@ public static class Scene
         {
             typeof(GlobalObject).GetField(name).SetValue(globalObject, Prefab(name.Substring(1), typeof(MeshFilter), typeof(MeshRenderer)));
         }
+        // The strip prefab's box is sized by the code that makes a skirting of it (for taps).
+        globalObject._tijiaoxian.AddComponent<BoxCollider>().size = Vector3.zero;
         Fill(globalObject);
 
         // CHouse2D: the 2D product and loading boxes, each a root with a sprite child.
@@ -239,7 +245,9 @@ public static class Scene
 
         // DrawRoomScript: the plan's parents, cameras and its point, wall and floor prefabs.
         DrawRoomScript drawRoomScript = houseAnchor.AddComponent<DrawRoomScript>();
-        drawRoomScript.houseParent = houseParent;
+        // The plan's objects (walls, points, products) hang below the anchor: the code makes
+        // products under houseParent and looks them up below GlobalObject.houseAnchor.
+        drawRoomScript.houseParent = houseAnchor;
         drawRoomScript.houseAnParent = houseAnParent.transform;
         drawRoomScript.floors = floors;
         drawRoomScript.cam = camera2D;
