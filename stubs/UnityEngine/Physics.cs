@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Physics and RaycastHit: rays against the world box of every active,
-// enabled collider of the scene, nearest first, with the layer mask.
+// enabled collider of the scene (the front faces of a mesh collider's mesh), nearest first, with the
+// layer mask.
 using System;
 using System.Collections.Generic;
 
@@ -72,7 +73,8 @@ namespace UnityEngine
                     float distance;
                     if (collider == null || !collider.enabled || collider.destroyed || !collider.HasShape)
                         continue;
-                    if (Enter(ray, collider.bounds, out distance) && distance <= maxDistance)
+                    MeshCollider meshCollider = collider as MeshCollider;
+                    if ((meshCollider != null ? meshCollider.Hit(ray, out distance) : Enter(ray, collider.bounds, out distance)) && distance <= maxDistance)
                         hits.Add(new RaycastHit { colliderValue = collider, pointValue = ray.origin + ray.direction * distance, distanceValue = distance });
                 }
             }
@@ -81,7 +83,7 @@ namespace UnityEngine
         }
 
         /// <summary>Where the ray enters the box; a ray that starts inside does not hit it, as in Unity.</summary>
-        static bool Enter(Ray ray, Bounds box, out float distance)
+        internal static bool Enter(Ray ray, Bounds box, out float distance)
         {
             float[] origin = { ray.origin.x, ray.origin.y, ray.origin.z };
             float[] direction = { ray.direction.x, ray.direction.y, ray.direction.z };

@@ -11,12 +11,20 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        /// <summary>The material of this renderer only: the first read copies an assigned material, as in Unity.</summary>
+        /// <summary>
+        /// The material of this renderer only: the first read copies an assigned material, as in Unity;
+        /// a renderer without one gets a new default material.
+        /// </summary>
         public Material material
         {
             get
             {
-                if (materialValue != null && (object)materialValue != ownMaterial)
+                if (materialValue == null)
+                {
+                    materialValue = ownMaterial = new Material(Shader.Find("Diffuse"));
+                    ownMaterial.name = "Default-Material (Instance)";
+                }
+                else if ((object)materialValue != ownMaterial)
                 {
                     ownMaterial = (Material)materialValue.CloneAsset();
                     ownMaterial.name = materialValue.name + " (Instance)";
