@@ -1,0 +1,447 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+namespace Dest.Tests
+{
+    /// <summary>
+    /// Products and furnishing (jobs 21 to 26) through the start: a 500 by 500 room of the
+    /// template, products of a catalogue whose files a small server on 127.0.0.1 serves. Drag
+    /// messages carry positions as the native app sends them (origin top left), touches as the
+    /// start takes them (origin bottom left). In 3D the orbit camera stands inside the room.
+    /// </summary>
+    public class ProductsTests
+    {
+        [Fact]
+        public void PlaceProducts_In2DAndIn3D_MakesTheirDataAndObjects()
+        {
+            using (Files files = new Files())
+            using (Harness h = Room(files))
+            {
+                Assert.Contains("_DragProDontAddLocal false", Drop(h, "2D", "201", 512, 384));
+                Drop(h, "2D", "301", 500, 634);
+                Drop(h, "2D", "501", 262, 384);
+                Drop(h, "2D", "602", 512, 384);
+
+                RoomDto room = h.House.RoomList.Single();
+                RoomProductDto sofa = h.House.RoomProductDtoList.Single();
+                Assert.Equal(new[] { "201", "2010", "20100", "0_0", "2000_900_800", room.gUID },
+                    new[] { sofa.productID, sofa.ModelID, sofa.MakeupID, sofa.coordinate, sofa.realSize, sofa.RoomDtoGuid });
+                GameObject sofa2D = GlobalObject.houseAnchor.transform.Find(sofa.gUID).gameObject;
+                Assert.Equal("Furniture", sofa2D.tag);
+                Assert.Equal(sofa.gUID, sofa2D.GetComponent<FurnitureInfo3D>().myProGUID);
+                Assert.Equal(4, sofa2D.GetComponent<UITexture>().mainTexture.width);
+                RoomWallDto doorWall = h.House.WallList.Single(w => w.WallDoorList.Count > 0);
+                RoomWallDoorDto door = doorWall.WallDoorList.Single();
+                Assert.Equal(new object[] { "301", 262.0, "900_240_2100" }, new object[] { door.doorProductID, door.distanceFromStart, door.realSize });
+                Assert.Equal("Door", GlobalObject.houseAnchor.GetComponentsInChildren<FurnitureInfo3D>().Single(f => f.name == door.gUID).tag);
+                Assert.Equal("602", room.floorTextureID);
+
+                Go3D(h, 0f, 2f, 0f);
+                Drop(h, "3D", "202", 512, 600);
+
+                RoomProductDto table = h.House.RoomProductDtoList[1];
+                Assert.Equal(new[] { "202", room.gUID }, new[] { table.productID, table.RoomDtoGuid });
+                Assert.StartsWith("0_231.", table.coordinate);
+                foreach (RoomProductDto product in h.House.RoomProductDtoList)
+                {
+                    GameObject model = GameObject.Find(product.gUID + "_3D");
+                    Assert.Same(GlobalObject.furniturePanel.transform, model.transform.parent);
+                    Assert.Equal(product.gUID, model.GetComponentInChildren<FurnitureInfo3D>().myProGUID);
+                }
+                Assert.Equal(2.31f, GameObject.Find(table.gUID + "_3D").transform.position.z, 2);
+                // The door and the opening are cut into their walls; the floor wears the wooden floor's texture.
+                RoomWallDto holeWall = h.House.WallList.Single(w => w.WallHoleList.Count > 0);
+                Assert.Equal(new[] { 10, 10, 4 }, new[] { WallMesh(doorWall).vertices.Length, WallMesh(holeWall).vertices.Length,
+                    WallMesh(h.House.WallList.First(w => w != doorWall && w != holeWall)).vertices.Length });
+                Assert.Equal("501", holeWall.WallHoleList.Single().doorProductID);
+                Assert.NotNull(GameObject.Find(room.gUID + "_3DFloor").GetComponent<Renderer>().material.mainTexture);
+            }
+        }
+
+        [Theory]
+        [InlineData("2D", "999", 512, 384, "_fnDragProDataError ")]          // not in the catalogue
+        [InlineData("2D", "301", 512, 384, "_DragProDontAddLocal true")]     // a door on the floor
+        [InlineData("2D", "201", 100, 100, "_DragProDontAddLocal true")]     // a sofa beside the plan
+        [InlineData("3D", "601", 512, 384, "_DragProDontAddLocal true")]     // floor tiles on a wall
+        public void ADropNothingTakes_IsReportedAndAddsNothing(string view, string id, int x, int y, string reply)
+        {
+            using (Files files = new Files())
+            using (Harness h = Room(files))
+            {
+                if (view == "3D")
+                {
+                    Go3D(h, 0f, 2f, 0f);
+                }
+
+                Assert.Contains(reply, Drop(h, view, id, x, y));
+                Assert.Empty(h.House.RoomProductDtoList);
+                Assert.All(h.House.WallList, w => Assert.Empty(w.WallDoorList));
+                Assert.Null(h.House.RoomList.Single().floorTextureID);
+            }
+        }
+
+        [Fact]
+        public void ChangeAProductIn2D_ByTheHostAndByTouch()
+        {
+            using (Files files = new Files())
+            using (Harness h = Room(files))
+            {
+                Drop(h, "2D", "201", 512, 384);
+                RoomProductDto sofa = h.House.RoomProductDtoList.Single();
+
+                Assert.Contains(h.Send("fnSelectDoubleClickFurGUIDToU3D " + sofa.gUID), l => l.StartsWith("_HouseChickMessage2D {\"RoomProduct\":{"));
+                Modify(h, "fnModifyProduce2D", "rotation_2DProduct", "\"angle\":90");
+                Modify(h, "fnModifyProduce2D", "sure_2DProduct", "\"length\":1500,\"width\":800,\"height\":700");
+                Modify(h, "fnModifyProduce2D", "mirror_2DProduct", "\"MirrorValue\":\"1\"");
+                Modify(h, "fnModifyProduce2D", "finetuning_2DProduct", "\"changeType\":\"left\"");
+                Assert.Equal(new object[] { 90.0, "1500_800_700", "1", "-5_0" }, new object[] { sofa.angle, sofa.realSize, sofa.FlipStatus, sofa.coordinate });
+
+                Modify(h, "fnModifyProduce2D", "copy_2DProduct", "");
+                RoomProductDto copy = h.House.RoomProductDtoList[1];
+                Assert.Equal(new object[] { "201", "145_0", "1500_800_700" }, new object[] { copy.productID, copy.coordinate, copy.realSize });
+
+                // The native app's own buttons act on the selected product.
+                h.Send("fnRotationProductFromCClient 45", "fnDeleteProductFromCClient");
+                Assert.Equal(new object[] { 45.0, 1 }, new object[] { sofa.angle, sofa.DeleteStatus });
+                Assert.False(GlobalObject.houseAnchor.transform.Find(sofa.gUID).gameObject.activeSelf);
+
+                // A tap selects the copy, a drag moves it. Dragged out of every room, the app is
+                // asked what to do; 1 puts the product back where the drag began.
+                h.Send("tap 657 384", "drag 657 384 627 414");
+                Assert.Equal("121_24", copy.coordinate);
+                Assert.Contains("_IsDeleteMoveOutsideTheRoom ", h.Send("tap 633 408", "drag 633 408 900 408"));
+                Assert.Equal("", copy.RoomDtoGuid);
+                h.Send("fnIsDeleteProduct 1");
+                Vector3 back = GlobalObject.houseAnchor.transform.Find(copy.gUID).localPosition;
+                Assert.Equal(new[] { 121f, 24f }, new[] { back.x, back.y });
+            }
+        }
+
+        [Fact]
+        public void ChangeAProductIn3D_AfterALongPress()
+        {
+            using (Files files = new Files())
+            using (Harness h = Room(files))
+            {
+                Drop(h, "2D", "602", 512, 384);
+                Drop(h, "2D", "201", 512, 384);
+                RoomProductDto sofa = h.House.RoomProductDtoList.Single();
+                Go3D(h, 20f, 2.4f, 0f);
+
+                Assert.Contains(h.Send("longpress 512 150"), l => l.StartsWith("_HouseChickMessage3D {\"RoomProduct\":{\"id\":null,\"gUID\":\"" + sofa.gUID));
+                Modify(h, "fnModifyProduce3D", "rotation_3DProduct", "\"angle\":90");
+                Modify(h, "fnModifyProduce3D", "mirror_3DProduct", "\"MirrorValue\":\"1\"");
+                Modify(h, "fnModifyProduce3D", "finetuning_3DProduct", "\"changeType\":\"up\"");
+                Assert.Equal(new object[] { 90.0, "1", "0_5" }, new object[] { sofa.angle, sofa.FlipStatus, sofa.coordinate });
+                GameObject model = GameObject.Find(sofa.gUID + "_3D");
+                Assert.Equal(new Vector3(0f, 0f, 0.05f), model.transform.position);
+
+                Modify(h, "fnModifyProduce3D", "copy_3DProduct", "");
+                RoomProductDto copy = h.House.RoomProductDtoList[1];
+                Assert.NotNull(GameObject.Find(copy.gUID + "_3D"));
+                Modify(h, "fnModifyProduce3D", "delete_3DProduct", "");
+                Assert.Equal(new[] { 1, 0 }, new[] { sofa.DeleteStatus, copy.DeleteStatus });
+                Assert.Null(GameObject.Find(sofa.gUID + "_3D"));
+            }
+        }
+
+        [Fact]
+        public void ReplaceAProductAndTheFloorAndCeilingMaterials_ForACustomer()
+        {
+            using (Files files = new Files())
+            using (Harness h = Room(files))
+            {
+                Drop(h, "2D", "602", 512, 384);
+                Drop(h, "2D", "201", 512, 384);
+                // The customer (C side) opens the design.
+                Dictionary<string, object> open = new Dictionary<string, object>
+                {
+                    { "houseLayoutSolutionData", JsonMapper.ToJson(h.House) }, { "houseLayoutSolutionID", 1 }, { "ProviderVersion", 2 },
+                    { "IsFromC", 1 }, { "RoomGUID", h.House.RoomList[0].gUID }, { "RoomType", 0 }, { "RoomStyle", 0 }, { "CurUserHouseLayout", 0 },
+                };
+                h.Send("fnLoadProgectList " + JsonMapper.ToJson(open), "fnGo3D");
+                RoomDto room = h.House.RoomList.Single();
+                RoomProductDto sofa = h.House.RoomProductDtoList.Single();
+                Look(20f, 2.4f, 0f);
+
+                h.Send("tap 512 150", "fnChangeProduct 202");
+                Assert.Equal(new[] { "202", "2020" }, new[] { sofa.productID, sofa.ModelID });
+                Assert.NotNull(GameObject.Find(sofa.gUID + "_3D"));
+
+                Assert.Contains(h.Send("tap 800 250"), l => l.StartsWith("_FloorWithMessage3D "));
+                h.Send("fnChangeProduct 601");
+                Assert.Equal("601", room.floorTextureID);
+
+                Look(-30f, 1f, 0f);
+                h.Send("tap 512 600", "fnChangeProduct 1301");
+                Renderer ceiling = GameObject.Find(room.gUID + "_3DCeil").GetComponent<Renderer>();
+                Assert.Equal("1301", room.ceilingTextureID);
+                Assert.NotNull(ceiling.material.mainTexture);
+
+                h.Send("fnDeleteFloorTopWallPaperWithProduct");
+                Assert.Equal("", room.ceilingTextureID);
+                Assert.Null(ceiling.material.mainTexture);
+            }
+        }
+
+        [Fact]
+        public void TileLayoutAndTextureQuality()
+        {
+            using (Files files = new Files())
+            using (Harness h = Room(files))
+            {
+                Drop(h, "2D", "602", 512, 384);
+                Go3D(h, 20f, 2.4f, 0f);
+                Drop(h, "3D", "40001", 512, 518);
+                RoomDto room = h.House.RoomList.Single();
+                Mesh floor = GameObject.Find(room.gUID + "_3DFloor").GetComponent<MeshFilter>().mesh;
+                Vector2[] uv = floor.uv;
+
+                Assert.Contains("_CiZhuanViewMessageToiOS 600_600_1_40001", h.Send("longpress 512 250"));
+                h.Send("CiZhuanGuiGe 1_400_400", "CiZhuanGuiGe 0_0.5_0", "CiZhuanGuiGe 2_45");
+                Assert.Equal(new object[] { "40001", "400_400", "0.5_0", 45.0 },
+                    new object[] { room.floorTextureID, room.FloorTex.TexSize, room.FloorTex.TexOffset, room.FloorTex.TexAngle });
+                Assert.NotEqual(uv, GameObject.Find(room.gUID + "_3DFloor").GetComponent<MeshFilter>().mesh.uv);
+
+                // iOSSet reloads the textures at the new quality; the same quality again changes nothing.
+                Assert.Equal(new[] { "_SetLoadingView 1", "_SetLoadingView 0" }, h.Send("fnSetTextureQuality Low_iOSSet"));
+                Assert.Empty(h.Send("fnSetTextureQuality Low_iOSSet", "fnSetTextureQuality High_U3DGet"));
+                Assert.Equal("High", ShareMethods.shareMethods.curTextureQuality);
+            }
+        }
+
+        [Fact]
+        public void ChangeMirrorAndDeleteDoorsAndWindows_In2DAndIn3D()
+        {
+            using (Files files = new Files())
+            using (Harness h = Room(files))
+            {
+                Drop(h, "2D", "602", 512, 384);
+                Drop(h, "2D", "301", 500, 634);
+                Drop(h, "2D", "401", 762, 384);
+                RoomWallDoorDto door = h.House.WallList.SelectMany(w => w.WallDoorList).Single();
+                RoomWallWindowDto window = h.House.WallList.SelectMany(w => w.WallWindowList).Single();
+
+                Assert.Contains(h.Send("longpress 500 134"), l => l.StartsWith("_WindowAndDoorChickMessage2D {\"methodType\":\"ClickWindow\",\"paramsAry\":{\"productID\":\"301\""));
+                Modify(h, "fnModifyDoorAndWindow2D", "sure_2DDoorAndWindow", "\"length\":240,\"width\":1000,\"height\":2000,\"margin\":0");
+                Modify(h, "fnModifyDoorAndWindow2D", "mirror_2DDoorAndWindow", "\"MirrorValue\":\"10\"");
+                h.Send("longpress 762 384");
+                Modify(h, "fnModifyDoorAndWindow2D", "delete_2DDoorAndWindow", "");
+                Assert.Equal(new object[] { "1000_240_2000", "10", 0, 1 }, new object[] { door.realSize, door.FlipStatus, door.DeleteStatus, window.DeleteStatus });
+
+                h.Send("fnGo3D");
+                RoomWallDto doorWall = h.House.WallList.Single(w => w.gUID == door.wallGUID);
+                Assert.Equal(10, WallMesh(doorWall).vertices.Length);
+                Assert.Equal(4, WallMesh(h.House.WallList.Single(w => w.gUID == window.wallGUID)).vertices.Length);
+
+                Look(0f, 1f, 180f);
+                Assert.Contains(h.Send("longpress 512 181"), l => l.StartsWith("_WindowAndDoorChickMessage3D "));
+                Modify(h, "fnModifyDoorAndWindow3D", "sure_3DDoorAndWindow", "\"length\":240,\"width\":800,\"height\":2000,\"margin\":0");
+                Assert.Equal("800_240_2000", door.realSize);
+                Modify(h, "fnModifyDoorAndWindow3D", "delete_3DDoorAndWindow", "");
+                Assert.Equal(1, door.DeleteStatus);
+                Assert.Equal(4, WallMesh(doorWall).vertices.Length);
+            }
+        }
+
+        [Fact]
+        public void SkirtingWaistlineAndFloorBorders()
+        {
+            using (Files files = new Files())
+            using (Harness h = Room(files))
+            {
+                Drop(h, "2D", "602", 512, 384);
+                Go3D(h, 0f, 2f, 0f);
+                // Skirting, wall paper, then a waistline on the wall ahead.
+                Drop(h, "3D", "901", 512, 384);
+                Drop(h, "3D", "701", 512, 384);
+                Drop(h, "3D", "1201", 512, 384);
+                RoomWallDto wall = h.House.WallList.Single(w => w.WallMeshATiJiaoXianID != null);
+                Assert.Equal(new object[] { "701", 10, 1 }, new object[] { wall.WallmeshATextureID, wall.WallMeshATiJiaoXianHeight, wall.YaoXianList.Count });
+                Assert.Single(GlobalObject.tijiaoxianParent.GetComponentsInChildren<MeshFilter>());
+
+                Assert.Contains("_HouseChickTiJiaoXianAndDingXian 901_100_tijiaoxian", h.Send("longpress 512 185"));
+                h.Send("fnChangeTiJiaoXianAndDingXian 150");
+                Assert.Equal(new[] { 15, 15 }, new[] { wall.WallMeshATiJiaoXianHeight, h.House.RoomList[0].tiJiaoXianHeight });
+                h.Send("longpress 512 185", "fnChangeTiJiaoXianAndDingXian Delete");
+                Assert.Equal("", wall.WallMeshATiJiaoXianID);
+
+                Assert.Contains(h.Send("longpress 512 325"), l => l.StartsWith("_YaoXianMessageToiOS "));
+                h.Send("fnSetYaoXianType 200_1200_1");
+                YaoXianDto waistline = wall.YaoXianList.Single();
+                Assert.Equal(new[] { 200.0, 1200.0 }, new[] { waistline.Width, waistline.MarginFloor });
+
+                // A floor border: dropped on the floor, then laid round the room or drawn by hand.
+                Assert.Contains("_CreateBoDaXianMessageToiOS ", Drop(h, "3D", "1101", 512, 600));
+                h.Send("AutoCreateBoDaXian 100_100");
+                List<BoDaXianDto> borders = h.House.RoomList[0].BoDaXianList;
+                Assert.Equal(new[] { 1, 100, 4 }, new[] { borders.Single().MyType, (int)borders[0].Width, borders[0].BoDaXianWalls.Count });
+                Assert.Equal(5, GlobalObject.boDaXianParent.transform.childCount);
+
+                h.Send("CreateBoDaXianByStr Hand", "tap 420 300");
+                Assert.Equal(new[] { "_HandBoDaXianComplete 0", "_BoDaXianMessageToiOS 2395.8333" }, h.Send("tap 604 300"));
+                h.Send("fnSetBoDaXianType 2000", "tap 604 460", "tap 420 460");
+                Assert.Contains("_HandBoDaXianComplete 1", h.Send("tap 431 311"));
+                Assert.Equal(new[] { 4, 0 }, new[] { borders[1].BoDaXianPoints.Count, borders[1].MyType });
+                Assert.Equal(10, GlobalObject.boDaXianParent.transform.childCount);
+
+                h.Send("CreateBoDaXianByStr Hand", "tap 420 300", "tap 604 300", "CSencesController.fnCancelHandBoDaXian");
+                Assert.Equal(2, borders.Count);
+                Assert.Equal(10, GlobalObject.boDaXianParent.transform.childCount);
+            }
+        }
+
+        /// <summary>
+        /// A harness with the catalogue of these tests, started, with a 500 by 500 room drawn.
+        /// </summary>
+        static Harness Room(Files files)
+        {
+            Harness h = new Harness();
+            string url = files.Url;
+            // Categories with the sort of their products.
+            int[][] categories = { new[] { 10, 9999 }, new[] { 11, 2335 }, new[] { 12, 6020 }, new[] { 13, 7375 }, new[] { 14, 2380 }, new[] { 15, 2340 },
+                new[] { 17, 7339 }, new[] { 19, 10000 }, new[] { 20, 11000 }, new[] { 21, 2330 }, new[] { 22, 10010 } };
+            foreach (int[] c in categories)
+            {
+                h.Sql("INSERT INTO ProductCategories (ID, Name, ParentID, proSort) VALUES (@p0, @p1, 0, @p2)", c[0], "c" + c[0], c[1]);
+            }
+            // Products with a model (ID times 10, its size) and the model's texture set; materials with their texture.
+            object[][] models = { new object[] { 201, 10, 2000, 900, 800 }, new object[] { 202, 10, 1200, 600, 450 }, new object[] { 301, 11, 900, 240, 2100 },
+                new object[] { 401, 12, 1500, 240, 1500 }, new object[] { 501, 13, 1000, 240, 2100 }, new object[] { 901, 17, 1000, 10, 100 } };
+            foreach (object[] m in models)
+            {
+                int id = (int)m[0];
+                h.Sql("INSERT INTO Products (ID, Name, CategoryID, CanUseIn3D) VALUES (@p0, @p1, @p2, 1)", id, "p" + id, m[1]);
+                h.Sql("INSERT INTO ProductModels (ID, ProductID, U3DFileUrl, PlanformUrl, Length, Weight, Height, ProductLength, ProductWeight, ProductHeight) " +
+                    "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p4, @p5, @p6)", id * 10, id, url + "model.u3d", url + "plan.png", m[2], m[3], m[4]);
+                h.Sql("INSERT INTO ProductModelTextures (ID, ModelID, ImageU3DUrl, smallImageU3DUrl) VALUES (@p0, @p1, @p2, @p3)", id * 100, id * 10, url + "tex.png", url + "small.png");
+            }
+            object[][] materials = { new object[] { 601, 14, 800 }, new object[] { 40001, 14, 800 }, new object[] { 602, 21, 900 }, new object[] { 701, 15, 600 },
+                new object[] { 1101, 19, 100 }, new object[] { 1201, 20, 100 }, new object[] { 1301, 22, 300 } };
+            foreach (object[] m in materials)
+            {
+                int id = (int)m[0];
+                h.Sql("INSERT INTO Products (ID, Name, CategoryID, CanUseIn3D, FloorTexturedownloadURL, FloorTextureWidth, FloorTextureHeight) " +
+                    "VALUES (@p0, @p1, @p2, 1, @p3, @p4, @p4)", id, "p" + id, m[1], url + "tex.png", m[2]);
+                h.Sql("INSERT INTO ProductModels (ID, ProductID, Length, Weight, Height) VALUES (@p0, @p1, @p2, @p2, 10)", id * 10, id, m[2]);
+            }
+            h.Start();
+            h.Send("fnSetDataBase " + h.Catalogue, "fnCreateOneRoomByType 1_0");
+            return h;
+        }
+
+        /// <summary>
+        /// Drags a product from the native app's list into the 2D plan or the 3D view.
+        /// </summary>
+        static List<string> Drop(Harness h, string view, string id, int x, int y)
+        {
+            return h.Send("fnDragProduce" + view + "Start " + id,
+                view == "2D" ? "fnMoveingProduce2D " + id + "_" + x + "_" + y : "fnMoveingProduce3D " + x + "_" + y,
+                "fnDragProduce" + view + "End " + id + "_" + x + "_" + y);
+        }
+
+        static List<string> Modify(Harness h, string message, string methodType, string parameters)
+        {
+            return h.Send(message + " {\"methodType\":\"" + methodType + "\",\"paramsAry\":{" + parameters + "}}");
+        }
+
+        /// <summary>
+        /// Goes to 3D and turns the orbit camera about its target (1.4 above the room's middle).
+        /// </summary>
+        static void Go3D(Harness h, float pitch, float distance, float yaw)
+        {
+            h.Send("fnGo3D");
+            Look(pitch, distance, yaw);
+        }
+
+        /// <summary>
+        /// Turns the orbit camera about its target as a user would.
+        /// </summary>
+        static void Look(float pitch, float distance, float yaw)
+        {
+            TBOrbit orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
+            orbit.idealPitch = pitch;
+            orbit.idealDistance = distance;
+            orbit.idealYaw = yaw;
+            Player.Frame();
+        }
+
+        static Mesh WallMesh(RoomWallDto wall)
+        {
+            return ShareMethods.getWallObjectByGUID(wall.gUID).transform.Find("WallMesh_A").GetComponent<MeshFilter>().mesh;
+        }
+
+        /// <summary>
+        /// The catalogue's files on 127.0.0.1: the plan image, the textures, and a model bundle
+        /// encrypted as the downloads are.
+        /// </summary>
+        sealed class Files : IDisposable
+        {
+            public readonly string Url;
+            readonly HttpListener listener = new HttpListener();
+            readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+
+            public Files()
+            {
+                byte[] png = new Texture2D(4, 4, TextureFormat.RGBA32, false).EncodeToPNG();
+                files["plan.png"] = png;
+                files["tex.png"] = png;
+                files["small.png"] = png;
+                byte[] key = new byte[32];
+                Encoding.UTF8.GetBytes(ShareMethods.key_3D).CopyTo(key, 0);
+                using (Aes aes = Aes.Create())
+                {
+                    aes.Key = key;
+                    files["model.u3d"] = aes.EncryptEcb(Encoding.UTF8.GetBytes("model"), PaddingMode.PKCS7);
+                }
+                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                Url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+                free.Stop();
+                listener.Prefixes.Add(Url);
+                listener.Start();
+                Task.Run(Serve);
+            }
+
+            async Task Serve()
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try
+                    {
+                        context = await listener.GetContextAsync();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                    byte[] body;
+                    if (files.TryGetValue(context.Request.Url.AbsolutePath.TrimStart('/'), out body))
+                    {
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                    }
+                    else
+                    {
+                        context.Response.StatusCode = 404;
+                    }
+                    context.Response.Close();
+                }
+            }
+
+            public void Dispose()
+            {
+                listener.Close();
+            }
+        }
+    }
+}
