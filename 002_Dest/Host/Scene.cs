@@ -24,12 +24,13 @@ public static class Scene
         placeholders = Add("Placeholders", null);
 
         // 2D: an orthographic UI camera one unit to the pixel; the plan hangs below it and is panned
-        // (houseParent) and zoomed (houseAnParent) as a whole.
+        // (houseParent) and zoomed (houseAnParent) as a whole. Its rays start 40 in front of the
+        // plan, so the short drop rays of dragged marks (50) still reach it.
         GameObject uiRoot = Add("UI Root", null);
         Camera camera2D = Add("Camera2D", uiRoot, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
         camera2D.orthographic = true;
         camera2D.orthographicSize = Screen.height / 2f;
-        camera2D.nearClipPlane = -1000f;
+        camera2D.nearClipPlane = -40f;
         GameObject houseParent = Add("HouseParent", camera2D.gameObject);
         GameObject drawBG = Add("DrawBG", houseParent, typeof(UITexture), typeof(BoxCollider));
         drawBG.tag = "DrawBG";
@@ -121,6 +122,15 @@ public static class Scene
         globalObject._facsimileTexture = Add("FacsimileTexture", houseAnchor, typeof(MeshFilter), typeof(MeshRenderer));
         globalObject._RotateFacsimile = Add("RotateFacsimile", houseAnchor, typeof(UISprite), typeof(BoxCollider));
         globalObject._RotateFacsimile.SetActive(false);
+        // The tracing image's scale bar, with its two drag points at the ends of its default length.
+        globalObject._bilichiObj = Add("bilichiObj", houseAnchor, typeof(MeshFilter), typeof(MeshRenderer));
+        globalObject._bilichiObj.SetActive(false);
+        globalObject._leftDragPointObj = Add("leftDragPoint", houseAnchor, typeof(UISprite), typeof(BoxCollider));
+        globalObject._leftDragPointObj.transform.localPosition = new Vector3(-171f, 0f, 0f);
+        globalObject._leftDragPointObj.SetActive(false);
+        globalObject._rightDragPointObj = Add("rightDragPoint", houseAnchor, typeof(UISprite), typeof(BoxCollider));
+        globalObject._rightDragPointObj.transform.localPosition = new Vector3(171f, 0f, 0f);
+        globalObject._rightDragPointObj.SetActive(false);
         Add("mapBG", uiRoot);
         Add("Title", uiRoot);
         Add("OverlapProductPoint", uiRoot);
@@ -209,6 +219,8 @@ public static class Scene
         {
             GameObject line = Add(name, accurateDraw2D, typeof(UITexture), typeof(BoxCollider));
             line.tag = "MarkingLine";
+            // The distance label of a floor mark's line: its first child, a sprite with the label.
+            Add("Label", Add("Sprite_B", line, typeof(UISprite)), typeof(UILabel));
             line.SetActive(false);
             typeof(AccurateDrawCreateGObj).GetField(name).SetValue(a, line);
         }
@@ -216,6 +228,7 @@ public static class Scene
         {
             GameObject line = Add(name, accurateDraw2D, typeof(UISprite), typeof(BoxCollider));
             line.tag = "DoubleFaceAttachmentMarkingLineTag";
+            Add("Label", line, typeof(UILabel));
             line.SetActive(false);
             typeof(AccurateDrawCreateGObj).GetField(name).SetValue(a, line);
         }

@@ -34,7 +34,7 @@ public class DrawHouseImage : MonoBehaviour {
 	/// 房屋标墙线绘制类型
 	/// CenterWall为中线墙,InteriorWall:为内墙,ExteriorWall:为外墙
 	/// </summary>
-	DrawRoomScript.WallMarkingLine wallMarkingLineType=DrawRoomScript.WallMarkingLine.CenterWall;
+	DrawRoomScript.WallMarkingLine wallMarkingLineType { get { return DrawRoomScript.drawRoomScript.wallMarkingLineType; } }
 	
 	
 	/// <summary>

@@ -815,12 +815,12 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             // Removes the snapshot of pre-conversion points taken at the start, leaving only the
             // engine-derived points.
-            ShareMethods.currentProgramData.PointList.Remove(p);
+            ShareMethods.currentProgramData.PointList.RemoveAll(item => item.gUID == p.gUID);
         }
         foreach (RoomWallDto w in oldRoomWallCloneList)
         {
             // Removes the snapshot of pre-conversion walls, so only the converted walls remain.
-            ShareMethods.currentProgramData.WallList.Remove(w);
+            ShareMethods.currentProgramData.WallList.RemoveAll(item => item.gUID == w.gUID);
         }
 
         //让精细化绘制重新加载我们的数据

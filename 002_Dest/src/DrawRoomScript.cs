@@ -241,7 +241,7 @@ public partial class DrawRoomScript : MonoBehaviour
 
     #region draw wall
 
-    WallMarkingLine wallMarkingLineType = WallMarkingLine.CenterWall;
+    public WallMarkingLine wallMarkingLineType = WallMarkingLine.CenterWall;
 
     string wallSize = "0";
     string BeiZhu = "输入备注";
