@@ -371,7 +371,8 @@ public static class Scene
         Add("closingfalngpoint", prefab, typeof(UISprite)).transform.localPosition = new Vector3(0f, -20f, 0f);
         GameObject beginPoint = Add("BeginPoint", leftPoint, typeof(UISprite), typeof(BoxCollider));
         beginPoint.tag = "2DBeginPoint";
-        beginPoint.transform.localPosition = new Vector3(0f, 0f, -1f);
+        // In front of the attachment's own collider, which a resize makes 5 deep.
+        beginPoint.transform.localPosition = new Vector3(0f, 0f, -5f);
         beginPoint.GetComponent<BoxCollider>().size = new Vector3(40f, 40f, 1f);
         return prefab;
     }
