@@ -101,6 +101,20 @@ namespace Dest.Tests
         }
 
         [Fact]
+        public void WallLength_InAccurateDrawTheOppositeWallFollows()
+        {
+            using (Harness h = Started())
+            {
+                h.Send(AccurateRoom);
+                Assert.Contains(h.Send("tap 312 534"), p => p.Contains("\"methodType\":\"ClickWall\"") && p.Contains("\"length\":3000.0"));
+
+                h.Send("fnModify2dWall {\"methodType\":\"sure_WallAndPoint\",\"paramsAry\":{\"length\":4000}}");
+
+                Assert.Equal(new float[] { 100, 150, 400, 400, 400, 150 }, WallLengths());
+            }
+        }
+
+        [Fact]
         public void WallLength_RefusedLengthsAndGrayWalls()
         {
             using (Harness h = Started())
