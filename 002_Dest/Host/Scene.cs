@@ -31,8 +31,8 @@ public static class Scene
         Camera camera2D = Add("Camera2D", uiRoot, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
         camera2D.orthographic = true;
         camera2D.orthographicSize = Screen.height / 2f;
-        // Rays start at the near plane: a dragged product's ray reaches 50 units (the plan at 0, the
-        // background at 10; nothing of the plan lies nearer than -15).
+        // Rays start at the near plane: a dragged product's or mark's ray reaches 50 units (the plan
+        // at 0, the background at 10; nothing of the plan lies nearer than -15).
         camera2D.nearClipPlane = -20f;
         GameObject houseParent = Add("HouseParent", camera2D.gameObject);
         GameObject drawBG = Add("DrawBG", houseParent, typeof(UITexture), typeof(BoxCollider));
@@ -132,6 +132,15 @@ public static class Scene
         globalObject._facsimileTexture = Add("FacsimileTexture", houseAnchor, typeof(MeshFilter), typeof(MeshRenderer));
         globalObject._RotateFacsimile = Add("RotateFacsimile", houseAnchor, typeof(UISprite), typeof(BoxCollider));
         globalObject._RotateFacsimile.SetActive(false);
+        // The tracing image's scale bar, with its two drag points at the ends of its default length.
+        globalObject._bilichiObj = Add("bilichiObj", houseAnchor, typeof(MeshFilter), typeof(MeshRenderer));
+        globalObject._bilichiObj.SetActive(false);
+        globalObject._leftDragPointObj = Add("leftDragPoint", houseAnchor, typeof(UISprite), typeof(BoxCollider));
+        globalObject._leftDragPointObj.transform.localPosition = new Vector3(-171f, 0f, 0f);
+        globalObject._leftDragPointObj.SetActive(false);
+        globalObject._rightDragPointObj = Add("rightDragPoint", houseAnchor, typeof(UISprite), typeof(BoxCollider));
+        globalObject._rightDragPointObj.transform.localPosition = new Vector3(171f, 0f, 0f);
+        globalObject._rightDragPointObj.SetActive(false);
         Add("mapBG", uiRoot);
         Add("Title", uiRoot);
         Add("OverlapProductPoint", uiRoot);
@@ -230,6 +239,8 @@ public static class Scene
         {
             GameObject line = Add(name, accurateDraw2D, typeof(UITexture), typeof(BoxCollider));
             line.tag = "MarkingLine";
+            // The distance label of a floor mark's line: its first child, a sprite with the label.
+            Add("Label", Add("Sprite_B", line, typeof(UISprite)), typeof(UILabel));
             line.SetActive(false);
             typeof(AccurateDrawCreateGObj).GetField(name).SetValue(a, line);
         }
@@ -237,6 +248,7 @@ public static class Scene
         {
             GameObject line = Add(name, accurateDraw2D, typeof(UISprite), typeof(BoxCollider));
             line.tag = "DoubleFaceAttachmentMarkingLineTag";
+            Add("Label", line, typeof(UILabel));
             line.SetActive(false);
             typeof(AccurateDrawCreateGObj).GetField(name).SetValue(a, line);
         }
@@ -381,7 +393,8 @@ public static class Scene
         Add("closingfalngpoint", prefab, typeof(UISprite)).transform.localPosition = new Vector3(0f, -20f, 0f);
         GameObject beginPoint = Add("BeginPoint", leftPoint, typeof(UISprite), typeof(BoxCollider));
         beginPoint.tag = "2DBeginPoint";
-        beginPoint.transform.localPosition = new Vector3(0f, 0f, -1f);
+        // In front of the attachment's own collider, which a resize makes 5 deep.
+        beginPoint.transform.localPosition = new Vector3(0f, 0f, -5f);
         beginPoint.GetComponent<BoxCollider>().size = new Vector3(40f, 40f, 1f);
         return prefab;
     }
