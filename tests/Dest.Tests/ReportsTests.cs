@@ -17,7 +17,7 @@ namespace Dest.Tests
     /// The floor-plan picture, the price and purchase lists, the downloads, the operation log and
     /// the selection reports, run through the start on a house of a living room: a wall paint on two
     /// walls, an oak floor, a door and an opening in the front wall, a window, two sofas in the room
-    /// and a tea table before the front wall, each product with a plan image and an encrypted model
+    /// and a tea table against the front wall, each product with a plan image and an encrypted model
     /// served from 127.0.0.1.
     /// </summary>
     public class ReportsTests
@@ -177,7 +177,9 @@ namespace Dest.Tests
             house.WallList[1].WallWindowList.Add(new RoomWallWindowDto { gUID = Guid.NewGuid().ToString(), wallGUID = house.WallList[1].gUID, distanceFromStart = 100, originalSize = "1200_100_1500", realSize = "1200_100_1500", FlipStatus = "0_0", marginFloor = 90, doorProductID = "302" });
             Product(house, "501", "601", 1000, "-100_-100");
             Product(house, "501", "601", 1000, "100_100");
-            Product(house, "502", "602", 300, "0_-320");
+            // The tea table's centre is in the room (3D loads only the room's products); its front
+            // sticks out through the front wall, where the 3D camera before the room can tap it.
+            Product(house, "502", "602", 300, "0_-220");
             if (change != null)
             {
                 change(house);
