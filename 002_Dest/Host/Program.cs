@@ -57,6 +57,8 @@ public static class Program
             output.WriteLine(method + " " + string.Join(" ", arguments));
         // The scene is loaded anew once the current line is done.
         Application.LoadLevelHandler = index => loadLevel = true;
+        // A downloaded bundle that is no image holds a product model.
+        AssetBundle.PlaceholderHandler = bytes => Scene.Model();
         Scene.Build();
         Settle();
     }

@@ -23,13 +23,16 @@ public static class Scene
         gestureObjects.Clear();
         placeholders = Add("Placeholders", null);
 
-        // 2D: an orthographic UI camera one unit to the pixel; the plan hangs below it and is panned
-        // (houseParent) and zoomed (houseAnParent) as a whole.
+        // 2D: an orthographic UI camera one unit to the pixel below the UI Root, which scales the
+        // screen to two world units high as NGUI's does; the plan hangs below it and is panned
+        // (houseParent) and zoomed (houseAnParent) as a whole. The root is far above the 3D house, so
+        // rays of one camera never meet the other's objects.
         GameObject uiRoot = Add("UI Root", null);
+        uiRoot.transform.position = new Vector3(0f, 100f, 0f);
         Camera camera2D = Add("Camera2D", uiRoot, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
         camera2D.orthographic = true;
-        camera2D.orthographicSize = Screen.height / 2f;
-        camera2D.nearClipPlane = -1000f;
+        camera2D.orthographicSize = 1f;
+        camera2D.nearClipPlane = -10f;
         GameObject houseParent = Add("HouseParent", camera2D.gameObject);
         GameObject drawBG = Add("DrawBG", houseParent, typeof(UITexture), typeof(BoxCollider));
         drawBG.tag = "DrawBG";
@@ -112,7 +115,7 @@ public static class Scene
         globalObject._points = points;
         globalObject._flools = floors;
         globalObject._taiYang = taiYang;
-        globalObject._furniturePanel = Add("FurniturePanel", houseAnchor);
+        globalObject._furniturePanel = Add("FurniturePanel", house3D);
         globalObject._BoDaXianParent_2D = Add("BoDaXianParent_2D", houseAnchor);
         globalObject._wall_choosestate = Add("wall_choosestate", lines, typeof(UISprite));
         globalObject._wallChooseState = Add("ChooesWallState", lines, typeof(UISprite));
@@ -239,7 +242,7 @@ public static class Scene
 
         // DrawRoomScript: the plan's parents, cameras and its point, wall and floor prefabs.
         DrawRoomScript drawRoomScript = houseAnchor.AddComponent<DrawRoomScript>();
-        drawRoomScript.houseParent = houseParent;
+        drawRoomScript.houseParent = houseAnchor;
         drawRoomScript.houseAnParent = houseAnParent.transform;
         drawRoomScript.floors = floors;
         drawRoomScript.cam = camera2D;
@@ -269,7 +272,42 @@ public static class Scene
         Fill(drawLineTo2D, "skin", "matGL", "matGreen");
         Fill(drawWallSizeInfo, "skin", "matGL", "matGreen");
 
+        // Scaled last, so its children keep a scale of one.
+        uiRoot.transform.localScale = Vector3.one * (2f / Screen.height);
         Player.RunPendingStarts();
+    }
+
+    /// <summary>
+    /// A product model as its bundle holds it: a node with the model's parts, here a unit cube, and
+    /// its bounding box "XNT" (the cube again, tagged as furniture) that the code finds the product by.
+    /// </summary>
+    public static GameObject Model()
+    {
+        GameObject model = Prefab("Model");
+        GameObject parts = Add("Parts", model);
+        Add("Mesh", parts, typeof(MeshFilter), typeof(MeshRenderer)).GetComponent<MeshFilter>().mesh = Cube();
+        GameObject box = Add("XNT", parts, typeof(MeshFilter), typeof(MeshRenderer));
+        box.GetComponent<MeshFilter>().mesh = Cube();
+        box.AddComponent<BoxCollider>();
+        box.tag = "Furniture";
+        return model;
+    }
+
+    /// <summary>
+    /// A unit cube standing on its origin, its faces turned outwards (clockwise seen from outside).
+    /// </summary>
+    static Mesh Cube()
+    {
+        Mesh mesh = new Mesh();
+        Vector3[] corners = new Vector3[8];
+        for (int i = 0; i < 8; i++)
+        {
+            corners[i] = new Vector3((i & 1) - 0.5f, (i >> 1) & 1, ((i >> 2) & 1) - 0.5f);
+        }
+        mesh.vertices = corners;
+        mesh.triangles = new[] { 0, 2, 3, 0, 3, 1, 4, 5, 7, 4, 7, 6, 0, 1, 5, 0, 5, 4, 2, 6, 7, 2, 7, 3, 0, 4, 6, 0, 6, 2, 1, 3, 7, 1, 7, 5 };
+        mesh.RecalculateNormals();
+        return mesh;
     }
 
     /// <summary>

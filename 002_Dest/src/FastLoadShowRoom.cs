@@ -552,6 +552,8 @@ public class FastLoadShowRoom : MonoBehaviour {
                 if (roomExistA != null && roomExistA.gUID.Length > 5 && roomExistA.gUID == room.gUID)
                 {
                     _wallDto.WallMeshATex = new MyTextureDto();
+                    // A blank side keeps the normal tile size, which the 3D wall mesh reads.
+                    _wallDto.WallMeshATex.TexSize = "800_800";
                     _wallDto.WallmeshATextureID = string.Empty;
 
                     _wallDto.WallMeshATiJiaoXianID = string.Empty;
@@ -603,6 +605,8 @@ public class FastLoadShowRoom : MonoBehaviour {
                 if (roomExistB != null && roomExistB.gUID.Length > 5 && roomExistB.gUID == room.gUID)
                 {
                     _wallDto.WallMeshBTex = new MyTextureDto();
+                    // A blank side keeps the normal tile size, which the 3D wall mesh reads.
+                    _wallDto.WallMeshBTex.TexSize = "800_800";
                     _wallDto.WallmeshBTextureID = string.Empty;
 
                     _wallDto.WallMeshBTiJiaoXianID = string.Empty;

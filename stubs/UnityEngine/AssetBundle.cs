@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.AssetBundle, AssetBundleCreateRequest and AsyncOperation. Unity's bundle
 // format can't be read here: the main asset is a blank placeholder, a Texture2D when the bytes are an image,
-// else an empty GameObject (an asset, out of the scene) named after the bundle.
+// else what the start's handler makes, or an empty GameObject (an asset, out of the scene) named after the
+// bundle.
 using System;
 
 namespace UnityEngine
@@ -32,6 +33,10 @@ namespace UnityEngine
 
         public Object mainAsset { get { return mainAssetValue; } }
 
+        /// <summary>Makes the main asset of a bundle that is no image, from its bytes (the start sets it,
+        /// as the bundles' content is the app's); without it, or when it gives null, an empty GameObject.</summary>
+        public static Func<byte[], Object> PlaceholderHandler;
+
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
         {
             if (binary == null || binary.Length == 0)
@@ -42,6 +47,8 @@ namespace UnityEngine
             if (texture.LoadImage(binary))
                 bundle.mainAssetValue = texture;
             else
+                bundle.mainAssetValue = PlaceholderHandler == null ? null : PlaceholderHandler(binary);
+            if (bundle.mainAssetValue == null)
             {
                 GameObject placeholder = new GameObject(bundle.name);
                 Player.MakePrefab(placeholder);

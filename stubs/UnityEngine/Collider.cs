@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.Collider, BoxCollider and MeshCollider: the world boxes that Physics
-// casts rays against.
+// Stand-in for Unity's UnityEngine.Collider, BoxCollider and MeshCollider: the world boxes and meshes
+// that Physics casts rays against.
 using System;
 
 namespace UnityEngine
@@ -35,7 +35,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Hit as the box of the mesh of its object.</summary>
+    /// <summary>Hit on the front faces of the mesh of its object, as Unity's rays do by default.</summary>
     public class MeshCollider : Collider
     {
         Mesh CurrentMesh
@@ -57,5 +57,44 @@ namespace UnityEngine
         }
 
         internal override bool HasShape { get { return CurrentMesh != null; } }
+
+        /// <summary>The nearest triangle the ray meets from its front (Unity's winding: clockwise seen
+        /// from the front); a mirrored object keeps its outward side.</summary>
+        internal bool Hit(Ray ray, out float distance)
+        {
+            distance = float.PositiveInfinity;
+            Mesh mesh = CurrentMesh;
+            Vector3[] local = mesh.vertices;
+            int[] triangles = mesh.triangles;
+            Vector3[] world = new Vector3[local.Length];
+            for (int i = 0; i < local.Length; i++)
+                world[i] = transform.TransformPoint(local[i]);
+            Vector3 o = transform.TransformPoint(Vector3.zero);
+            float handedness = Vector3.Dot(Vector3.Cross(transform.TransformPoint(Vector3.right) - o, transform.TransformPoint(Vector3.up) - o), transform.TransformPoint(Vector3.forward) - o) < 0f ? -1f : 1f;
+            for (int i = 0; i + 2 < triangles.Length; i += 3)
+            {
+                Vector3 a = world[triangles[i]], b = world[triangles[i + 1]], c = world[triangles[i + 2]];
+                Vector3 ab = b - a, ac = c - a;
+                if (Vector3.Dot(Vector3.Cross(ab, ac), ray.direction) * handedness >= 0f)
+                    continue;
+                // Moller-Trumbore.
+                Vector3 p = Vector3.Cross(ray.direction, ac);
+                float det = Vector3.Dot(ab, p);
+                if (Math.Abs(det) < 1e-12f)
+                    continue;
+                Vector3 t = ray.origin - a;
+                float u = Vector3.Dot(t, p) / det;
+                if (u < 0f || u > 1f)
+                    continue;
+                Vector3 q = Vector3.Cross(t, ab);
+                float v = Vector3.Dot(ray.direction, q) / det;
+                if (v < 0f || u + v > 1f)
+                    continue;
+                float d = Vector3.Dot(ac, q) / det;
+                if (d >= 0f && d < distance)
+                    distance = d;
+            }
+            return distance < float.PositiveInfinity;
+        }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.Physics and RaycastHit: rays against the world box of every active,
-// enabled collider of the scene, nearest first, with the layer mask.
+// Stand-in for Unity's UnityEngine.Physics and RaycastHit: rays against every active, enabled collider of
+// the scene (a box, or the front faces of a mesh), nearest first, with the layer mask.
 using System;
 using System.Collections.Generic;
 
@@ -72,7 +72,9 @@ namespace UnityEngine
                     float distance;
                     if (collider == null || !collider.enabled || collider.destroyed || !collider.HasShape)
                         continue;
-                    if (Enter(ray, collider.bounds, out distance) && distance <= maxDistance)
+                    MeshCollider meshCollider = collider as MeshCollider;
+                    bool hit = meshCollider != null ? meshCollider.Hit(ray, out distance) : Enter(ray, collider.bounds, out distance);
+                    if (hit && distance <= maxDistance)
                         hits.Add(new RaycastHit { colliderValue = collider, pointValue = ray.origin + ray.direction * distance, distanceValue = distance });
                 }
             }

@@ -43,6 +43,9 @@ namespace UnityEngine
         /// <summary>One frame: FixedUpdate, Update, coroutines, OnGUI, OnPostRender, end-of-frame coroutines, Destroy.</summary>
         public static void Frame()
         {
+            // What a host message or touch destroyed between frames is gone first: Unity ends the
+            // frame the message came in before the next one starts.
+            DestroyQueued();
             Time.frameCount++;
             Time.elapsed += Time.deltaTime;
             RunPendingStarts();
@@ -63,13 +66,18 @@ namespace UnityEngine
                 }
             }
             ResumeCoroutines(true);
+            DestroyQueued();
+            Input.EndFrame();
+        }
+
+        static void DestroyQueued()
+        {
             while (toDestroy.Count > 0)
             {
                 Object obj = toDestroy[0];
                 toDestroy.RemoveAt(0);
                 DestroyNow(obj);
             }
-            Input.EndFrame();
         }
 
         /// <summary>Runs frames (at least one, at most maxFrames) until done() is true or, without done, until

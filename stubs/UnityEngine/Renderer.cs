@@ -11,11 +11,17 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        /// <summary>The material of this renderer only: the first read copies an assigned material, as in Unity.</summary>
+        /// <summary>The material of this renderer only: the first read copies an assigned material, as in Unity;
+        /// a renderer with none gets a default one.</summary>
         public Material material
         {
             get
             {
+                if (materialValue == null)
+                {
+                    ownMaterial = materialValue = new Material(Shader.Find("Diffuse"));
+                    ownMaterial.name = "Default-Material (Instance)";
+                }
                 if (materialValue != null && (object)materialValue != ownMaterial)
                 {
                     ownMaterial = (Material)materialValue.CloneAsset();
