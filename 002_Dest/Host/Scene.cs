@@ -32,7 +32,7 @@ public static class Scene
         Camera camera2D = Add("Camera2D", uiRoot, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
         camera2D.orthographic = true;
         camera2D.orthographicSize = 1f;
-        camera2D.nearClipPlane = -10f;
+        camera2D.nearClipPlane = -2f;
         GameObject houseParent = Add("HouseParent", camera2D.gameObject);
         GameObject drawBG = Add("DrawBG", houseParent, typeof(UITexture), typeof(BoxCollider));
         drawBG.tag = "DrawBG";

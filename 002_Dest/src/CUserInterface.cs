@@ -3206,7 +3206,7 @@ public class CUserInterface: MonoBehaviour
             }
             else
             {
-                UnityCallAndroid("_ExitCeilingDrawFeedbackInformation", string.Empty);
+                UnityCallAndroid("_ExitCeilingDrawFeedbackInformation", jsonvalue);
             }
         }
     }
@@ -3243,7 +3243,7 @@ public class CUserInterface: MonoBehaviour
             }
             else
             {
-                UnityCallAndroid("_CheckQuickCopyIsInRoom", string.Empty);
+                UnityCallAndroid("_CheckQuickCopyIsInRoom", jsonvalue);
             }
         }
     }

@@ -65,7 +65,7 @@ public class DrawCeilingPartition : MonoBehaviour
 
     /// <summary>
     /// Opens or closes the drawing view: open, the 3D camera looks straight down orthographically
-    /// on the chosen room and cannot orbit, and switching between 2D and 3D is locked.
+    /// on the chosen room and cannot orbit; a double tap then chooses a partition.
     /// </summary>
     public void setCeilingOpenDrawState(bool isDraw)
     {
@@ -80,7 +80,6 @@ public class DrawCeilingPartition : MonoBehaviour
             if (wasDraw)
             {
                 GlobalObject.camera3D.orthographic = false;
-                CSencesController.Instance.IsLock2Dand3D = false;
                 ShareMethods.shareMethods.set3DCameraTBOrbitEnabled(true);
             }
             return;
@@ -88,7 +87,6 @@ public class DrawCeilingPartition : MonoBehaviour
         GlobalObject.camera3D.orthographic = true;
         GlobalObject.camera3D.GetComponent<TBOrbit>().idealYaw = 0;
         GlobalObject.camera3D.GetComponent<TBOrbit>().idealPitch = 90;
-        CSencesController.Instance.IsLock2Dand3D = true;
         ShareMethods.shareMethods.set3DCameraTBOrbitEnabled(false);
         RoomDto room = getCurrentRoom();
         List<Vector2> points = room != null ? ShareMethods.ReturnRoomPointDto(room.PointGUIDList) : new List<Vector2>();
