@@ -23,17 +23,16 @@ public static class Scene
         gestureObjects.Clear();
         placeholders = Add("Placeholders", null);
 
-        // 2D: an orthographic UI camera one unit to the pixel; the plan (HouseAnchor, which is also
-        // DrawRoomScript's houseParent) hangs below it and is panned and zoomed as a whole.
+        // 2D: an orthographic UI camera one unit to the pixel below the UI Root, which scales the
+        // screen to two world units high as NGUI's does; the plan hangs below it and is panned
+        // (houseParent) and zoomed (houseAnParent) as a whole. The root is far above the 3D house, so
+        // rays of one camera never meet the other's objects.
         GameObject uiRoot = Add("UI Root", null);
-        // Far behind the 3D house, so that rays from the 3D camera never meet the plan.
-        uiRoot.transform.position = new Vector3(0f, 0f, -100000f);
+        uiRoot.transform.position = new Vector3(0f, 100f, 0f);
         Camera camera2D = Add("Camera2D", uiRoot, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
         camera2D.orthographic = true;
-        camera2D.orthographicSize = Screen.height / 2f;
-        // Rays start at the near plane: a dragged product's or mark's ray reaches 50 units (the plan
-        // at 0, the background at 10; nothing of the plan lies nearer than -15).
-        camera2D.nearClipPlane = -20f;
+        camera2D.orthographicSize = 1f;
+        camera2D.nearClipPlane = -2f;
         GameObject houseParent = Add("HouseParent", camera2D.gameObject);
         GameObject drawBG = Add("DrawBG", houseParent, typeof(UITexture), typeof(BoxCollider));
         drawBG.tag = "DrawBG";
@@ -304,6 +303,8 @@ public static class Scene
         Fill(drawLineTo2D, "skin", "matGL", "matGreen");
         Fill(drawWallSizeInfo, "skin", "matGL", "matGreen");
 
+        // Scaled last, so its children keep a scale of one.
+        uiRoot.transform.localScale = Vector3.one * (2f / Screen.height);
         Player.RunPendingStarts();
     }
 
