@@ -232,10 +232,9 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 if (state == "show")
                 {
-                    // Walls are drawn as NGUI UITexture when ProviderVersion is 2, and as mesh
-                    // renderers otherwise. The matching component must exist, or GetComponent
-                    // returns null and the line throws.
-                    if (ShareMethods.currentProgramData.ProviderVersion == 2)
+                    // Accurate-draw walls are NGUI UITextures, the others (also a template or
+                    // rectangle room's walls in a ProviderVersion 2 house) mesh renderers.
+                    if (wallObj.GetComponent<UITexture>() != null)
                     {
                         wallObj.GetComponent<UITexture>().color = facsimileWallColor;
                     }
@@ -246,7 +245,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 }
                 else if (state == "hide")
                 {
-                    if (ShareMethods.currentProgramData.ProviderVersion == 2)
+                    if (wallObj.GetComponent<UITexture>() != null)
                     {
                         wallObj.GetComponent<UITexture>().color = defaultWallColor;
                     }

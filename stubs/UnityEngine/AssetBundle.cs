@@ -1,8 +1,8 @@
 // Stand-in for Unity's UnityEngine.AssetBundle, AssetBundleCreateRequest and AsyncOperation. Unity's bundle
 // format can't be read here: the main asset is a blank placeholder, a Texture2D when the bytes are an image,
 // else a GameObject (an asset, out of the scene) named after the bundle with the parts of a product model:
-// a child holding a textured unit box ("...01") and its box to hit ("..._XNT"); the root and the box to
-// hit are tagged Furniture.
+// a child holding a textured unit box ("...01") and its box to hit ("..._XNT"), both standing on the origin
+// as models stand on the floor; the root and the box to hit are tagged Furniture.
 using System;
 
 namespace UnityEngine
@@ -59,7 +59,7 @@ namespace UnityEngine
             return new AssetBundleCreateRequest(bundle);
         }
 
-        /// <summary>A unit box about the parent's origin, with a blank material.</summary>
+        /// <summary>A unit box standing on the parent's origin, with a blank material.</summary>
         static GameObject Box(string name, GameObject parent)
         {
             GameObject box = new GameObject(name);
@@ -67,7 +67,7 @@ namespace UnityEngine
             Mesh mesh = new Mesh();
             Vector3[] corners = new Vector3[8];
             for (int i = 0; i < 8; i++)
-                corners[i] = new Vector3((i & 1) - 0.5f, ((i >> 1) & 1) - 0.5f, ((i >> 2) & 1) - 0.5f);
+                corners[i] = new Vector3((i & 1) - 0.5f, (i >> 1) & 1, ((i >> 2) & 1) - 0.5f);
             mesh.vertices = corners;
             mesh.triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 };
             box.AddComponent<MeshFilter>().mesh = mesh;

@@ -26,17 +26,21 @@ namespace Dest.Tests
         /// <summary>
         /// A 500 by 500 room with a sofa and a chair, a window on its second wall and skirting on
         /// its first, loaded from the host in the point/wall form (1) or for accurate draw (2),
-        /// then built in 3D after the first lines. The catalogue serves the models as encrypted files.
+        /// then built in 3D after the first lines. The catalogue serves the models as encrypted files,
+        /// each with its make-up (one texture).
         /// </summary>
         static List<string> Go3D(Harness h, int version, params string[] first)
         {
             Directory.CreateDirectory(Path.Combine(h.DataFolder, "models"));
             h.Sql("INSERT INTO ProductCategories (ID, Name, ParentID, proSort) VALUES (20, '沙发', 0, 9999), (21, '窗', 0, 6020), (22, '踢脚线', 0, 7339)");
             h.Sql("INSERT INTO Products (ID, Name, CategoryID, CanUseIn3D) VALUES (201, '沙发', 20, 1), (202, '椅子', 20, 1), (203, '平开窗', 21, 1), (401, '踢脚线', 22, 1)");
+            string texture = "file://" + Path.Combine(h.DataFolder, "models", "tex.png");
+            File.WriteAllBytes(texture.Substring(7), new Texture2D(4, 4, TextureFormat.RGB24, false).EncodeToPNG());
             foreach (int id in new[] { 201, 202, 203 })
             {
                 h.Sql("INSERT INTO ProductModels (ID, ProductID, U3DFileUrl, U3DFileResourceSize, Length, Weight, Height, ProductLength, ProductWeight, ProductHeight) VALUES (@p0, @p1, @p2, 0, 1000, 500, 1000, 1000, 500, 1000)",
                     id + 100, id, "file://" + Model(h, id));
+                h.Sql("INSERT INTO ProductModelTextures (ID, ModelID, ImageU3DUrl, smallImageU3DUrl) VALUES (@p0, @p1, @p2, @p2)", id + 200, id + 100, texture);
             }
             int[][] points = { new[] { 250, -250 }, new[] { -250, -250 }, new[] { -250, 250 }, new[] { 250, 250 } };
             var walls = new List<object>();
@@ -65,8 +69,8 @@ namespace Dest.Tests
                 RoomList = new[] { new { gUID = Room, name = "客厅", PointGUIDList = Enumerable.Range(1, 4).Select(G).ToList(), WallGUIDList = Enumerable.Range(11, 4).Select(G).ToList(), RoomProductDtoGUIDList = new[] { G(31), G(32) }, ceilingTextureColor = "1_1_1" } },
                 RoomProductDtoList = new[]
                 {
-                    new { gUID = G(31), RoomDtoGuid = Room, productID = "201", categoryID = 20, ModelID = "301", MakeupID = "0", productPriceID = "0", coordinate = "-100_50", originalSize = "2000_900_800", realSize = "2000_900_800", angle = 0.0 },
-                    new { gUID = G(32), RoomDtoGuid = Room, productID = "202", categoryID = 20, ModelID = "302", MakeupID = "0", productPriceID = "0", coordinate = "120_-80", originalSize = "600_600_700", realSize = "600_600_700", angle = 90.0 },
+                    new { gUID = G(31), RoomDtoGuid = Room, productID = "201", categoryID = 20, ModelID = "301", MakeupID = "401", productPriceID = "0", coordinate = "-100_50", originalSize = "2000_900_800", realSize = "2000_900_800", angle = 0.0 },
+                    new { gUID = G(32), RoomDtoGuid = Room, productID = "202", categoryID = 20, ModelID = "302", MakeupID = "402", productPriceID = "0", coordinate = "120_-80", originalSize = "600_600_700", realSize = "600_600_700", angle = 90.0 },
                 },
             };
             PlayU3DData play = new PlayU3DData { houseLayoutSolutionID = 7, ProviderVersion = version, houseLayoutSolutionData = JsonMapper.ToJson(house) };
@@ -202,9 +206,10 @@ namespace Dest.Tests
                 Assert.Empty(h.Send("fnLock3D True", "tap 300 300"));
                 h.Send("fnLock3D False", "fnLockWallAndPoint true");
                 Assert.True(DrawRoomScript.drawRoomScript.lockWallAndPoint);
-                // The face count list: a row for each model, then the number of models and of triangles.
+                // The face count list: a row for each model, then the number of models and of triangles
+                // (each model a box of 12 and its hit box of 12).
                 Transform rows = GlobalObject.faceMeshParentObj.transform;
-                Assert.Equal(new[] { "3", "36" }, new[] { 2, 1 }.Select(i => rows.GetChild(rows.childCount - i).FindChild("NumberLabel").GetComponent<UILabel>().text));
+                Assert.Equal(new[] { "3", "72" }, new[] { 2, 1 }.Select(i => rows.GetChild(rows.childCount - i).FindChild("NumberLabel").GetComponent<UILabel>().text));
 
                 h.Send("fnCommonFromIOS Return_3D");
                 Assert.False(ShareMethods.is3D);

@@ -284,13 +284,17 @@ namespace Dest.Tests
             using (Harness h = Started())
             {
                 h.Send(AccurateRoom);
-                h.Send("tap 512 534", "fnGo3D");
+                // Close and level (a pinch, then a drag), the camera sees the far wall and the
+                // ceiling from inside: rays meet only the front faces of their meshes.
+                h.Send("tap 512 534", "fnGo3D", "pinch 512 384 1280", "drag 512 384 512 584");
                 // The host sends positions with the origin top left.
                 Vector3 onWall = GlobalObject.camera3D.WorldToScreenPoint(new Vector3(0, 1, 3));
                 string at = (int)onWall.x + "_" + (Screen.height - (int)onWall.y);
+                Vector3 onCeiling = GlobalObject.camera3D.WorldToScreenPoint(new Vector3(0, 2.8f, 2));
+                string up = (int)onCeiling.x + "_" + (Screen.height - (int)onCeiling.y);
 
                 List<string> printed = h.Send("fnMarkDragBegin {\"ID\":6,\"Name\":\"开关\",\"Length\":10,\"Width\":2,\"Height\":10,\"MarkType\":2}", "fnMarkDragUpDate " + at, "fnMarkDragEnd " + at,
-                    "fnMarkDragBegin {\"ID\":7,\"Name\":\"房梁\",\"Length\":300,\"Width\":30,\"Height\":40,\"MarkType\":2}", "fnMarkDragUpDate " + at, "fnMarkDragEnd " + at);
+                    "fnMarkDragBegin {\"ID\":7,\"Name\":\"房梁\",\"Length\":300,\"Width\":30,\"Height\":40,\"MarkType\":2}", "fnMarkDragUpDate " + up, "fnMarkDragEnd " + up);
 
                 Assert.Equal(2, printed.Count(p => p == "_DragMarkDontAddLocal false"));
                 BrareNia.Attachment.WallMark wallMark = Engine.Result.DataContext.GetWallMarks().Single();

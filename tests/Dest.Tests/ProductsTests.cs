@@ -177,7 +177,8 @@ namespace Dest.Tests
                 Assert.Equal(new[] { "202", "2020" }, new[] { sofa.productID, sofa.ModelID });
                 Assert.NotNull(GameObject.Find(sofa.gUID + "_3D"));
 
-                Assert.Contains(h.Send("tap 800 250"), l => l.StartsWith("_FloorWithMessage3D "));
+                // The floor beside the new product (which stands on it, 1.8 high).
+                Assert.Contains(h.Send("tap 900 150"), l => l.StartsWith("_FloorWithMessage3D "));
                 h.Send("fnChangeProduct 601");
                 Assert.Equal("601", room.floorTextureID);
 
