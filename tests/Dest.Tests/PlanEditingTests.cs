@@ -29,10 +29,13 @@ namespace Dest.Tests
             get { return AccurateDrawCreateGObj.current.drawingEnginee; }
         }
 
+        /// <summary>
+        /// The engine's wall lengths, to a thousandth: tapped points come through the UI Root's scale.
+        /// </summary>
         static List<float> WallLengths()
         {
             return Engine.Result.Rooms.SelectMany(r => r.GetWalls())
-                .Select(w => Vector3.Distance(w.StartingPoint.ToVector3(), w.EndingPoint.ToVector3())).ToList();
+                .Select(w => (float)System.Math.Round(Vector3.Distance(w.StartingPoint.ToVector3(), w.EndingPoint.ToVector3()), 3)).ToList();
         }
 
         static List<RoomWallDto> LiveWalls(Harness h)

@@ -117,12 +117,12 @@ namespace Dest.Tests
                 // A tap selects the copy, a drag moves it. Dragged out of every room, the app is
                 // asked what to do; 1 puts the product back where the drag began.
                 h.Send("tap 657 384", "drag 657 384 627 414");
-                Assert.Equal("121_24", copy.coordinate);
+                Assert.Equal(new[] { 121.0, 24.0 }, XY(copy.coordinate));
                 Assert.Contains("_IsDeleteMoveOutsideTheRoom ", h.Send("tap 633 408", "drag 633 408 900 408"));
                 Assert.Equal("", copy.RoomDtoGuid);
                 h.Send("fnIsDeleteProduct 1");
                 Vector3 back = GlobalObject.houseAnchor.transform.Find(copy.gUID).localPosition;
-                Assert.Equal(new[] { 121f, 24f }, new[] { back.x, back.y });
+                Assert.Equal(new[] { 121.0, 24.0 }, XY(back.x + "_" + back.y));
             }
         }
 
@@ -348,6 +348,15 @@ namespace Dest.Tests
             return h.Send("fnDragProduce" + view + "Start " + id,
                 view == "2D" ? "fnMoveingProduce2D " + id + "_" + x + "_" + y : "fnMoveingProduce3D " + x + "_" + y,
                 "fnDragProduce" + view + "End " + id + "_" + x + "_" + y);
+        }
+
+        /// <summary>
+        /// The x and y of an "x_y" plan position, to a thousandth: a position that went through the
+        /// UI Root's scale comes back with float noise.
+        /// </summary>
+        static double[] XY(string coordinate)
+        {
+            return coordinate.Split('_').Take(2).Select(c => System.Math.Round(double.Parse(c, System.Globalization.CultureInfo.InvariantCulture), 3)).ToArray();
         }
 
         static List<string> Modify(Harness h, string message, string methodType, string parameters)

@@ -214,16 +214,16 @@ namespace Dest.Tests
         }
 
         /// <summary>
-        /// A touch line at the screen point of the named object's collider centre, moved by dx.
+        /// A touch line at the screen point of the named object's collider centre, moved by dx pixels.
         /// </summary>
         static string Touch(string gesture, string name, bool in3D, float dx = 0f)
         {
-            return Touch(gesture, GameObject.Find(name).GetComponentInChildren<Collider>().bounds.center + new Vector3(dx, 0f, 0f), in3D);
+            return Touch(gesture, GameObject.Find(name).GetComponentInChildren<Collider>().bounds.center, in3D, dx);
         }
 
-        static string Touch(string gesture, Vector3 world, bool in3D)
+        static string Touch(string gesture, Vector3 world, bool in3D, float dx = 0f)
         {
-            Vector3 screen = (in3D ? GlobalObject.camera3D : GlobalObject.camera2D).WorldToScreenPoint(world);
+            Vector3 screen = (in3D ? GlobalObject.camera3D : GlobalObject.camera2D).WorldToScreenPoint(world) + new Vector3(dx, 0f, 0f);
             return gesture + " " + screen.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + screen.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
