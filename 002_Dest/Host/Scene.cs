@@ -33,7 +33,9 @@ public static class Scene
         camera2D.orthographic = true;
         camera2D.orthographicSize = 1f;
         camera2D.nearClipPlane = -2f;
-        GameObject houseParent = Add("HouseParent", camera2D.gameObject);
+        // The plan is the camera's sibling, as NGUI's panels are: the code turns the 2D camera's
+        // object off in 3D (a capture from 3D too) while the plan's scripts go on.
+        GameObject houseParent = Add("HouseParent", uiRoot);
         GameObject drawBG = Add("DrawBG", houseParent, typeof(UITexture), typeof(BoxCollider));
         drawBG.tag = "DrawBG";
         drawBG.transform.localPosition = new Vector3(0f, 0f, 10f);
