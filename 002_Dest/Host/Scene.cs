@@ -192,12 +192,13 @@ public static class Scene
         Add("NumberLabel", globalObject._faceMeshItemObj, typeof(UILabel));
         Fill(globalObject);
 
-        // CHouse2D: the 2D product and loading boxes, each a root with a sprite child.
+        // CHouse2D: the 2D and 3D loading boxes, each a root with one box child "Cube" (a double tap
+        // tells a loading box by it).
         cHouse2D.cHouse3D = cHouse3D;
         cHouse2D.ga2DBox = Prefab("ga2DBox", typeof(BoxCollider));
-        Add("Sprite", cHouse2D.ga2DBox, typeof(UITexture));
+        Add("Cube", cHouse2D.ga2DBox, typeof(MeshFilter), typeof(MeshRenderer));
         cHouse2D.gaLoadingBox = Prefab("gaLoadingBox", typeof(BoxCollider));
-        Add("Sprite", cHouse2D.gaLoadingBox, typeof(UISprite));
+        Add("Cube", cHouse2D.gaLoadingBox, typeof(MeshFilter), typeof(MeshRenderer));
         cHouse2D._2DTopImage = Prefab("_2DTopImage", typeof(UITexture));
         Fill(cHouse2D, "textMenTop", "textChuangTop", "textProductTop", "loading321");
 
@@ -212,7 +213,7 @@ public static class Scene
         cHouse3D.quanJingCameraObj = Add("QuanJingCamera", quanJing, typeof(Camera));
         Fill(cHouse3D, "scrollView", "uigrid", "gridPanel", "texturePanel", "screenshotItem", "testMenModel", "textChuangModel", "cTestQuanJing");
         dragObject.gaLoadingBoxWinAndDoor = Prefab("gaLoadingBoxWinAndDoor", typeof(BoxCollider));
-        Add("Sprite", dragObject.gaLoadingBoxWinAndDoor, typeof(UISprite));
+        Add("Cube", dragObject.gaLoadingBoxWinAndDoor, typeof(MeshFilter), typeof(MeshRenderer));
 
         // AccurateDrawCreateGObj: the accurate-draw plan pieces, their markers and the 3D marks.
         AccurateDrawCreateGObj a = accurateDrawCreateGObj;

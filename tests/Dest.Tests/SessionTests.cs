@@ -339,6 +339,39 @@ namespace Dest.Tests
             }
         }
 
+        /// <summary>
+        /// A product whose plan image is missing on the server stays a loading box; a double tap on
+        /// it asks the host, whose answer deletes it. With no box chosen the answer does nothing.
+        /// </summary>
+        [Fact]
+        public void DeleteLoadingBoxTo_DeletesTheBoxOfAProductThatFailedToLoad()
+        {
+            using (Harness h = new Harness())
+            using (Server server = new Server())
+            {
+                Open(h, server);
+                h.Sql("UPDATE ProductModels SET PlanformUrl = @p0 WHERE ID = 302", server.Url + "missing.png");
+                h.Sql("INSERT INTO ProductModelTextures (ID, ModelID) VALUES (3010, 301), (3020, 302)");
+                h.Send("fnCreateOneRoomByType 1_0");
+                foreach (string drop in new[] { "201_400_250", "202_620_480" })
+                {
+                    h.Send("fnDragProduce2DStart " + drop.Substring(0, 3), "fnMoveingProduce2D " + drop, "fnDragProduce2DEnd " + drop);
+                }
+                h.Send("fnOpenUnityFinger x", "DeleteLoadingBoxTo x");
+                RoomProductDto sofa = h.House.RoomProductDtoList[0], bed = h.House.RoomProductDtoList[1];
+                Assert.Equal(0, bed.DeleteStatus);
+                Assert.Equal(1, h.Find(bed.gUID).transform.childCount);
+
+                // The host's y counts from the top, a touch's from the bottom.
+                Assert.Equal(new[] { "_DeleteLoadingBoxMessage " }, h.Send("doubletap 620 288"));
+                h.Send("DeleteLoadingBoxTo x");
+
+                Assert.Null(h.Find(bed.gUID));
+                Assert.Equal(new[] { 0, 1 }, new[] { sofa.DeleteStatus, bed.DeleteStatus });
+                Assert.NotNull(h.Find(sofa.gUID).GetComponent<UITexture>().mainTexture);
+            }
+        }
+
         // ---- helpers ----
 
         /// <summary>
