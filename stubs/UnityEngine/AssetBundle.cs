@@ -1,8 +1,10 @@
 // Stand-in for Unity's UnityEngine.AssetBundle, AssetBundleCreateRequest and AsyncOperation. Unity's bundle
 // format can't be read here: the main asset is a blank placeholder, a Texture2D when the bytes are an image,
-// else a GameObject (an asset, out of the scene) named after the bundle with the parts of a product model:
-// a child holding a textured unit box ("...01") and its box to hit ("..._XNT"), both standing on the origin
-// as models stand on the floor; the root and the box to hit are tagged Furniture.
+// a Material named after the bundle when the bytes hold the type name "Material" and not "GameObject" (as a
+// real bundle's type tree names its assets' types), else a GameObject (an asset, out of the scene) named after
+// the bundle with the parts of a product model: a child holding a textured unit box ("...01") and its box to
+// hit ("..._XNT"), both standing on the origin as models stand on the floor; the root and the box to hit are
+// tagged Furniture.
 using System;
 
 namespace UnityEngine
@@ -43,6 +45,8 @@ namespace UnityEngine
             Texture2D texture = new Texture2D(0, 0);
             if (texture.LoadImage(binary))
                 bundle.mainAssetValue = texture;
+            else if (Holds(binary, "Material") && !Holds(binary, "GameObject"))
+                bundle.mainAssetValue = new Material(Shader.Find("Diffuse")) { name = bundle.name };
             else
             {
                 GameObject placeholder = new GameObject(bundle.name);
@@ -57,6 +61,11 @@ namespace UnityEngine
                 bundle.mainAssetValue = placeholder;
             }
             return new AssetBundleCreateRequest(bundle);
+        }
+
+        static bool Holds(byte[] binary, string typeName)
+        {
+            return binary.AsSpan().IndexOf(System.Text.Encoding.ASCII.GetBytes(typeName)) >= 0;
         }
 
         /// <summary>A unit box standing on the parent's origin, with a blank material.</summary>

@@ -437,6 +437,9 @@ namespace Dest.Tests
                 h.Sql("INSERT INTO ProductModelTextures (ID, ModelID, ImageU3DUrl, smallImageU3DUrl) VALUES (50111, 5011, @p0, @p1)", served.Url + "k501.png", served.Url + "k501s.png");
                 served.Files["k501.png"] = Png();
                 served.Files["k501s.png"] = Png();
+                // Its box "...01" takes a material downloaded as a bundle.
+                h.Sql("INSERT INTO ProductModelSubGroups (ID, TextureID, Code, ShaderUrl, ShaderFileResourceSize) VALUES (1, 50111, '01', @p0, 16)", served.Url + "g501.unity3d");
+                served.Files["g501.unity3d"] = Bundle("Material");
                 h.Send("fnSetTextureQuality Low_U3DGet");
                 HouseLayoutSolutionDto house = LoadHouse(h);
                 Assert.Equal(3, served.Requests("p502.png"));
@@ -453,6 +456,13 @@ namespace Dest.Tests
                 Assert.True(File.Exists(Path.Combine(h.DataFolder, "Furnitures", "501", "k501.png")));
                 Assert.True(ShareMethods.shareMethods.textureAssetDic.ContainsKey(served.Url + "k501s.png"));
                 Assert.False(ShareMethods.shareMethods.textureAssetDic.ContainsKey(served.Url + "k501.png"));
+                // The material is cached on disk and in memory, and the box wears it with the make-up's texture.
+                string material = Path.Combine(h.DataFolder, "Shader", "g501.unity3d");
+                Assert.Equal(served.Files["g501.unity3d"], File.ReadAllBytes(material));
+                Assert.Equal(1, served.Requests("g501.unity3d"));
+                Renderer box = h.Find(house.RoomProductDtoList[0].gUID + "_3D").GetComponentsInChildren<Renderer>().First(r => r.name.EndsWith("01"));
+                Assert.Equal(ShareMethods.loadedMaterial["file://" + material].name + " (Instance)", box.material.name);
+                Assert.Same(ShareMethods.shareMethods.textureAssetDic[served.Url + "k501s.png"], box.material.mainTexture);
             }
         }
 
