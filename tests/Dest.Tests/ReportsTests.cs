@@ -512,7 +512,7 @@ namespace Dest.Tests
         // ---- 44. The selection reported to the host
 
         [Fact]
-        public void Selection_OfWallsFloorsProductsDoorsAndWindows_IsReportedIn2DAnd3D()
+        public void Selection_OfWallsFloorsProductsDoorsWindowsWaistlinesAndLights_IsReportedIn2DAnd3D()
         {
             using (Served served = new Served())
             using (Harness h = new Harness())
@@ -565,6 +565,26 @@ namespace Dest.Tests
                 Assert.Equal("303", hole3D.paramsAry.productID);
                 // The front wall above the tea table: its paint's tile size, no tile product.
                 Assert.Equal("800_800_1_", Arg(h.Send(Touch("doubletap", new Vector3(-0.5f, 2f, -2.5f), true)), "_CiZhuanViewMessageToiOS"));
+
+                // A waistline dropped on the back wall: a tap only closes the host's panel, a double tap reports it.
+                h.Sql("INSERT INTO ProductCategories (ID, Name, ParentID, proSort) VALUES (50, '腰线', 0, 11000)");
+                h.Sql("INSERT INTO Products (ID, Name, CategoryID, CanUseIn3D, FloorTexturedownloadURL) VALUES (601, '腰线', 50, 1, @p0)", served.Url + "t201.png");
+                h.Sql("INSERT INTO ProductModels (ID, ProductID, Length, Weight, Height) VALUES (6011, 601, 100, 100, 10)");
+                h.Send("fnDragProduce3DStart 601", "fnMoveingProduce3D 512_384", "fnDragProduce3DEnd 601_512_384");
+                string waistline = h.House.WallList.SelectMany(w => w.YaoXianList).Single().GUID;
+                Assert.Equal(new[] { "_TwoClickCloseToIOSUI 3" }, h.Send(Touch("tap", waistline, true)));
+                ChangeType waistlinePicked = JsonMapper.ToObject<ChangeType>(Arg(h.Send(Touch("doubletap", waistline, true)), "_YaoXianMessageToiOS"));
+                Assert.Equal("601", waistlinePicked.paramsAry.productID);
+                Assert.Equal(new[] { 100.0, 1000.0, 2800.0, 0.0 }, new double[] { waistlinePicked.paramsAry.width, waistlinePicked.paramsAry.margin, waistlinePicked.paramsAry.RoomHeight, waistlinePicked.paramsAry.isUseAllRoom });
+
+                // The room's own light while lights are set: a tap picks it, a long press reports it.
+                h.Send("fnOpenOrCloseAddLight Open");
+                LightDto light = h.House.RoomList[0].addLightList[1];
+                Assert.Equal(new[] { "_TwoClickCloseToIOSUI 3" }, h.Send(Touch("tap", light.GUID, true)));
+                Assert.Equal(light.GUID, CHouse3D.cHouse3D.curTapOneSelectLight.name);
+                JsonData lightPicked = JsonMapper.ToObject(Arg(h.Send(Touch("longpress", light.GUID, true)), "_ClickLight"));
+                Assert.Equal(light.GUID, (string)lightPicked["clickLight"]["GUID"]);
+                Assert.Equal(new[] { 2800, 5000, 5000 }, new[] { (int)lightPicked["roomHeight"], (int)lightPicked["roomLength"], (int)lightPicked["roomWidth"] });
             }
         }
 
