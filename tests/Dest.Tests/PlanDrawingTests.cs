@@ -358,6 +358,61 @@ namespace Dest.Tests
             }
         }
 
+        const string DropDoor = "fnMarkDragBegin {\"ID\":3,\"Name\":\"门\",\"Length\":80,\"Width\":20,\"Height\":200,\"MarkType\":4}";
+
+        [Fact]
+        public void AccurateDraw_TheNextRoomStartsFromADoorOfTheClosedRoom()
+        {
+            using (Harness h = Started())
+            {
+                // The first room closed on (200,0), then a door on its right wall; the door's
+                // begin point lies outside the wall at (220,190).
+                h.Send("fnCreateAccurateDrawRoom 0", "tap 462 384", "tap 312 384", "tap 312 684", "tap 712 684", "tap 712 384",
+                    DropDoor, "fnMarkDragUpDate 712_234", "fnMarkDragEnd 712_234");
+                // The entrance door is the first attachment.
+                BrareNia.Attachment.DoubleFaceAttachment door = Engine.Result.DataContext.GetDoubleFaceAttachments().Last();
+
+                List<string> printed = h.Send("tap 732 574", "tap 732 684", "tap 962 684", "tap 962 384");
+
+                Assert.Contains("_returnJingZhunDrawSecondDoorPoint ", printed);
+                Assert.Equal(2, Engine.Result.Rooms.Count);
+                Assert.True(Engine.Result.Rooms[0].IsClosed);
+                Assert.Equal("(220,110) (220,190) (220,300) (450,300) (450,0)", Corners(Room));
+                Assert.Equal(Room.GetWalls()[0].GUID, door.AttachedWallFaceGUID);
+                Assert.False(Plan(door.GUID).transform.Find("leftpoint/BeginPoint").gameObject.activeSelf);
+                GameObject suggestion = AccurateDrawCreateGObj.current.biHePoint1;
+                Assert.True(suggestion.activeSelf);
+                Assert.Equal("(220,0)", At(suggestion));
+
+                h.Send("tap 732 384");
+
+                Assert.True(Room.IsClosed);
+                Assert.Equal("(220,110) (220,190) (220,300) (450,300) (450,0) (220,0)", Corners(Room));
+                Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
+                Assert.Equal(2, h.House.RoomList.Count);
+                Assert.Equal(12, h.House.WallList.Count);
+                Assert.Equal("6.91㎡", ShareMethods.GetFloorGObj(Room.GUID).transform.Find("AreaLabel").GetComponent<UILabel>().text);
+            }
+        }
+
+        [Fact]
+        public void AccurateDraw_ADoorStartsNoRoomWhileTheRoomIsOpen()
+        {
+            using (Harness h = Started())
+            {
+                // Three walls, a door on the left wall (begin point at (-220,110)), drawing left.
+                h.Send("fnCreateAccurateDrawRoom 0", "tap 462 384", "tap 312 384", "tap 312 684", "tap 712 684",
+                    DropDoor, "fnMarkDragUpDate 312_234", "fnMarkDragEnd 312_234", "fnCommonFromIOS EedDrawHouse");
+                string door = Engine.Result.DataContext.GetDoubleFaceAttachments().Last().GUID;
+
+                Assert.Contains("_returnJingZhunDrawSecondDoorPoint ", h.Send("tap 292 494"));
+
+                Assert.Single(Engine.Result.Rooms);
+                Assert.False(Room.IsClosed);
+                Assert.True(Plan(door).transform.Find("leftpoint/BeginPoint").gameObject.activeSelf);
+            }
+        }
+
         [Fact]
         public void CloseRoom_TheHostsButtonClosesOnTheSuggestedCorner()
         {
