@@ -303,10 +303,11 @@ public class DragProductToU3D : MonoBehaviour {
         bool canDownLoadAndCreateAssect = true;
 
         // A product with no model, or whose first model has a null or empty ID, is only logged. It
-        // is not created, and fnDragProDataError is reported instead.
+        // is not created, and fnDragProDataError is reported instead. A plain colour (ID "0") has
+        // no model and is created.
         if (proDto.ModelList.Count <= 0)
         {
-            canDownLoadAndCreateAssect = false;
+            canDownLoadAndCreateAssect = proDto.ID == "0";
             ShareMethods.shareMethods.AddLogStrMessage("proDto.id = "+proDto.ID + " proDto.ModelList.Count <= 0");
         }
         else

@@ -19,6 +19,9 @@ public class RoomWallDto
         WallMeshBTex = new MyTextureDto();
         WallMeshATex.TexSize = "800_800";
         WallMeshBTex.TexSize = "800_800";
+        // A side without paper has an empty product, as clearing the paper leaves it.
+        WallMeshATex.ProductID = string.Empty;
+        WallMeshBTex.ProductID = string.Empty;
     }
 
     /// <summary>

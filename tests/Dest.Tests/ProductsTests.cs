@@ -301,6 +301,43 @@ namespace Dest.Tests
             }
         }
 
+        [Fact]
+        public void ColourSwatchesIn3D_AndAWaistlineOnABareWall()
+        {
+            using (Files files = new Files())
+            using (Harness h = Room(files))
+            {
+                Drop(h, "2D", "602", 512, 384);
+                Go3D(h, 0f, 2f, 0f);
+                // A waistline on a wall without paper: its zone is laid with the wall's blank tile
+                // size, then the wall is cut down to the waistline (1 m).
+                Drop(h, "3D", "1201", 512, 384);
+                RoomWallDto ahead = h.House.WallList.Single(w => w.YaoXianList.Count > 0);
+                YaoXianDto waistline = ahead.YaoXianList.Single();
+                Assert.Equal(1f, WallMesh(ahead).bounds.max.y, 3);
+
+                // A colour swatch is dropped with its "r_g_b" after the position: on that zone, on the
+                // wall behind, as a waistline there, and on the ceiling.
+                Color colour = new Color(0.2f, 0.4f, 0.6f);
+                Assert.Contains("_DragProDontAddLocal false", Swatch(h, "qiang", 512, 384));
+                Assert.Equal("0.2_0.4_0.6", waistline.WallTex.TexColor);
+                Assert.Equal(colour, GameObject.Find(waistline.WallTex.GUID).GetComponent<Renderer>().material.color);
+                Look(0f, 2f, 180f);
+                Swatch(h, "qiang", 512, 384);
+                RoomWallDto back = h.House.WallList.Single(w => w.WallmeshAcolor == "0.2_0.4_0.6");
+                Assert.Equal(new object[] { 2, "0", "0.2_0.4_0.6" }, new object[] { back.isTextureA, back.WallMeshATex.ProductID, back.WallMeshATex.TexColor });
+                Assert.Equal(colour, ShareMethods.getWallObjectByGUID(back.gUID).transform.Find("WallMesh_A").GetComponent<Renderer>().material.color);
+                Swatch(h, "yaoxian", 512, 384);
+                Assert.Equal("0", back.YaoXianList.Single().YaoXianTex.ProductID);
+
+                Look(-30f, 1f, 0f);
+                Swatch(h, "ding", 512, 168);
+                RoomDto room = h.House.RoomList.Single();
+                Assert.Equal(new[] { "0", "0.2_0.4_0.6", "0.2_0.4_0.6" }, new[] { room.ceilingTextureID, room.ceilingTextureColor, room.CeilingTex.TexColor });
+                Assert.Equal(colour, GameObject.Find(room.gUID + "_3DCeil").GetComponent<Renderer>().material.color);
+            }
+        }
+
         /// <summary>
         /// A harness with the catalogue of these tests, started, with a 500 by 500 room drawn.
         /// </summary>
@@ -357,6 +394,14 @@ namespace Dest.Tests
         static double[] XY(string coordinate)
         {
             return coordinate.Split('_').Take(2).Select(c => System.Math.Round(double.Parse(c, System.Globalization.CultureInfo.InvariantCulture), 3)).ToArray();
+        }
+
+        /// <summary>
+        /// Drags a colour swatch ("qiang" wall, "ding" ceiling, "yaoxian" waistline) into the 3D view.
+        /// </summary>
+        static List<string> Swatch(Harness h, string kind, int x, int y)
+        {
+            return h.Send("fnDragProduce3DStart " + kind, "fnMoveingProduce3D " + x + "_" + y, "fnDragProduce3DEnd " + kind + "_" + x + "_" + y + "_0.2_0.4_0.6");
         }
 
         static List<string> Modify(Harness h, string message, string methodType, string parameters)
