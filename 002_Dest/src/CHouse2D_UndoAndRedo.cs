@@ -613,7 +613,8 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
 
     /// <summary>
     /// Shows or hides the changed points and redraws the walls at them; the rooms are found again
-    /// from the walls.
+    /// from the walls. In accurate draw the engine's own points and walls keep their drawing: its
+    /// walls are only shown or hidden.
     /// </summary>
     private void RefreshPlan(List<RoomPointDto> points, List<RoomWallDto> walls)
     {
@@ -628,11 +629,11 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 }
                 continue;
             }
-            if (pointGObj == null)
+            if (pointGObj == null && !IsEngineObject(point.gUID))
             {
                 DrawHouseImage.current.CreatePointGObj(point, new Vector3(point.x, point.y, -15f), true);
             }
-            else
+            else if (pointGObj != null)
             {
                 pointGObj.SetActive(true);
                 pointGObj.transform.localPosition = new Vector3(point.x, point.y, pointGObj.transform.localPosition.z);
@@ -648,7 +649,20 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 }
             }
         }
+        foreach (RoomWallDto wall in walls.FindAll(item => IsEngineObject(item.gUID)))
+        {
+            AccurateDrawShareMathods.current.get2DWallGObjByName(wall.gUID).SetActive(wall.DeleteStatus != 1);
+            walls.Remove(wall);
+        }
         DrawHouseImage.current.ReloadAllWall(true, true, walls);
+    }
+
+    /// <summary>
+    /// A point or wall that the engine draws in accurate draw (ProviderVersion 2).
+    /// </summary>
+    private static bool IsEngineObject(string gUID)
+    {
+        return ShareMethods.currentProgramData.ProviderVersion == 2 && AccurateDrawShareMathods.current.get2DWallPoint(gUID) != null;
     }
 
     /// <summary>

@@ -188,26 +188,67 @@ namespace Dest.Tests
             }
         }
 
+        /// <summary>
+        /// The bottom wall of a template room, chosen as these messages find it: only a drag of the
+        /// tapped wall chooses it. While a tracing image is being placed a tap keeps walls draggable;
+        /// a drag through the opposite wall is refused, so the wall stays chosen.
+        /// </summary>
+        static RoomWallDto DraggedWall(Harness h)
+        {
+            File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(h.DataFolder, "Furnitures")).FullName, "plan.png"),
+                new Texture2D(40, 30, TextureFormat.RGBA32, false).EncodeToPNG());
+            Directory.CreateDirectory(Path.Combine(h.DataFolder, "LinMo"));
+            h.Send("facsimileImageFilePath http://127.0.0.1/img/plan.png", "fnCreateOneRoomByType 1_0", "tap 512 134", "drag 512 134 512 2634");
+            return ShareMethods.GetWallDataByGUID(DrawRoomScript.drawRoomScript.currentChooseWall.name);
+        }
+
         [Fact]
-        public void SplitWall_TheDraggedWallBecomesTwoHalves()
+        public void SplitWall_TheDraggedWallBecomesTwoHalvesUndoneAndRedone()
         {
             using (Harness h = Started())
             {
-                // While a tracing image is being placed a tap keeps walls draggable; a drag through
-                // the opposite wall is refused, so the wall stays chosen.
-                File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(h.DataFolder, "Furnitures")).FullName, "plan.png"),
-                    new Texture2D(40, 30, TextureFormat.RGBA32, false).EncodeToPNG());
-                Directory.CreateDirectory(Path.Combine(h.DataFolder, "LinMo"));
-                h.Send("facsimileImageFilePath http://127.0.0.1/img/plan.png", "fnCreateOneRoomByType 1_0", "tap 512 134", "drag 512 134 512 2634");
-                string bottom = DrawRoomScript.drawRoomScript.currentChooseWall.name;
+                RoomWallDto bottom = DraggedWall(h);
 
                 h.Send("fnModify2dWall {\"methodType\":\"separate_WallAndPoint\",\"paramsAry\":{}}");
 
-                Assert.Equal(1, h.House.WallList.Single(w => w.gUID == bottom).DeleteStatus);
+                Assert.Equal(1, bottom.DeleteStatus);
                 RoomPointDto middle = h.House.PointList.Single(p => System.Math.Abs(p.x) < 0.01f && p.DeleteStatus == 0);
                 Assert.Equal(-250f, middle.y, 2);
                 Assert.Equal(2, LiveWalls(h).Count(w => w.BeginPointGUID == middle.gUID || w.EndPointGUID == middle.gUID));
                 Assert.Equal(5, h.House.RoomList.Single().WallGUIDList.Count);
+
+                // The engine's wall is shown again as it was drawn; the halves' meshes go.
+                Assert.Equal(new[] { "_UndoRedoDisplayStatus {\"canUndo\":false,\"canRedo\":true}" }, h.Send("fnUndoOrRedoOperation_Undo"));
+                Assert.Equal(new[] { 0, 1 }, new[] { bottom.DeleteStatus, middle.DeleteStatus });
+                Assert.Equal(new Vector3(250, -250, 0), ShareMethods.GetWallGObj(bottom).transform.localPosition);
+                Assert.True(ShareMethods.GetWallGObj(bottom).activeSelf);
+                Assert.Empty(GlobalObject.lines.GetComponentsInChildren<MeshFilter>());
+
+                h.Send("fnUndoOrRedoOperation_Redo");
+                Assert.False(ShareMethods.GetWallGObj(bottom).activeSelf);
+                Assert.Equal(2, GlobalObject.lines.GetComponentsInChildren<MeshFilter>().Length);
+            }
+        }
+
+        [Fact]
+        public void DeleteWall_TheDraggedWallGoesAndComesBackWithUndo()
+        {
+            using (Harness h = Started())
+            {
+                RoomWallDto bottom = DraggedWall(h);
+
+                List<string> printed = h.Send("fnModify2dWall {\"methodType\":\"delete_WallAndPoint\",\"paramsAry\":{}}");
+
+                Assert.Equal(new[] { "_UserDrawPointAddedNewRoom ", "_UndoRedoDisplayStatus {\"canUndo\":true,\"canRedo\":false}" }, printed);
+                Assert.Equal(1, bottom.DeleteStatus);
+                // Its ends are shared with the side walls, so they stay.
+                Assert.Equal(4, h.House.PointList.Count(p => p.DeleteStatus == 0));
+                Assert.False(ShareMethods.GetWallGObj(bottom).activeSelf);
+
+                h.Send("fnUndoOrRedoOperation_Undo");
+                Assert.Equal(0, bottom.DeleteStatus);
+                Assert.True(ShareMethods.GetWallGObj(bottom).activeSelf);
+                Assert.Equal(new Vector3(250, -250, 0), ShareMethods.GetWallGObj(bottom).transform.localPosition);
             }
         }
 
