@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Dest.Tests.Harness;
 
 namespace Dest.Tests
 {
@@ -31,11 +28,16 @@ namespace Dest.Tests
         sealed class Session : IDisposable
         {
             public readonly Harness h = new Harness();
-            readonly FileServer server = new FileServer();
+            readonly Served server = new Served();
 
             public Session()
             {
                 string url = server.Url;
+                // The files: two pictures, a plan image and an encrypted model bundle.
+                server.Files["red.png"] = Picture(8);
+                server.Files["blue.png"] = Picture(16);
+                server.Files["top.png"] = Picture(4);
+                server.Files["model.unity3d"] = Served.Encrypt(Encoding.UTF8.GetBytes("model"));
                 h.Sql("INSERT INTO ProductCategories (ID, Name, ParentID, proSort) VALUES (20, '拼花', 0, 7390), (30, '沙发', 0, 9999), " +
                     "(31, '环绕桌', 0, 9014), (32, '环绕椅', 0, 9026), (40, '床', 0, 1010), (41, '床头柜', 0, 9999), (43, '电视柜', 0, 9999)");
                 // The inlay's model has no size: it takes the size of its first texture (365.71 a metre).
@@ -54,6 +56,11 @@ namespace Dest.Tests
                     url + "red.png", url + "blue.png");
                 h.Start();
                 h.Send("fnSetDataBase " + h.Catalogue, "fnCreateOneRoomByType 1_0");
+            }
+
+            static byte[] Picture(int size)
+            {
+                return new Texture2D(size, size, TextureFormat.RGBA32, false).EncodeToPNG();
             }
 
             void Product(int id, int category, int length, int weight, int height, double textureSize)
@@ -101,83 +108,12 @@ namespace Dest.Tests
         }
 
         /// <summary>
-        /// Serves the catalogue's files on 127.0.0.1: two pictures, a plan image and a model bundle
-        /// (encrypted as the code's bundles are).
-        /// </summary>
-        sealed class FileServer : IDisposable
-        {
-            public readonly string Url;
-            readonly HttpListener listener = new HttpListener();
-            readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
-
-            public FileServer()
-            {
-                files["/red.png"] = Picture(8);
-                files["/blue.png"] = Picture(16);
-                files["/top.png"] = Picture(4);
-                using (Aes aes = Aes.Create())
-                {
-                    byte[] key = new byte[32];
-                    Encoding.UTF8.GetBytes(ShareMethods.key_3D).CopyTo(key, 0);
-                    aes.Key = key;
-                    files["/model.unity3d"] = aes.EncryptEcb(Encoding.UTF8.GetBytes("model"), PaddingMode.PKCS7);
-                }
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                Url = "http://127.0.0.1:" + port + "/";
-                listener.Prefixes.Add(Url);
-                listener.Start();
-                new Thread(Serve) { IsBackground = true }.Start();
-            }
-
-            static byte[] Picture(int size)
-            {
-                return new Texture2D(size, size, TextureFormat.RGBA32, false).EncodeToPNG();
-            }
-
-            void Serve()
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = listener.GetContext();
-                    }
-                    catch (HttpListenerException)
-                    {
-                        return;
-                    }
-                    byte[] body;
-                    context.Response.StatusCode = files.TryGetValue(context.Request.Url.AbsolutePath, out body) ? 200 : 404;
-                    body = body ?? new byte[0];
-                    context.Response.ContentLength64 = body.Length;
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
-                }
-            }
-
-            public void Dispose()
-            {
-                listener.Close();
-            }
-        }
-
-        /// <summary>
         /// A piece of a saved group (catalogue model and makeup of the product), at coordinate in it.
         /// </summary>
         static RoomProductDto Piece(string guid, int productID, string group, string coordinate, string size)
         {
             return new RoomProductDto { gUID = guid, productID = productID.ToString(), ModelID = productID.ToString(), MakeupID = productID.ToString(),
                 GroupGUID = group, coordinate = coordinate, originalSize = size, realSize = size, FlipStatus = "00" };
-        }
-
-        static string Arg(List<string> printed, string call)
-        {
-            string line = printed.Last(l => l.StartsWith(call + " "));
-            return line.Substring(call.Length + 1);
         }
 
         static GameObject Child(GameObject parent, string name)
@@ -492,10 +428,8 @@ namespace Dest.Tests
         [Fact]
         public void SmartPlacement_WithoutRoomPutsNothing()
         {
-            using (Harness h = new Harness())
+            using (Harness h = Started())
             {
-                h.Start();
-                h.Send("fnSetDataBase " + h.Catalogue);
                 Assert.Equal(new[] { "_IsShowNoopsuchePutButton 0" }, h.Send("fnReturnIszhinengbaifang"));
                 Assert.Contains("_ShowNoopsuchePutUnAddProductID 402_401_", h.Send("fnNoopsychePut 401_402"));
                 Assert.Empty(h.House.RoomProductDtoList);

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using BrareNia;
 using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
@@ -94,6 +96,33 @@ namespace Dest.Tests
         public GameObject Find(string name)
         {
             return GameObject.Find(name);
+        }
+
+        /// <summary>
+        /// A harness started, with the catalogue's path sent.
+        /// </summary>
+        public static Harness Started()
+        {
+            Harness h = new Harness();
+            h.Start();
+            h.Send("fnSetDataBase " + h.Catalogue);
+            return h;
+        }
+
+        /// <summary>
+        /// The argument of the last printed call of that name; null when there is none.
+        /// </summary>
+        public static string Arg(List<string> printed, string name)
+        {
+            return printed.Where(line => line.StartsWith(name + " ")).Select(line => line.Substring(name.Length + 1)).LastOrDefault();
+        }
+
+        /// <summary>
+        /// The floor-plan engine of accurate draw.
+        /// </summary>
+        public static DrawingEnginee Engine
+        {
+            get { return AccurateDrawCreateGObj.current.drawingEnginee; }
         }
 
         List<string> Printed()

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Dest.Tests.Harness;
 
 namespace Dest.Tests
 {
@@ -86,13 +86,7 @@ namespace Dest.Tests
         static string Model(Harness h, int id)
         {
             string path = Path.Combine(h.DataFolder, "models", id + ".u3d");
-            byte[] key = new byte[32];
-            Encoding.UTF8.GetBytes(ShareMethods.key_3D).CopyTo(key, 0);
-            using (Aes aes = Aes.Create())
-            {
-                aes.Key = key;
-                File.WriteAllBytes(path, aes.EncryptEcb(Encoding.UTF8.GetBytes("model " + id), PaddingMode.PKCS7));
-            }
+            File.WriteAllBytes(path, Served.Encrypt(Encoding.UTF8.GetBytes("model " + id)));
             return path;
         }
 
@@ -118,12 +112,6 @@ namespace Dest.Tests
         {
             Vector3 p = GlobalObject.camera3D.WorldToScreenPoint(point);
             return touch + " " + (int)p.x + " " + (int)p.y;
-        }
-
-        static string Last(List<string> printed, string name)
-        {
-            string line = printed.Last(l => l.StartsWith(name + " "));
-            return line.Substring(name.Length + 1);
         }
 
         [Fact]
@@ -253,7 +241,7 @@ namespace Dest.Tests
                 GameObject light = GameObject.Find(added.GUID);
                 Assert.Equal(2.6f, light.transform.position.y, 3);
 
-                JsonData clicked = JsonMapper.ToObject(Last(h.Send(At("doubletap", light.transform.GetChild(0).position)), "_ClickLight"));
+                JsonData clicked = JsonMapper.ToObject(Arg(h.Send(At("doubletap", light.transform.GetChild(0).position)), "_ClickLight"));
                 Assert.Equal(added.GUID, (string)clicked["clickLight"]["GUID"]);
                 h.Send("fnChangeLight {\"ChangeType\":\"Save\",\"brightness\":50,\"size\":\"600_600\",\"marginFloor\":2400,\"color\":\"255_0_0\"}");
                 Assert.Equal(new object[] { 50, "255_0_0", 2.4f }, new object[] { added.brightness, added.color, (float)System.Math.Round(light.transform.position.y, 3) });
@@ -268,7 +256,7 @@ namespace Dest.Tests
                 h.Send("fnChangeLight {\"ChangeType\":\"Delete\"}");
                 Assert.DoesNotContain(room.addLightList, l => l.GUID == added.GUID);
 
-                JsonData sun = JsonMapper.ToObject(Last(h.Send(At("doubletap", GlobalObject.taiYang.transform.GetChild(0).position)), "_ClickSun"));
+                JsonData sun = JsonMapper.ToObject(Arg(h.Send(At("doubletap", GlobalObject.taiYang.transform.GetChild(0).position)), "_ClickSun"));
                 Assert.Equal(room.sunDto.GUID, (string)sun["GUID"]);
                 h.Send("fnChangeSun {\"isOpen\":false,\"status\":2,\"waiJing\":0,\"marginFloor\":3000}");
                 Assert.False(room.sunDto.isOpen);
@@ -302,13 +290,13 @@ namespace Dest.Tests
             using (Harness h = new Harness())
             {
                 Go3D(h, 2);
-                Assert.Equal("CameraOutRoom", (string)JsonMapper.ToObject(Last(h.Send("fnSetCloudRenderStatus 1"), "_CreateCloudRenderResultEnd"))["SendMessage"]);
+                Assert.Equal("CameraOutRoom", (string)JsonMapper.ToObject(Arg(h.Send("fnSetCloudRenderStatus 1"), "_CreateCloudRenderResultEnd"))["SendMessage"]);
                 // Nearer, the camera stands in the room, which has a window.
                 h.Send("pinch 512 384 1280");
-                Assert.Equal("HasWin", (string)JsonMapper.ToObject(Last(h.Send("fnSetCloudRenderStatus 1"), "_CreateCloudRenderResultEnd"))["SendMessage"]);
+                Assert.Equal("HasWin", (string)JsonMapper.ToObject(Arg(h.Send("fnSetCloudRenderStatus 1"), "_CreateCloudRenderResultEnd"))["SendMessage"]);
                 h.Send("CSencesController.fnSetCloudPerspective 0_45", "CSencesController.fnSetCloudPerspective 2_1.6", "fnOpenOrCloseAddLight Open");
 
-                JsonData result = JsonMapper.ToObject(Last(h.Send("fnGetCloudRenderJSON"), "_CreateCloudRenderResultEnd"));
+                JsonData result = JsonMapper.ToObject(Arg(h.Send("fnGetCloudRenderJSON"), "_CreateCloudRenderResultEnd"));
                 Assert.Equal("Success", (string)result["SendMessage"]);
                 Assert.Equal(Room, (string)result["RoomGUID"]);
                 Assert.Equal(45.0, (double)result["CameraFieldOfView"]);
@@ -360,7 +348,7 @@ namespace Dest.Tests
                 Texture2D picture = new Texture2D(8, 4, TextureFormat.RGBA32, false);
                 File.WriteAllBytes(image, picture.EncodeToPNG());
 
-                Assert.Equal("HasWin", (string)JsonMapper.ToObject(Last(h.Send("CSencesController.fnSetCurCloudPanorama 1"), "_CreateCloudRenderResultEnd"))["SendMessage"]);
+                Assert.Equal("HasWin", (string)JsonMapper.ToObject(Arg(h.Send("CSencesController.fnSetCurCloudPanorama 1"), "_CreateCloudRenderResultEnd"))["SendMessage"]);
                 Assert.True(GlobalObject.quanJingXiangJi.activeSelf);
                 Assert.Contains("_PanoImgDisplayEnd ", h.Send("CSencesController.fnCheckCloudPanorama 1_file://" + image + "_77"));
                 CHouse3D house = CHouse3D.cHouse3D;
@@ -372,7 +360,7 @@ namespace Dest.Tests
                 Assert.Null(house.quanJingQiuObj.GetComponent<Renderer>().material.mainTexture);
 
                 h.Send("fnAddHouseLayoutImage {\"imagepath\":\"http://127.0.0.1/p.jpg\",\"RoomGUID\":\"" + Room + "\",\"imageID\":\"p-1\",\"Type\":3,\"CloudRenderID\":500123}");
-                JsonData panoramas = JsonMapper.ToObject(Last(h.Send("fnGetPanoramas 500123"), "_ReturnPanoramas"));
+                JsonData panoramas = JsonMapper.ToObject(Arg(h.Send("fnGetPanoramas 500123"), "_ReturnPanoramas"));
                 JsonData listed = panoramas["Solutions"][0]["Rooms"][0];
                 Assert.Equal(new[] { Room, "p-1", "http://127.0.0.1/p.jpg" }, new[] { (string)listed["GUID"], (string)listed["Images"][0]["GUID"], (string)listed["Images"][0]["ImageUrl"] });
                 // An image of a room the house no longer has is not shared.
@@ -397,11 +385,11 @@ namespace Dest.Tests
                     byte[] png = File.ReadAllBytes(file);
                     Assert.Equal(new[] { 1024, 768 }, new[] { png[18] << 8 | png[19], png[22] << 8 | png[23] });
                 }
-                D3ProductScreenshotRelationshipDto shot = JsonMapper.ToObject<D3ProductScreenshotRelationshipDto>(Last(printed, "_CreateEffectPictureEndAddDB"));
+                D3ProductScreenshotRelationshipDto shot = JsonMapper.ToObject<D3ProductScreenshotRelationshipDto>(Arg(printed, "_CreateEffectPictureEndAddDB"));
                 Assert.Equal(new[] { "file://" + files[1], Room, G(99) }, new[] { shot.downLoadUrl, shot.RoomGUID, shot.houseGUID });
 
                 h.Send("fnChangeMainPhotoToU3D main.png", "fnDeleteSolutionTexture nothing_" + Path.GetFileNameWithoutExtension(files[0]));
-                JsonData library = JsonMapper.ToObject(Last(h.Send("fnEffectPictureLibrary"), "_OpenEffectPictureLibrary"));
+                JsonData library = JsonMapper.ToObject(Arg(h.Send("fnEffectPictureLibrary"), "_OpenEffectPictureLibrary"));
                 Assert.Equal("main.png", (string)library["MainImageFullName"]);
                 Assert.Equal(1, library["RoomImages"].Count);
                 Assert.Equal(shot.gUID, (string)library["RoomImages"][0]["imageID"]);

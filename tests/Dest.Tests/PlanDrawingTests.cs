@@ -5,6 +5,7 @@ using BrareNia;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Dest.Tests.Harness;
 
 namespace Dest.Tests
 {
@@ -16,11 +17,6 @@ namespace Dest.Tests
     /// </summary>
     public class PlanDrawingTests
     {
-        static DrawingEnginee Engine
-        {
-            get { return AccurateDrawCreateGObj.current.drawingEnginee; }
-        }
-
         static GaiaRoom Room
         {
             get { return Engine.Result.CurrentRoom; }
@@ -46,14 +42,6 @@ namespace Dest.Tests
         {
             Vector3 p = go.transform.localPosition;
             return "(" + Mathf.Round(p.x) + "," + Mathf.Round(p.y) + ")";
-        }
-
-        static Harness Started()
-        {
-            Harness h = new Harness();
-            h.Start();
-            h.Send("fnSetDataBase " + h.Catalogue);
-            return h;
         }
 
         static GameObject Plan(string name)

@@ -6,6 +6,7 @@ using BrareNia;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Dest.Tests.Harness;
 
 namespace Dest.Tests
 {
@@ -24,11 +25,6 @@ namespace Dest.Tests
             "fnCreateAccurateDrawRoom 0", "tap 462 384", "tap 312 384", "tap 312 684", "tap 712 684", "tap 712 384",
         };
 
-        static DrawingEnginee Engine
-        {
-            get { return AccurateDrawCreateGObj.current.drawingEnginee; }
-        }
-
         /// <summary>
         /// The engine's wall lengths, to a thousandth: tapped points come through the UI Root's scale.
         /// </summary>
@@ -41,14 +37,6 @@ namespace Dest.Tests
         static List<RoomWallDto> LiveWalls(Harness h)
         {
             return h.House.WallList.Where(w => w.DeleteStatus == 0).ToList();
-        }
-
-        static Harness Started()
-        {
-            Harness h = new Harness();
-            h.Start();
-            h.Send("fnSetDataBase " + h.Catalogue);
-            return h;
         }
 
         /// <summary>

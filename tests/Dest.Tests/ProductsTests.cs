@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Text;
-using System.Threading.Tasks;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -23,8 +19,8 @@ namespace Dest.Tests
         [Fact]
         public void PlaceProducts_In2DAndIn3D_MakesTheirDataAndObjects()
         {
-            using (Files files = new Files())
-            using (Harness h = Room(files))
+            using (Served served = new Served())
+            using (Harness h = Room(served))
             {
                 Assert.Contains("_DragProDontAddLocal false", Drop(h, "2D", "201", 512, 384));
                 Drop(h, "2D", "301", 500, 634);
@@ -74,8 +70,8 @@ namespace Dest.Tests
         [InlineData("3D", "601", 512, 384, "_DragProDontAddLocal true")]     // floor tiles on a wall
         public void ADropNothingTakes_IsReportedAndAddsNothing(string view, string id, int x, int y, string reply)
         {
-            using (Files files = new Files())
-            using (Harness h = Room(files))
+            using (Served served = new Served())
+            using (Harness h = Room(served))
             {
                 if (view == "3D")
                 {
@@ -92,8 +88,8 @@ namespace Dest.Tests
         [Fact]
         public void ChangeAProductIn2D_ByTheHostAndByTouch()
         {
-            using (Files files = new Files())
-            using (Harness h = Room(files))
+            using (Served served = new Served())
+            using (Harness h = Room(served))
             {
                 Drop(h, "2D", "201", 512, 384);
                 RoomProductDto sofa = h.House.RoomProductDtoList.Single();
@@ -129,8 +125,8 @@ namespace Dest.Tests
         [Fact]
         public void ChangeAProductIn3D_AfterALongPress()
         {
-            using (Files files = new Files())
-            using (Harness h = Room(files))
+            using (Served served = new Served())
+            using (Harness h = Room(served))
             {
                 Drop(h, "2D", "602", 512, 384);
                 Drop(h, "2D", "201", 512, 384);
@@ -157,8 +153,8 @@ namespace Dest.Tests
         [Fact]
         public void ReplaceAProductAndTheFloorAndCeilingMaterials_ForACustomer()
         {
-            using (Files files = new Files())
-            using (Harness h = Room(files))
+            using (Served served = new Served())
+            using (Harness h = Room(served))
             {
                 Drop(h, "2D", "602", 512, 384);
                 Drop(h, "2D", "201", 512, 384);
@@ -197,8 +193,8 @@ namespace Dest.Tests
         [Fact]
         public void TileLayoutAndTextureQuality()
         {
-            using (Files files = new Files())
-            using (Harness h = Room(files))
+            using (Served served = new Served())
+            using (Harness h = Room(served))
             {
                 Drop(h, "2D", "602", 512, 384);
                 Go3D(h, 20f, 2.4f, 0f);
@@ -223,8 +219,8 @@ namespace Dest.Tests
         [Fact]
         public void ChangeMirrorAndDeleteDoorsAndWindows_In2DAndIn3D()
         {
-            using (Files files = new Files())
-            using (Harness h = Room(files))
+            using (Served served = new Served())
+            using (Harness h = Room(served))
             {
                 Drop(h, "2D", "602", 512, 384);
                 Drop(h, "2D", "301", 500, 634);
@@ -257,8 +253,8 @@ namespace Dest.Tests
         [Fact]
         public void SkirtingWaistlineAndFloorBorders()
         {
-            using (Files files = new Files())
-            using (Harness h = Room(files))
+            using (Served served = new Served())
+            using (Harness h = Room(served))
             {
                 Drop(h, "2D", "602", 512, 384);
                 Go3D(h, 0f, 2f, 0f);
@@ -304,8 +300,8 @@ namespace Dest.Tests
         [Fact]
         public void ColourSwatchesIn3D_AndAWaistlineOnABareWall()
         {
-            using (Files files = new Files())
-            using (Harness h = Room(files))
+            using (Served served = new Served())
+            using (Harness h = Room(served))
             {
                 Drop(h, "2D", "602", 512, 384);
                 Go3D(h, 0f, 2f, 0f);
@@ -339,12 +335,18 @@ namespace Dest.Tests
         }
 
         /// <summary>
-        /// A harness with the catalogue of these tests, started, with a 500 by 500 room drawn.
+        /// A harness with the catalogue of these tests, started, with a 500 by 500 room drawn; its
+        /// files served: the plan image, the textures, and an encrypted model bundle.
         /// </summary>
-        static Harness Room(Files files)
+        static Harness Room(Served served)
         {
             Harness h = new Harness();
-            string url = files.Url;
+            string url = served.Url;
+            byte[] png = new Texture2D(4, 4, TextureFormat.RGBA32, false).EncodeToPNG();
+            served.Files["plan.png"] = png;
+            served.Files["tex.png"] = png;
+            served.Files["small.png"] = png;
+            served.Files["model.u3d"] = Served.Encrypt(Encoding.UTF8.GetBytes("model"));
             // Categories with the sort of their products.
             int[][] categories = { new[] { 10, 9999 }, new[] { 11, 2335 }, new[] { 12, 6020 }, new[] { 13, 7375 }, new[] { 14, 2380 }, new[] { 15, 2340 },
                 new[] { 17, 7339 }, new[] { 19, 10000 }, new[] { 20, 11000 }, new[] { 21, 2330 }, new[] { 22, 10010 } };
@@ -433,70 +435,6 @@ namespace Dest.Tests
         static Mesh WallMesh(RoomWallDto wall)
         {
             return ShareMethods.getWallObjectByGUID(wall.gUID).transform.Find("WallMesh_A").GetComponent<MeshFilter>().mesh;
-        }
-
-        /// <summary>
-        /// The catalogue's files on 127.0.0.1: the plan image, the textures, and a model bundle
-        /// encrypted as the downloads are.
-        /// </summary>
-        sealed class Files : IDisposable
-        {
-            public readonly string Url;
-            readonly HttpListener listener = new HttpListener();
-            readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
-
-            public Files()
-            {
-                byte[] png = new Texture2D(4, 4, TextureFormat.RGBA32, false).EncodeToPNG();
-                files["plan.png"] = png;
-                files["tex.png"] = png;
-                files["small.png"] = png;
-                byte[] key = new byte[32];
-                Encoding.UTF8.GetBytes(ShareMethods.key_3D).CopyTo(key, 0);
-                using (Aes aes = Aes.Create())
-                {
-                    aes.Key = key;
-                    files["model.u3d"] = aes.EncryptEcb(Encoding.UTF8.GetBytes("model"), PaddingMode.PKCS7);
-                }
-                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                Url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-                free.Stop();
-                listener.Prefixes.Add(Url);
-                listener.Start();
-                Task.Run(Serve);
-            }
-
-            async Task Serve()
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = await listener.GetContextAsync();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
-                    byte[] body;
-                    if (files.TryGetValue(context.Request.Url.AbsolutePath.TrimStart('/'), out body))
-                    {
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                    }
-                    else
-                    {
-                        context.Response.StatusCode = 404;
-                    }
-                    context.Response.Close();
-                }
-            }
-
-            public void Dispose()
-            {
-                listener.Close();
-            }
         }
     }
 }

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Dest.Tests.Harness;
 
 namespace Dest.Tests
 {
@@ -22,79 +19,6 @@ namespace Dest.Tests
     /// </summary>
     public class ReportsTests
     {
-        /// <summary>
-        /// Files served over HTTP from 127.0.0.1: each GET is counted; a path may fail its first
-        /// requests with 500.
-        /// </summary>
-        sealed class Served : IDisposable
-        {
-            public readonly string Url;
-            public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
-            public readonly Dictionary<string, int> FailFirst = new Dictionary<string, int>();
-            readonly List<string> requests = new List<string>();
-            readonly HttpListener listener = new HttpListener();
-
-            public Served()
-            {
-                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                int port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-                Url = "http://127.0.0.1:" + port + "/";
-                listener.Prefixes.Add(Url);
-                listener.Start();
-                new Thread(Serve) { IsBackground = true }.Start();
-            }
-
-            public int Requests(string path)
-            {
-                lock (requests)
-                {
-                    return requests.Count(r => r == path);
-                }
-            }
-
-            public int AllRequests
-            {
-                get { lock (requests) { return requests.Count; } }
-            }
-
-            void Serve()
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = listener.GetContext();
-                    }
-                    catch (HttpListenerException)
-                    {
-                        return;
-                    }
-                    string path = context.Request.Url.AbsolutePath.TrimStart('/');
-                    int fails;
-                    lock (requests)
-                    {
-                        requests.Add(path);
-                        fails = FailFirst.ContainsKey(path) ? FailFirst[path]-- : 0;
-                    }
-                    byte[] body = null;
-                    context.Response.StatusCode = fails > 0 || !Files.TryGetValue(path, out body) ? 500 : 200;
-                    if (context.Response.StatusCode == 200)
-                    {
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                    }
-                    context.Response.Close();
-                }
-            }
-
-            public void Dispose()
-            {
-                listener.Stop();
-            }
-        }
-
         // The products: ID, name, category, sale price ID, catalogue price, can sell.
         static readonly object[][] products =
         {
@@ -128,7 +52,7 @@ namespace Dest.Tests
                 h.Sql("INSERT INTO ProductModels (ID, ProductID, U3DFileUrl, U3DFileResourceSize, PlanformUrl, Length, Weight, Height) VALUES (@p0, @p1, @p2, 16, @p3, 900, 100, 2100)",
                     id + "1", p[0], served.Url + "m" + id + ".unity3d", served.Url + "p" + id + ".png");
                 served.Files["p" + id + ".png"] = Png();
-                served.Files["m" + id + ".unity3d"] = Bundle("model " + id);
+                served.Files["m" + id + ".unity3d"] = Served.Encrypt(Encoding.UTF8.GetBytes("model " + id));
             }
             h.Sql("INSERT INTO ProductPrices (ID, ProductID, Price) VALUES (601, 501, 999), (602, 502, 299)");
             h.Sql("INSERT INTO ProductPriceOptionDetails (ID, ProductID, PriceID, Title) VALUES (1, 501, 601, '灰色'), (2, 501, 601, '布艺')");
@@ -137,21 +61,6 @@ namespace Dest.Tests
         static byte[] Png()
         {
             return new Texture2D(64, 32, TextureFormat.RGB24, false).EncodeToPNG();
-        }
-
-        /// <summary>
-        /// A model bundle as the server keeps it: AES-encrypted with the client's key.
-        /// </summary>
-        static byte[] Bundle(string content)
-        {
-            byte[] key = new byte[32];
-            byte[] keyText = Encoding.UTF8.GetBytes(ShareMethods.key_3D);
-            Array.Copy(keyText, key, System.Math.Min(keyText.Length, key.Length));
-            using (Aes aes = Aes.Create())
-            {
-                aes.Key = key;
-                return aes.EncryptEcb(Encoding.UTF8.GetBytes(content), PaddingMode.PKCS7);
-            }
         }
 
         /// <summary>
@@ -198,14 +107,6 @@ namespace Dest.Tests
             RoomProductDto product = new RoomProductDto { gUID = Guid.NewGuid().ToString(), RoomDtoGuid = house.RoomList[0].gUID, productID = productID, categoryID = 20, productPriceID = priceID, price = price, originalSize = "2000_800_900", realSize = "2000_800_900", coordinate = coordinate, FlipStatus = "0_0", ModelID = productID + "1", MakeupID = "0" };
             house.RoomProductDtoList.Add(product);
             house.RoomList[0].RoomProductDtoGUIDList.Add(product.gUID);
-        }
-
-        /// <summary>
-        /// The argument of the last printed call of that name; null when there is none.
-        /// </summary>
-        static string Arg(List<string> printed, string name)
-        {
-            return printed.Where(line => line.StartsWith(name + " ")).Select(line => line.Substring(name.Length + 1)).LastOrDefault();
         }
 
         static List<string> Args(List<string> printed, string name)
@@ -439,7 +340,7 @@ namespace Dest.Tests
                 served.Files["k501s.png"] = Png();
                 // Its box "...01" takes a material downloaded as a bundle.
                 h.Sql("INSERT INTO ProductModelSubGroups (ID, TextureID, Code, ShaderUrl, ShaderFileResourceSize) VALUES (1, 50111, '01', @p0, 16)", served.Url + "g501.unity3d");
-                served.Files["g501.unity3d"] = Bundle("Material");
+                served.Files["g501.unity3d"] = Served.Encrypt(Encoding.UTF8.GetBytes("Material"));
                 h.Send("fnSetTextureQuality Low_U3DGet");
                 HouseLayoutSolutionDto house = LoadHouse(h);
                 Assert.Equal(3, served.Requests("p502.png"));

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Dest.Tests.Harness;
 
 namespace Dest.Tests
 {
@@ -60,7 +58,7 @@ namespace Dest.Tests
         public void LoadProgectList_EngineHouse_RendersTheRoomsAndLoadsTheProducts()
         {
             using (Harness h = new Harness())
-            using (Server server = new Server())
+            using (Served server = new Served())
             {
                 Open(h, server);
 
@@ -89,7 +87,7 @@ namespace Dest.Tests
         public void LoadProgectList_PointWallHouse_BuildsItsPointsAndWalls()
         {
             using (Harness h = new Harness())
-            using (Server server = new Server())
+            using (Served server = new Served())
             {
                 Open(h, server);
 
@@ -117,7 +115,7 @@ namespace Dest.Tests
         public void LoadProgectList_ChecksItsInput(string mistake)
         {
             using (Harness h = new Harness())
-            using (Server server = new Server())
+            using (Served server = new Served())
             {
                 Open(h, server);
                 HouseLayoutSolutionDto house = TwoRooms(true);
@@ -172,7 +170,7 @@ namespace Dest.Tests
         public void ModifySaveDataBase_SendsTheHouseWithItsEngineXml()
         {
             using (Harness h = new Harness())
-            using (Server server = new Server())
+            using (Served server = new Served())
             {
                 Open(h, server);
                 h.Send("fnLoadProgectList " + Load(TwoRooms(true), 7, 2));
@@ -199,10 +197,8 @@ namespace Dest.Tests
         [Fact]
         public void SaveAndEnterDeco_RefuseAnEmptyHouseOrAnOpenRoom()
         {
-            using (Harness h = new Harness())
+            using (Harness h = Started())
             {
-                h.Start();
-                h.Send("fnSetDataBase " + h.Catalogue);
                 Assert.Equal(new[] { "_UserHouseNull " }, h.Send("fnModifySaveDataBase"));
                 Assert.Equal(new[] { "_AlertMessageToiOS 请先画房间." }, h.Send("fnCanEnterDeco"));
 
@@ -242,7 +238,7 @@ namespace Dest.Tests
         public void ClearAndReset_EmptyTheDesignAndRebuildTheScene()
         {
             using (Harness h = new Harness())
-            using (Server server = new Server())
+            using (Served server = new Served())
             {
                 Open(h, server);
                 h.Send("fnLoadProgectList " + Load(TwoRooms(true), 7, 2));
@@ -274,10 +270,8 @@ namespace Dest.Tests
         [Fact]
         public void SessionMessages_AnswerTheHostAndSetTheSession()
         {
-            using (Harness h = new Harness())
+            using (Harness h = Started())
             {
-                h.Start();
-                h.Send("fnSetDataBase " + h.Catalogue);
                 Assert.Equal(new[] { "_IsShowFamilyNewBtn 1" }, h.Send("fnIsShowNewFamily"));
 
                 // A drawn room is a change the host is told of when it leaves, until it is saved.
@@ -347,7 +341,7 @@ namespace Dest.Tests
         public void DeleteLoadingBoxTo_DeletesTheBoxOfAProductThatFailedToLoad()
         {
             using (Harness h = new Harness())
-            using (Server server = new Server())
+            using (Served server = new Served())
             {
                 Open(h, server);
                 h.Sql("UPDATE ProductModels SET PlanformUrl = @p0 WHERE ID = 302", server.Url + "missing.png");
@@ -378,7 +372,7 @@ namespace Dest.Tests
         /// The catalogue rows of the two products (a sofa and a bed), their plan images on the
         /// server; then the start and the catalogue's path.
         /// </summary>
-        static void Open(Harness h, Server server)
+        static void Open(Harness h, Served server)
         {
             server.Files["sofa.png"] = new Texture2D(8, 4, TextureFormat.RGBA32, false).EncodeToPNG();
             server.Files["bed.png"] = new Texture2D(6, 6, TextureFormat.RGBA32, false).EncodeToPNG();
@@ -487,60 +481,6 @@ namespace Dest.Tests
                 at = printed.IndexOf(line, at);
                 Assert.True(at >= 0, line + " missing or out of order in:\n" + string.Join("\n", printed));
                 at++;
-            }
-        }
-
-        /// <summary>
-        /// A static file server on 127.0.0.1 at a free port, serving Files by name.
-        /// </summary>
-        sealed class Server : IDisposable
-        {
-            public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
-            public readonly string Url;
-            readonly HttpListener listener = new HttpListener();
-
-            public Server()
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                Url = "http://127.0.0.1:" + port + "/";
-                listener.Prefixes.Add(Url);
-                listener.Start();
-                Task.Run(Serve);
-            }
-
-            async Task Serve()
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = await listener.GetContextAsync();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
-                    byte[] body;
-                    lock (Files)
-                    {
-                        Files.TryGetValue(context.Request.Url.AbsolutePath.TrimStart('/'), out body);
-                    }
-                    context.Response.StatusCode = body == null ? 404 : 200;
-                    if (body != null)
-                    {
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                    }
-                    context.Response.Close();
-                }
-            }
-
-            public void Dispose()
-            {
-                listener.Close();
             }
         }
     }
