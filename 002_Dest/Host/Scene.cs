@@ -172,7 +172,13 @@ public static class Scene
         {
             GameObject light = Prefab(name.Substring(1), typeof(Light));
             // The lamp's body, which taps hit: the light is its parent.
-            Add("Lamp", light, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider)).tag = "MyLightTag";
+            GameObject lamp = Add("Lamp", light, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider));
+            lamp.tag = "MyLightTag";
+            // A spot light's target point, a metre below the lamp as it turns (cloud render reads it).
+            if (name.StartsWith("_sheDeng"))
+            {
+                Add("VectorPoint", lamp).transform.localPosition = new Vector3(0f, -1f, 0f);
+            }
             typeof(GlobalObject).GetField(name).SetValue(globalObject, light);
         }
         globalObject._ChuangHuObj = Plan2DPrefab("ChuangHuObj", "ChuangHu");

@@ -76,9 +76,9 @@ public partial class CHouse3D : MonoBehaviour
 								// Doors, windows, attached products and trim on this wall are
 								// shown again as part of the same reset.
 								setFurnitureActive(_wall.gUID, true);
-                                // With the switch off, the reset above is the whole pass and all
-                                // walls stay visible.
-                                if (CHouse3D.isShowHideWallSwitch)
+                                // With the switch off, or the walls asked shown, the reset above is
+                                // the whole pass and all walls stay visible.
+                                if (CHouse3D.isShowHideWallSwitch && !isShowHideInterWall)
 								{
 									// Wall direction in whole degrees; the cast truncates, so
 									// 120.9 becomes 120 and fails the "> 120" test.

@@ -212,6 +212,8 @@ namespace Dest.Tests
             using (Harness h = new Harness())
             {
                 Go3D(h, 1);
+                h.Send("fnShowHideInterWall show");
+                Assert.True(Wall3D(11).FindChild("WallMesh_B").gameObject.activeSelf);
                 h.Send("fnShowHideInterWall hide");
 
                 Assert.False(Wall3D(11).FindChild("WallMesh_B").gameObject.activeSelf);
@@ -294,7 +296,8 @@ namespace Dest.Tests
                 // Nearer, the camera stands in the room, which has a window.
                 h.Send("pinch 512 384 1280");
                 Assert.Equal("HasWin", (string)JsonMapper.ToObject(Arg(h.Send("fnSetCloudRenderStatus 1"), "_CreateCloudRenderResultEnd"))["SendMessage"]);
-                h.Send("CSencesController.fnSetCloudPerspective 0_45", "CSencesController.fnSetCloudPerspective 2_1.6", "fnOpenOrCloseAddLight Open");
+                h.Send("CSencesController.fnSetCloudPerspective 0_45", "CSencesController.fnSetCloudPerspective 2_1.6", "fnOpenOrCloseAddLight Open",
+                    "fnAddLight {\"LightType\":\"101\",\"brightness\":80,\"color\":\"255_255_255\",\"pos\":\"512_416\"}");
 
                 JsonData result = JsonMapper.ToObject(Arg(h.Send("fnGetCloudRenderJSON"), "_CreateCloudRenderResultEnd"));
                 Assert.Equal("Success", (string)result["SendMessage"]);
@@ -304,7 +307,10 @@ namespace Dest.Tests
                 Assert.Equal(4, result["Walls"].Count);
                 Assert.Equal(203, (int)result["Walls"][1]["Windows"][0]["ProductID"]);
                 Assert.Equal(new[] { 201, 202 }, Enumerable.Range(0, result["Products"].Count).Select(i => (int)result["Products"][i]["ProductID"]));
-                Assert.Equal(2, result["CustomizedLights"].Count);
+                // The spot light aims at the point a metre below its lamp.
+                JsonData spot = result["CustomizedLights"][2];
+                Assert.Equal(101, (int)spot["LightType"]);
+                Assert.Equal(new[] { (double)spot["Pointion"]["X"], 1.6, (double)spot["Pointion"]["Z"] }, new[] { "X", "Y", "Z" }.Select(k => System.Math.Round((double)spot["targetPointion"][k], 3)));
                 Assert.True((bool)result["Sun"]["IsOpen"]);
 
                 h.Send("fnAddCloudRenderToPhotoList {\"gUID\":\"r-1\",\"Type\":2,\"CloudRenderID\":501}");
