@@ -108,7 +108,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         }
         else//非纯颜色
         {
-
+            curRoom.CeilingTex.ProductID = proDto.ID;
+            curRoom.CeilingTex.ProductTexURL = proDto.FloorTexturedownloadURL;
+            curRoom.ceilingTextureID = proDto.ID;
+            curRoom.ceilingTextureDownloadURL = proDto.FloorTexturedownloadURL;
+            StartCoroutine(CreateCellingLoadingBox(curRoom, proDto));
         }
         // State 1 marks a custom image entry as already handled, and such entries are skipped.
         foreach (var item in ShareMethods.currentProgramData.HouseUsedCustomImage)

@@ -1083,10 +1083,6 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 					myRoom.CeilingTex.ProductTexURL = myCurP.FloorTexturedownloadURL;
 					myRoom.ceilingTextureID = myCurP.ID;
 					myRoom.ceilingTextureDownloadURL = myCurP.FloorTexturedownloadURL;
-					// The floor texture fields are overwritten with the ceiling product as well.
-					myRoom.floorTextureID = myCurP.ID;
-					myRoom.floorTextureDownloadURL = myCurP.FloorTexturedownloadURL;
-					myRoom.FloorTex.ProductID = myCurP.ID;
 				StartCoroutine (DownloadAndCreateAssect.downloadAndCreateAssect.CreateCellingLoadingBox (myRoom, myCurP));
 
 			}

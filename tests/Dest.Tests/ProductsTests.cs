@@ -60,6 +60,12 @@ namespace Dest.Tests
                     WallMesh(h.House.WallList.First(w => w != doorWall && w != holeWall)).vertices.Length });
                 Assert.Equal("501", holeWall.WallHoleList.Single().doorProductID);
                 Assert.NotNull(GameObject.Find(room.gUID + "_3DFloor").GetComponent<Renderer>().material.mainTexture);
+
+                // A ceiling material dropped on the ceiling (seen from below) is downloaded and saved.
+                Look(-30f, 1f, 0f);
+                Assert.Contains("_DragProDontAddLocal false", Drop(h, "3D", "1401", 512, 168));
+                RoomDto saved = JsonMapper.ToObject<HouseLayoutSolutionDto>(Harness.Arg(h.Send("fnModifySaveDataBase"), "_HouseSaveToDataBase")).RoomList.Single();
+                Assert.Equal(new[] { "1401", "1401", served.Url + "tex.png" }, new[] { saved.ceilingTextureID, saved.CeilingTex.ProductID, saved.ceilingTextureDownloadURL });
             }
         }
 
@@ -183,6 +189,7 @@ namespace Dest.Tests
                 Renderer ceiling = GameObject.Find(room.gUID + "_3DCeil").GetComponent<Renderer>();
                 Assert.Equal("1301", room.ceilingTextureID);
                 Assert.NotNull(ceiling.material.mainTexture);
+                Assert.Equal(new[] { "601", "601" }, new[] { room.floorTextureID, room.FloorTex.ProductID });
 
                 h.Send("fnDeleteFloorTopWallPaperWithProduct");
                 Assert.Equal("", room.ceilingTextureID);
@@ -349,7 +356,7 @@ namespace Dest.Tests
             served.Files["model.u3d"] = Served.Encrypt(Encoding.UTF8.GetBytes("model"));
             // Categories with the sort of their products.
             int[][] categories = { new[] { 10, 9999 }, new[] { 11, 2335 }, new[] { 12, 6020 }, new[] { 13, 7375 }, new[] { 14, 2380 }, new[] { 15, 2340 },
-                new[] { 17, 7339 }, new[] { 19, 10000 }, new[] { 20, 11000 }, new[] { 21, 2330 }, new[] { 22, 10010 } };
+                new[] { 17, 7339 }, new[] { 19, 10000 }, new[] { 20, 11000 }, new[] { 21, 2330 }, new[] { 22, 10010 }, new[] { 23, 2375 } };
             foreach (int[] c in categories)
             {
                 h.Sql("INSERT INTO ProductCategories (ID, Name, ParentID, proSort) VALUES (@p0, @p1, 0, @p2)", c[0], "c" + c[0], c[1]);
@@ -366,7 +373,7 @@ namespace Dest.Tests
                 h.Sql("INSERT INTO ProductModelTextures (ID, ModelID, ImageU3DUrl, smallImageU3DUrl) VALUES (@p0, @p1, @p2, @p3)", id * 100, id * 10, url + "tex.png", url + "small.png");
             }
             object[][] materials = { new object[] { 601, 14, 800 }, new object[] { 40001, 14, 800 }, new object[] { 602, 21, 900 }, new object[] { 701, 15, 600 },
-                new object[] { 1101, 19, 100 }, new object[] { 1201, 20, 100 }, new object[] { 1301, 22, 300 } };
+                new object[] { 1101, 19, 100 }, new object[] { 1201, 20, 100 }, new object[] { 1301, 22, 300 }, new object[] { 1401, 23, 300 } };
             foreach (object[] m in materials)
             {
                 int id = (int)m[0];
