@@ -3163,7 +3163,9 @@ public class CHouse2D : MonoBehaviour
                     tempPro.FlipStatus = "10";
                 temp.transform.localScale = new Vector3(1f, 1f, 1f);
                 ChangeProduct.Instance.MirrorOverturn(tempPro.FlipStatus, temp, false, false);
-                if (ShareMethods.GetProduct3DGObj(tempPro.gUID) != null)
+                // An inlay's 3D object is its own mesh, turned on itself (createPinHuaGobjIn3D):
+                // it has no model child to set again.
+                if (ShareMethods.GetProduct3DGObj(tempPro.gUID) != null && !ShareMethods.shareMethods.CheckRoomProductIsPinHua(tempPro))
                 {
                     GameObject dm = ShareMethods.GetProduct3DGObj(tempPro.gUID);
                     dm.transform.parent = GlobalObject.furniturePanel.transform;

@@ -159,6 +159,13 @@ namespace Dest.Tests
                 Mesh mesh = s.h.Find(copy.gUID + "_3D").GetComponent<MeshFilter>().mesh;
                 Assert.Equal(4, mesh.vertices.Length);
                 Assert.Equal(2f, mesh.bounds.size.x, 3);
+
+                // Saved from 3D with the two inlays left, the copy still turned as it was; and again.
+                HouseLayoutSolutionDto saved = JsonMapper.ToObject<HouseLayoutSolutionDto>(Arg(s.h.Send("fnModifySaveDataBase"), "_HouseSaveToDataBase"));
+                Assert.Equal(new[] { s.Products[1].gUID, copy.gUID }, saved.RoomProductDtoList.Select(p => p.gUID));
+                Assert.Equal(new object[] { "2000_500_0", 30.0 }, new object[] { saved.RoomProductDtoList[1].realSize, saved.RoomProductDtoList[1].angle });
+                Assert.Equal(330f, s.h.Find(copy.gUID + "_3D").transform.localEulerAngles.y, 3);
+                Assert.NotNull(Arg(s.h.Send("fnModifySaveDataBase"), "_HouseSaveToDataBase"));
             }
         }
 
