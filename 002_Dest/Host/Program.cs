@@ -1,3 +1,4 @@
+// Stand-in for the Unity player and the native app: runs the frames, passes messages in and native calls out.
 using System;
 using System.IO;
 using UnityEngine;

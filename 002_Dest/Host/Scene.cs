@@ -1,3 +1,4 @@
+// Stand-in for the Unity scene the player loads: its objects, scripts and prefabs, as blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

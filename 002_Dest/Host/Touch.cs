@@ -1,3 +1,4 @@
+// Stand-in for the device's touches: touch lines made into the FingerGestures finger events and gestures.
 using System;
 using System.Globalization;
 using UnityEngine;

@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Util;
+using DilitechUnityShare;
 using LitJson;
 
 

@@ -16,12 +16,10 @@ namespace UnityEngine
             this.className = className;
         }
 
-        /// <summary>A Java object field is a new AndroidJavaObject; other fields are not known here.</summary>
+        /// <summary>A Java object field is a new AndroidJavaObject.</summary>
         public T GetStatic<T>(string fieldName)
         {
-            if (typeof(T) == typeof(AndroidJavaObject))
-                return (T)(object)new AndroidJavaObject(className + "." + fieldName);
-            return default(T);
+            return (T)(object)new AndroidJavaObject(className + "." + fieldName);
         }
 
         public void CallStatic(string methodName, params object[] args)

@@ -179,11 +179,6 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method on every MonoBehaviour of this object, by reflection.</summary>
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             bool received = false;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input and KeyCode: the mouse and keys hold what the start sets.
+// Stand-in for Unity's UnityEngine.Input and KeyCode: the mouse holds what the start sets; no key is pressed.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,8 +14,6 @@ namespace UnityEngine
     {
         static readonly HashSet<int> buttonsHeld = new HashSet<int>();
         static readonly HashSet<int> buttonsUp = new HashSet<int>();
-        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
         /// <summary>In pixels from the bottom left; the setter is for the start.</summary>
         public static Vector3 mousePosition { get; set; }
@@ -32,12 +30,12 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return keysDown.Contains(key);
+            return false;
         }
 
         public static bool GetKeyUp(KeyCode key)
         {
-            return keysUp.Contains(key);
+            return false;
         }
 
         /// <summary>Stand-in only, for the start: presses or releases a mouse button (GetMouseButtonUp holds
@@ -50,17 +48,9 @@ namespace UnityEngine
                 buttonsUp.Add(button);
         }
 
-        /// <summary>Stand-in only, for the start: a key goes down or up in this frame.</summary>
-        public static void SetKey(KeyCode key, bool down)
-        {
-            (down ? keysDown : keysUp).Add(key);
-        }
-
         internal static void EndFrame()
         {
             buttonsUp.Clear();
-            keysDown.Clear();
-            keysUp.Clear();
         }
 
         internal static void Reset()

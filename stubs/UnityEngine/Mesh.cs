@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Mesh and UnityEngine.MeshFilter: triangle meshes with their vertices,
-// triangles, uv, normals and bounds. Like Unity, the array properties hand out copies.
+// triangles, uv and bounds. Like Unity, the array properties hand out copies.
 using System;
 
 namespace UnityEngine
@@ -9,7 +9,6 @@ namespace UnityEngine
         Vector3[] verticesValue = new Vector3[0];
         int[] trianglesValue = new int[0];
         Vector2[] uvValue = new Vector2[0];
-        Vector3[] normalsValue = new Vector3[0];
         Bounds boundsValue;
 
         public Mesh()
@@ -42,12 +41,6 @@ namespace UnityEngine
             set { uvValue = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
         }
 
-        public Vector3[] normals
-        {
-            get { return (Vector3[])normalsValue.Clone(); }
-            set { normalsValue = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
-        }
-
         public Bounds bounds { get { return boundsValue; } }
 
         public void Clear()
@@ -55,7 +48,6 @@ namespace UnityEngine
             verticesValue = new Vector3[0];
             trianglesValue = new int[0];
             uvValue = new Vector2[0];
-            normalsValue = new Vector3[0];
             boundsValue = new Bounds();
         }
 
@@ -64,21 +56,9 @@ namespace UnityEngine
             boundsValue = Bounds.Enclosing(verticesValue);
         }
 
-        /// <summary>Each vertex gets the normalised sum of the (area-weighted) normals of its triangles.</summary>
+        /// <summary>Nothing is lit here, so no normals are kept.</summary>
         public void RecalculateNormals()
         {
-            var sums = new Vector3[verticesValue.Length];
-            for (int i = 0; i + 2 < trianglesValue.Length; i += 3)
-            {
-                int a = trianglesValue[i], b = trianglesValue[i + 1], c = trianglesValue[i + 2];
-                Vector3 n = Vector3.Cross(verticesValue[b] - verticesValue[a], verticesValue[c] - verticesValue[a]);
-                sums[a] = sums[a] + n;
-                sums[b] = sums[b] + n;
-                sums[c] = sums[c] + n;
-            }
-            for (int i = 0; i < sums.Length; i++)
-                sums[i] = sums[i].normalized;
-            normalsValue = sums;
         }
 
         internal override Object CloneAsset()
@@ -87,7 +67,6 @@ namespace UnityEngine
             copy.verticesValue = (Vector3[])verticesValue.Clone();
             copy.trianglesValue = (int[])trianglesValue.Clone();
             copy.uvValue = (Vector2[])uvValue.Clone();
-            copy.normalsValue = (Vector3[])normalsValue.Clone();
             return copy;
         }
     }

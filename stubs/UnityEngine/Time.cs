@@ -6,9 +6,6 @@ namespace UnityEngine
         /// <summary>The setter is for the start.</summary>
         public static float deltaTime { get; set; } = 1f / 30f;
 
-        /// <summary>Seconds since the scene began, advanced by each frame.</summary>
-        public static float time { get { return (float)elapsed; } }
-
         /// <summary>Kept in double so that many fixed steps add up without drift.</summary>
         internal static double elapsed;
 

@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -74,8 +73,6 @@ namespace UnityEngine
 
         /// <summary>The body (empty until done).</summary>
         public byte[] bytes { get { return isDone ? task.Result.bytes : new byte[0]; } }
-
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         /// <summary>Null when the download succeeded.</summary>
         public string error { get { return isDone ? task.Result.error : null; } }
