@@ -415,15 +415,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     //此处为墙贴
                     ModificationWallPaper(proDto, roomProDto, waitingGUID);
                     break;
-                // Skirting, crown moulding and ceiling panels do nothing here on success.
+                // Skirting and crown moulding do nothing here on success.
                 case ProduceSortList.defaultTiJiaoXian:
                 case ProduceSortList.defaultDingXian:
                     break;
                 case ProduceSortList.defaultDiBanID:
                 case ProduceSortList.defaultDiZhuanID:
                     StartCoroutine(ModificationFloorTexture(proDto, waitingGUID));
-                    break;
-                case ProduceSortList.defaultTianHuaBanID:
                     break;
                 case ProduceSortList.defaultPinHua:
                 case ProduceSortList.defaultBedID:
@@ -436,6 +434,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     break;
                 case ProduceSortList.defaultDingQi:
                 case ProduceSortList.defaultKouBan:
+                case ProduceSortList.defaultTianHuaBanID:
                     StartCoroutine(ModificationCellingTexture(proDto, waitingGUID));
                     break;
 

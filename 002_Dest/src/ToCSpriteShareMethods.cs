@@ -1563,8 +1563,7 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 	{
 		if (CHouse3D.cHouse3D.currentChooseProduct != null && CHouse3D.cHouse3D.currentChooseProduct.CompareTag("Celling"))
 		{
-			// The ceiling gets a fresh Diffuse material; the room's floor texture fields are
-			// cleared along with the ceiling ones.
+			// The ceiling gets a fresh Diffuse material and the room's ceiling texture fields are cleared.
 			CHouse3D.cHouse3D.currentChooseProduct.GetComponent<Renderer>().material = new Material(Shader.Find("Diffuse"));
 			RoomDto myRoom = ShareMethods.GetRoomDtoDataByGUID(CHouse3D.cHouse3D.currentChooseProduct.name.Split('_')[0]);
 			if (myRoom != null)
@@ -1573,8 +1572,6 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 				myRoom.CeilingTex.ProductTexURL = string.Empty;
 				myRoom.ceilingTextureID = string.Empty;
 				myRoom.ceilingTextureDownloadURL = string.Empty;
-				myRoom.floorTextureID = string.Empty;
-				myRoom.floorTextureDownloadURL = string.Empty;
 			}
 		}
 	}

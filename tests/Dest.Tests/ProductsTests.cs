@@ -64,6 +64,8 @@ namespace Dest.Tests
                 // A ceiling material dropped on the ceiling (seen from below) is downloaded and saved.
                 Look(-30f, 1f, 0f);
                 Assert.Contains("_DragProDontAddLocal false", Drop(h, "3D", "1401", 512, 168));
+                Assert.NotNull(GameObject.Find(room.gUID + "_3DCeil").GetComponent<Renderer>().material.mainTexture);
+                Assert.Null(GameObject.Find(room.gUID + "_Celling_3D"));
                 RoomDto saved = JsonMapper.ToObject<HouseLayoutSolutionDto>(Harness.Arg(h.Send("fnModifySaveDataBase"), "_HouseSaveToDataBase")).RoomList.Single();
                 Assert.Equal(new[] { "1401", "1401", served.Url + "tex.png" }, new[] { saved.ceilingTextureID, saved.CeilingTex.ProductID, saved.ceilingTextureDownloadURL });
             }
@@ -192,7 +194,7 @@ namespace Dest.Tests
                 Assert.Equal(new[] { "601", "601" }, new[] { room.floorTextureID, room.FloorTex.ProductID });
 
                 h.Send("fnDeleteFloorTopWallPaperWithProduct");
-                Assert.Equal("", room.ceilingTextureID);
+                Assert.Equal(new[] { "", "601" }, new[] { room.ceilingTextureID, room.floorTextureID });
                 Assert.Null(ceiling.material.mainTexture);
             }
         }
