@@ -604,7 +604,7 @@ public partial class DrawRoomScript : MonoBehaviour
             detailedList.CeilData.Specification = roomdto.FloorTex.TexSize;            
             float ceillingArea = (float)detailedList.FloorArea;
             detailedList.CeilData.Area = ceillingArea;
-            string[] floortexsize = detailedList.FloorData.Specification.Split(Convert.ToChar("_"));
+            string[] floortexsize = detailedList.CeilData.Specification.Split(Convert.ToChar("_"));
             float floortexsizew = float.Parse(floortexsize[0]);
             float floortexsizeh = float.Parse(floortexsize[1]);
             // For the ceiling, a zero dimension always falls back to 300×300 (0.09 m² per piece).

@@ -71,6 +71,21 @@ namespace Dest.Tests
             }
         }
 
+        [Fact]
+        public void SaveARoomWithACeilingMaterialAndNoFloorMaterial_ListsTheCeiling()
+        {
+            using (Served served = new Served())
+            using (Harness h = Room(served))
+            {
+                Go3D(h, 0f, 2f, 0f);
+                Look(-30f, 1f, 0f);
+                Drop(h, "3D", "1401", 512, 168);
+                HouseLayoutSolutionDto saved = JsonMapper.ToObject<HouseLayoutSolutionDto>(Harness.Arg(h.Send("fnModifySaveDataBase"), "_HouseSaveToDataBase"));
+                Assert.Equal("1401", saved.RoomList.Single().ceilingTextureID);
+                Assert.Equal(new[] { 1401, 222 }, new[] { saved.DetailedList.CeilData.ProductID, saved.DetailedList.CeilData.Count });
+            }
+        }
+
         [Theory]
         [InlineData("2D", "999", 512, 384, "_fnDragProDataError ")]          // not in the catalogue
         [InlineData("2D", "301", 512, 384, "_DragProDontAddLocal true")]     // a door on the floor
