@@ -689,7 +689,7 @@ public class AccurateDrawShareMathods : MonoBehaviour
 
                             if (AccurateDrawCreateGObj.current.Marking3DLineDown.activeSelf)
                             {
-                                maxValue = (int)(AccurateDrawCreateGObj.current.Marking3DLineDown.transform.localScale.y * AccurateDrawCreateGObj.current.default3DMarkLineSize) + tmpTapmarkLineData.curLength;
+                                maxValue = (int)(AccurateDrawCreateGObj.current.Marking3DLineDown.transform.localScale.x * AccurateDrawCreateGObj.current.default3DMarkLineSize) + tmpTapmarkLineData.curLength;
                             }
                             else
                             {
