@@ -3293,13 +3293,13 @@ public class CHouse2D : MonoBehaviour
                         {
                             dm.transform.parent = Camera.main.transform.parent;
                             if (dm != null)
-                                recordOnProductsRelativePos(dm, true, isRotate);
+                                recordOnProductsRelativePos(dm, false, isRotate);
                         }
                         else
                         {
                             dm.transform.parent = onProductsRelativePosDic[temp.gUID].parent;
                             if (dm != null)
-                                recordOnProductsRelativePos(dm, true, isRotate);
+                                recordOnProductsRelativePos(dm, false, isRotate);
                         }
                         //更改下属位置
 
