@@ -372,10 +372,9 @@ public partial class CHouse3D : MonoBehaviour
             //B面
             if (roomB != null && roomB.gUID.Length > 5 && roomB.gUID == _room.gUID)//当改wall的B面在这个计算的房间里面存在时
             {
-                // Unlike face A, the face-B texture id is collected only when
-                // ProductsListContainsIsHave returns true for it against the current pros.
+                // As for face A, the face-B texture id is collected whenever it is present.
                 if (_wall.WallmeshBTextureID != null && _wall.WallmeshBTextureID.Length > 0 && _wall.WallmeshBTextureID != "0"
-                    && ProductsListContainsIsHave(pros, _wall.WallmeshBTextureID, null, false) && !productIdsWalls.Contains(_wall.WallmeshBTextureID))
+                    && !productIdsWalls.Contains(_wall.WallmeshBTextureID))
                 {
                     productIdsWalls.Add(_wall.WallmeshBTextureID);//如果墙的B面存在贴图则在材料列表中添加墙的B面贴图
                 }
@@ -597,9 +596,9 @@ public partial class CHouse3D : MonoBehaviour
             double delArea1 = 0;//门窗洞口高度低于踢脚线高度的面积
             double delArea2 = 0;//门窗洞口在踢脚线与顶线之间的面积
             // alreadydetectionwall is a string of "_"-joined wall ids, so Contains is a substring
-            // test. A wall handled in an earlier call keeps its full area, and its openings are
-            // not subtracted or ordered again. The string is only appended to here, never reset.
-            if (!alreadydetectionwall.Contains(_wall.gUID))
+            // test. Openings are always subtracted from this face, but a wall handled in an earlier
+            // call does not order its openings again. The string is only appended to here, never reset.
+            bool orderOpenings = !alreadydetectionwall.Contains(_wall.gUID);
             {
                 //遍历门
                 if (_wall.WallDoorList != null && _wall.WallDoorList.Count > 0)
@@ -664,7 +663,7 @@ public partial class CHouse3D : MonoBehaviour
                         // Default openings still reduce area but are not ordered. Other openings
                         // become one unit per instance, priced from the catalogue when available
                         // and otherwise at 0.
-                        if (!door.isGaiaDefault)
+                        if (!door.isGaiaDefault && orderOpenings)
                         {
 
                                 if (ProductsListContainsIsHave(pros, door.doorProductID, null, false))
@@ -747,7 +746,7 @@ public partial class CHouse3D : MonoBehaviour
                             tempWidth3 = doorHeight - tempWidth2 - tempWidth1;
                             delArea += doorWidth * tempWidth3;
                         }
-                        if (!door.isGaiaDefault)
+                        if (!door.isGaiaDefault && orderOpenings)
                         {
                             if (ProductsListContainsIsHave(pros, door.doorProductID, null, false))
                                 {
@@ -830,7 +829,7 @@ public partial class CHouse3D : MonoBehaviour
                             tempWidth3 = doorHeight - tempWidth2 - tempWidth1;
                             delArea += doorWidth * tempWidth3;
                         }
-                        if (!hole.isGaiaDefault)
+                        if (!hole.isGaiaDefault && orderOpenings)
                         {
                             if (ProductsListContainsIsHave(pros, hole.doorProductID, null, false))
                                 {
@@ -939,10 +938,12 @@ public partial class CHouse3D : MonoBehaviour
                             continue;
                         }
 
-                        // The productInfos indexer needs the band trim id to have been collected
-                        // in the id pass. int.Parse needs it to be numeric.
-                        Products P1 = productInfos[ int.Parse(yaoxian.YaoXianTex.ProductID)];
-                        if (ProductsListContainsIsHave(pros, yaoxian.YaoXianTex.ProductID, null, false))
+                        // The band trim is handled only when its id is numeric and catalogue data
+                        // was returned for it.
+                        Products P1 = null;
+                        int yaoXianTexID = 0;
+                        bool hasYaoXianTex = int.TryParse(yaoxian.YaoXianTex.ProductID, out yaoXianTexID) && productInfos.TryGetValue(yaoXianTexID, out P1);
+                        if (hasYaoXianTex && ProductsListContainsIsHave(pros, yaoxian.YaoXianTex.ProductID, null, false))
                         {
                       
                                 ProductDtos pTemp = new ProductDtos();
@@ -962,7 +963,7 @@ public partial class CHouse3D : MonoBehaviour
                             
                            
                         }
-                        else
+                        else if (hasYaoXianTex)
                         {
                             ProductDtos pTemp = GetProductsData(pros, yaoxian.YaoXianTex.ProductID, false);
                             // Repeated band trims leave the existing row unchanged, so each band
@@ -970,7 +971,7 @@ public partial class CHouse3D : MonoBehaviour
                             pTemp.area = pTemp.area;//!!我想根据面积来判断，顶级踢脚线的面积都是单位                           
                         }
 
-                        if (yaoxian.WallTex.ProductID != null && yaoxian.WallTex.ProductID.Length > 0 && int.Parse(yaoxian.WallTex.ProductID) != 0)
+                        if (yaoxian.WallTex.ProductID != null && yaoxian.WallTex.ProductID.Length > 0 && int.Parse(yaoxian.WallTex.ProductID) != 0 && productInfos.ContainsKey(int.Parse(yaoxian.WallTex.ProductID)))
                         {
                             P1 =productInfos[ int.Parse(yaoxian.WallTex.ProductID)];
                             if (ProductsListContainsIsHave(pros, yaoxian.WallTex.ProductID, null, false))
@@ -1020,7 +1021,7 @@ public partial class CHouse3D : MonoBehaviour
 
                 // Skirting and top lines are single units with area 0. Repeats leave the existing
                 // row unchanged.
-                if (_wall.WallMeshATiJiaoXianID != null && _wall.WallMeshATiJiaoXianID.Length > 0 && int.Parse(_wall.WallMeshATiJiaoXianID) != 0)
+                if (_wall.WallMeshATiJiaoXianID != null && _wall.WallMeshATiJiaoXianID.Length > 0 && int.Parse(_wall.WallMeshATiJiaoXianID) != 0 && productInfos.ContainsKey(int.Parse(_wall.WallMeshATiJiaoXianID)))
                 {
                     Products P1 = productInfos[ int.Parse(_wall.WallMeshATiJiaoXianID)];
                     if (ProductsListContainsIsHave(pros, _wall.WallMeshATiJiaoXianID, null,false))
@@ -1047,7 +1048,7 @@ public partial class CHouse3D : MonoBehaviour
                         pTemp.area = pTemp.area;//!!我想根据面积来判断，顶级踢脚线的面积都是单位
                     }
                 }
-                if (_wall.WallMeshADingXianID != null && _wall.WallMeshADingXianID.Length > 0 && int.Parse(_wall.WallMeshADingXianID) != 0)
+                if (_wall.WallMeshADingXianID != null && _wall.WallMeshADingXianID.Length > 0 && int.Parse(_wall.WallMeshADingXianID) != 0 && productInfos.ContainsKey(int.Parse(_wall.WallMeshADingXianID)))
                 {
                     Products P1 = productInfos[int.Parse(_wall.WallMeshADingXianID)];
                     if (ProductsListContainsIsHave(pros, _wall.WallMeshADingXianID, null, false))
@@ -1131,8 +1132,10 @@ public partial class CHouse3D : MonoBehaviour
                             continue;
                         }
 
-                        Products P1 = productInfos[int.Parse(yaoxian.YaoXianTex.ProductID)];
-                        if (ProductsListContainsIsHave(pros, yaoxian.YaoXianTex.ProductID, null, false))
+                        Products P1 = null;
+                        int yaoXianTexID = 0;
+                        bool hasYaoXianTex = int.TryParse(yaoxian.YaoXianTex.ProductID, out yaoXianTexID) && productInfos.TryGetValue(yaoXianTexID, out P1);
+                        if (hasYaoXianTex && ProductsListContainsIsHave(pros, yaoxian.YaoXianTex.ProductID, null, false))
                         {
                    
                                 ProductDtos pTemp = new ProductDtos();
@@ -1152,12 +1155,12 @@ public partial class CHouse3D : MonoBehaviour
                             
 
                         }
-                        else
+                        else if (hasYaoXianTex)
                         {
                             ProductDtos pTemp = GetProductsData(pros, yaoxian.YaoXianTex.ProductID, false);
                             pTemp.area = pTemp.area;//!!我想根据面积来判断，顶级踢脚线的面积都是单位
                         }
-                        if (yaoxian.WallTex.ProductID != null && yaoxian.WallTex.ProductID.Length > 0 && int.Parse(yaoxian.WallTex.ProductID) != 0)
+                        if (yaoxian.WallTex.ProductID != null && yaoxian.WallTex.ProductID.Length > 0 && int.Parse(yaoxian.WallTex.ProductID) != 0 && productInfos.ContainsKey(int.Parse(yaoxian.WallTex.ProductID)))
                         {
                             P1 = productInfos[int.Parse(yaoxian.WallTex.ProductID)];
                             if (ProductsListContainsIsHave(pros, yaoxian.WallTex.ProductID, null,false))
@@ -1203,7 +1206,7 @@ public partial class CHouse3D : MonoBehaviour
                     }
                 }
 
-                if (_wall.WallMeshBTiJiaoXianID != null && _wall.WallMeshBTiJiaoXianID.Length > 0 && int.Parse(_wall.WallMeshBTiJiaoXianID) != 0)
+                if (_wall.WallMeshBTiJiaoXianID != null && _wall.WallMeshBTiJiaoXianID.Length > 0 && int.Parse(_wall.WallMeshBTiJiaoXianID) != 0 && productInfos.ContainsKey(int.Parse(_wall.WallMeshBTiJiaoXianID)))
                 {
                     Products P1 = productInfos[int.Parse(_wall.WallMeshBTiJiaoXianID)];
                     if (ProductsListContainsIsHave(pros, _wall.WallMeshBTiJiaoXianID, null, false))
@@ -1231,7 +1234,7 @@ public partial class CHouse3D : MonoBehaviour
                         pTemp.area = pTemp.area;//!!我想根据面积来判断，顶级踢脚线的面积都是单位
                     }
                 }
-                if (_wall.WallMeshBDingXianID != null && _wall.WallMeshBDingXianID.Length > 0 && int.Parse(_wall.WallMeshBDingXianID) != 0)
+                if (_wall.WallMeshBDingXianID != null && _wall.WallMeshBDingXianID.Length > 0 && int.Parse(_wall.WallMeshBDingXianID) != 0 && productInfos.ContainsKey(int.Parse(_wall.WallMeshBDingXianID)))
                 {
                     Products P1 = productInfos[int.Parse(_wall.WallMeshBDingXianID)];
                     if (ProductsListContainsIsHave(pros, _wall.WallMeshBDingXianID, null, false))
@@ -1394,8 +1397,8 @@ public partial class CHouse3D : MonoBehaviour
        
         if (_room.ceilingTextureID != null && _room.ceilingTextureID.Length > 0 && int.Parse(_room.ceilingTextureID) > 0)
         {            
-            // Ceiling is added only when no row exists yet. An existing row with the same id is
-            // left as it is.
+            // Ceiling is added as a new row when none exists yet. An existing row with the same id
+            // gains the ceiling area.
             if (ProductsListContainsIsHave(pros, _room.ceilingTextureID, null, false))
             {                      
                 //增加天花板相关的数据
@@ -1415,6 +1418,11 @@ public partial class CHouse3D : MonoBehaviour
                 pTemp.count = 1;
                 pTemp.amount = PR.DefaultFinallyPrice;
                 pros.Add(pTemp);
+            }
+            else
+            {
+                ProductDtos pTemp = GetProductsData(pros, _room.ceilingTextureID, false);
+                pTemp.area = pTemp.area + DrawRoomScript.drawRoomScript.shareMathD.PolygonAreas(ShareMethods.ReturnRoomPointDto(_room.PointGUIDList).ToArray()) / ShareMethods.exceptNum / ShareMethods.exceptNum;
             }
           }
 
