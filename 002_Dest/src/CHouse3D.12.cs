@@ -766,7 +766,7 @@ public partial class CHouse3D : MonoBehaviour {
                 }
                 else if (_room.PointGUIDList.Count - 1 == _count)
                 {
-                    preRoomPostDto = ShareMethods.GetPointDataByGUID(_room.PointGUIDList[0]);
+                    preRoomPostDto = ShareMethods.GetPointDataByGUID(_room.PointGUIDList[_count - 1]);
                 }
                 else
                 {
@@ -858,8 +858,8 @@ public partial class CHouse3D : MonoBehaviour {
     /// <summary>
     /// Adds both sides of the wall as render walls, then four corner points: mesh B before A for a
     /// clockwise begin point or a counter-clockwise end point, otherwise A before B. Within each
-    /// mesh, points[1] comes before points[0]. The mesh lookups below run even when the wall object
-    /// was not found.
+    /// mesh, points[1] comes before points[0]. Nothing is added when the wall object is not
+    /// found.
     /// </summary>
     private void addWallMeshPointToCloudrenderPoints(CloudRenderResult cloudRender, RoomDto _room, RoomWallDto _wall, bool isBeginPoint)
     {
@@ -870,6 +870,10 @@ public partial class CHouse3D : MonoBehaviour {
         {
             AddCloudRenderResultWall(cloudRender, _room, _wall, _wallObj, 1);
             AddCloudRenderResultWall(cloudRender, _room, _wall, _wallObj, 2);
+        }
+        if (_wallObj == null)
+        {
+            return;
         }
 
         GameObject wallMeshA = ShareMethods.GetSubGameObjectBySubName(_wallObj, "wallmesh_a");
