@@ -211,7 +211,7 @@ public partial class CHouse3D : MonoBehaviour {
 					cRProtDto.RotateAngle.X = 0;
 					
 					//计算缩放比例 并重新赋值
-					string[] _daoru = _pro.originalSize.Split ('_');//导入的大小
+					string[] _daoru = (_pro.originalSize ?? _pro.realSize).Split ('_');//导入的大小
 					string[] _daozhihou = _pro.realSize.Split ('_');//导致后的大小
 					// The scale is the adjusted size divided by the imported size, per axis. The
 					// order is length, width, height, and height maps to Y. For example, 1200 over
@@ -298,11 +298,14 @@ public partial class CHouse3D : MonoBehaviour {
 							// model size to product size. For example, a Scale.X of -1, a Length
 							// of 200 and a ProductLength of 100 give -2. A ProductLength of 0
 							// gives infinity or NaN here.
+							if(_proModel!=null)
+							{
 							cRProtDto.standardModelScale.X = cRProtDto.Scale.X*_proModel.Length/_proModel.ProductLength;
 							cRProtDto.standardModelScale.Y = cRProtDto.Scale.Y*_proModel.Height/_proModel.ProductHeight;
 							cRProtDto.standardModelScale.Z = cRProtDto.Scale.Z*_proModel.Weight/_proModel.ProductWeight;
+							}
 
-							if(_proModel.U3DFileUrl.ToLower().Contains("productcategorystandardmodels"))
+							if(_proModel!=null&&_proModel.U3DFileUrl.ToLower().Contains("productcategorystandardmodels"))
 							{
 								cRProtDto.u3dIsStandardModel = true;
 							}else{
@@ -317,11 +320,14 @@ public partial class CHouse3D : MonoBehaviour {
 						cRProtDto.Scale.Y = pro_scaleY;
 						cRProtDto.Scale.Z = pro_scaleZ;
 						cRProtDto.standardModelScale = new CloudRenderScale();
+						if(_proModel!=null)
+						{
 						cRProtDto.standardModelScale.X = cRProtDto.Scale.X*_proModel.Length/_proModel.ProductLength;
 						cRProtDto.standardModelScale.Y = cRProtDto.Scale.Y*_proModel.Height/_proModel.ProductHeight;
 						cRProtDto.standardModelScale.Z = cRProtDto.Scale.Z*_proModel.Weight/_proModel.ProductWeight;
+						}
 
-						if(_proModel.U3DFileUrl.ToLower().Contains("productcategorystandardmodels"))
+						if(_proModel!=null&&_proModel.U3DFileUrl.ToLower().Contains("productcategorystandardmodels"))
 						{
 							cRProtDto.u3dIsStandardModel = true;
 						}else{
