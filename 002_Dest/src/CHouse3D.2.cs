@@ -294,6 +294,7 @@ public partial class CHouse3D : MonoBehaviour
             Texture2D destroyTexture = ShareMethods.shareMethods.textureAssetDic[key];
             if (destroyTexture != null)
             {
+                DestroyImmediate(destroyTexture, true);
                 destroyTexture = null;
             }
         }
