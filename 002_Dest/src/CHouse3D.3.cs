@@ -129,6 +129,10 @@ public partial class CHouse3D : MonoBehaviour
 		// camera at the same time.
 		if (isPinch)
 		{
+			if (gesture.Phase == ContinuousGesturePhase.Ended)
+			{
+				isDoubleDrag = false;
+			}
 			return;
 		}
 			
