@@ -318,7 +318,7 @@ public partial class CHouse3D : MonoBehaviour
 					wallData.WallMeshATex.TexSize = (int)currentChooseCustomData.Width + "_" + (int)currentChooseCustomData.Height;
 					Debug.Log ("wall.WallMeshATex.TexSize =" + wallData.WallMeshATex.TexSize);
 				} else if (currentChooseCustomData.WallMeshName.Contains ("B")) {
-					wallData.WallMeshATex.TexSize = (int)currentChooseCustomData.Width + "_" + (int)currentChooseCustomData.Height;
+					wallData.WallMeshBTex.TexSize = (int)currentChooseCustomData.Width + "_" + (int)currentChooseCustomData.Height;
 				}
 				// The height passed is the wall height converted back to scene units by undoing
 				// the same two factors.
