@@ -84,10 +84,10 @@ public partial class CHouse3D : MonoBehaviour
                 {
                     childobj.GetComponent<Renderer>().enabled = false;
                 }
-                if (childobj != null)
+                if (childobj != null && childobj.GetComponent<Renderer>() != null)
                 {
                     // Opaque materials are reset to white so the texture shows untinted, and
-                    // transparent ones keep their colour. This assumes every child has a Renderer.
+                    // transparent ones keep their colour. Children without a Renderer are skipped.
                     if (childobj.GetComponent<Renderer>().material.color.a >= 1f)
                     {
                         childobj.GetComponent<Renderer>().material.color = Color.white;
