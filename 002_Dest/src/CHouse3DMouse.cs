@@ -720,9 +720,9 @@ public partial class CHouse3D : MonoBehaviour
                     float nposX = float.Parse(roomDto.sunDto.coordinate.Split('_')[0]);
                     float nposY = float.Parse(roomDto.sunDto.coordinate.Split('_')[1]);
                     Vector3 nvp1 = new Vector3(nposX, nposY, 0);
-                    float dis = Vector3.Distance(new Vector3(roomCenter.x, 0, roomCenter.y), nvp1);
-                    float dis1 = Vector3.Distance(new Vector3(roomCenter.x, 0, roomCenter.y), vpl);
-                    Vector3 nv1 = Vector3.MoveTowards(vpl, new Vector3(roomCenter.x, 0, roomCenter.y), dis1 - dis);
+                    float dis = Vector3.Distance(new Vector3(roomCenter.x, roomCenter.y, 0), nvp1);
+                    float dis1 = Vector3.Distance(new Vector3(roomCenter.x, roomCenter.y, 0), vpl);
+                    Vector3 nv1 = Vector3.MoveTowards(vpl, new Vector3(roomCenter.x, roomCenter.y, 0), dis1 - dis);
                     roomDto.sunDto.coordinate = nv1.x + "_" + nv1.y;
                 }
 
