@@ -635,9 +635,9 @@ public class CHouse3D_Drag : MonoBehaviour
 						}
 						if (flag3)
 						{
-							// raytag is lowercased at begin, so the mixed-case tags compared here
-							// and on the next branch do not match lowercase raytag values.
-							if (this.raytag == "boDaXianFenQu")
+							// raytag is lowercased at begin, so the tags compared here and on
+							// the next branch are written in lowercase too.
+							if (this.raytag == "bodaxianfenqu")
 							{
 								for (int i = 0; i < component.boDaXianDto.BoDaXianPoints.Count; i++)
 								{
@@ -647,7 +647,7 @@ public class CHouse3D_Drag : MonoBehaviour
 								}
 								DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(component.boDaXianDto);
 							}
-							else if (this.raytag == "boDaXian")
+							else if (this.raytag == "bodaxian")
 							{
 								BoDaXianDto boDaXianDto = this.currentObj.GetComponent<FurnitureInfo3D>().boDaXianDto;
 								BoDaXianWallDto boDaXianWallDto = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianWallDto(this.currentObj.name, boDaXianDto);
