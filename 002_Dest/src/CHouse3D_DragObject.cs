@@ -352,6 +352,7 @@ public class CHouse3D_DragObject : MonoBehaviour
         }
         // Camera orbit is turned back on when the finger lifts.
         ShareMethods.shareMethods.set3DCameraTBOrbitEnabled(true);
+        parentWallTransFrom = null;
         Ray ray = GlobalObject.camera3D.ScreenPointToRay(pos);
         //创建射线碰撞
         RaycastHit[] hits = Physics.RaycastAll(ray, 100);
@@ -362,16 +363,14 @@ public class CHouse3D_DragObject : MonoBehaviour
             {
                 continue;
             }
-            // point takes every non-skipped hit, not only matching ones, so it ends at the last
-            // hit examined.
-            point = hit.point;
             if (go.CompareTag("Wall") && (go.name.ToLower().Contains("_a") || go.name.ToLower().Contains("_b"))
                  || go.CompareTag("yaoxianfenqu") || go.CompareTag("boDaXianFenQu")
                 || go.CompareTag("Floor") || go.CompareTag("Celling"))
             {
-                // The transform, tag and highlight come from the last matching hit, or the zone
+                // The transform, point, tag and highlight come from the last matching hit, or the zone
                 // that stopped the scan.
                 parentWallTransFrom = hit.transform;
+                point = hit.point;
                 raytag = go.tag;
                 lastover = go;
                 if (go.CompareTag("boDaXianFenQu") || go.CompareTag("yaoxianfenqu"))
@@ -433,7 +432,7 @@ public class CHouse3D_DragObject : MonoBehaviour
         foreach (HouseUsedCustomImage roomWallUserCustomImageTemp in ShareMethods.currentProgramData.HouseUsedCustomImage)
         {
             if (roomWallUserCustomImageTemp == null || roomWallUserCustomImageTemp.State == 1) { continue; }
-            if (roomWallUserCustomImageTemp.WallGUID == parentWallTransFrom.name && roomWallUserCustomImageTemp.ShowType != CustomImageType.JuZhong)
+            if (roomWallUserCustomImageTemp.WallGUID == parms.WallGUID && (parms.BelongCategory.ToLower() != "wall" || roomWallUserCustomImageTemp.WallMeshName == parms.WallMeshName) && roomWallUserCustomImageTemp.ShowType != CustomImageType.JuZhong)
             {
                 roomWallUserCustomImageTemp.State = 1;
             }
@@ -1766,9 +1765,9 @@ public class CHouse3D_DragObject : MonoBehaviour
                     }
                 }
 
-                if (obj.GetComponent<Renderer>().material.mainTexture != null)
+                if (texture != null)
                 {
-                    ShareMethods.Refresh3DWallMesh(obj, obj.GetComponent<Renderer>().material.mainTexture, bottomMarginFloor, false, null);
+                    ShareMethods.Refresh3DWallMesh(obj, texture, bottomMarginFloor, false, null);
                 }
 
                 if (obj.name.Contains("WallMesh_A"))
