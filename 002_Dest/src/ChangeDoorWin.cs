@@ -224,7 +224,7 @@ public class ChangeDoorWin : MonoBehaviour
             }
             else
             {
-                CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteDoorOrWin, null, null, null, null, roomWallDoorDto, roomWallWindowDto, null,
+                CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteDoorOrWin, null, null, null, null, roomWallDoorDto, roomWallWindowDto, roomWallHoleDto,
                     null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
             }
             #endregion

@@ -274,6 +274,23 @@ namespace Dest.Tests
             }
         }
 
+        // An opening deleted in 2D comes back with undo.
+        [Fact]
+        public void DeleteAnOpeningIn2D_ComesBackWithUndo()
+        {
+            using (Served served = new Served())
+            using (Harness h = Room(served))
+            {
+                Drop(h, "2D", "501", 262, 384);
+                RoomWallHoleDto hole = h.House.WallList.SelectMany(w => w.WallHoleList).Single();
+                h.Send("longpress 262 384");
+                Modify(h, "fnModifyDoorAndWindow2D", "delete_2DDoorAndWindow", "");
+                Assert.Equal(1, hole.DeleteStatus);
+                h.Send("fnUndoOrRedoOperation_Undo");
+                Assert.Equal(0, h.House.WallList.SelectMany(w => w.WallHoleList).Single().DeleteStatus);
+            }
+        }
+
         [Fact]
         public void SkirtingWaistlineAndFloorBorders()
         {
