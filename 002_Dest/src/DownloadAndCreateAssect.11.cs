@@ -86,13 +86,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                     gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                     roomProDto.coordinate = out01.x + "_" + out01.y;
 
-                                    // Every room in the plan is assigned in turn, so RoomDtoGuid
-                                    // ends up as the last room's gUID (including deleted rooms),
-                                    // not the room containing the piece.
-                                    foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                    {
-                                        roomProDto.RoomDtoGuid = room.gUID;
-                                    }
+                                    // The first room that is not deleted and contains the placed
+                                    // spot is taken; if none does, RoomDtoGuid is left as it was.
+                                    roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                                 }
                             }
                             else if (proDto.categoryName == "床")
@@ -112,10 +108,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                     gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                     roomProDto.coordinate = out01.x + "_" + out01.y;
 
-                                    foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                    {
-                                        roomProDto.RoomDtoGuid = room.gUID;
-                                    }
+                                    roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                                 }
                             }
                             else if (proDto.categoryName == "床头柜")
@@ -137,10 +130,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                     gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                     roomProDto.coordinate = out01.x + "_" + out01.y;
 
-                                    foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                    {
-                                        roomProDto.RoomDtoGuid = room.gUID;
-                                    }
+                                    roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                                 }
                             }
                             else if (proDto.categoryName == "地毯/地垫")
@@ -161,10 +151,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                     gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                     roomProDto.coordinate = out01.x + "_" + out01.y;
 
-                                    foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                    {
-                                        roomProDto.RoomDtoGuid = room.gUID;
-                                    }
+                                    roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                                 }
                             }
 
@@ -188,10 +175,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                     IntelligenceIsPut.current.getTaiDengmarginFloor(out marginFloor);
                                     roomProDto.marginFloor = marginFloor;
 
-                                    foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                    {
-                                        roomProDto.RoomDtoGuid = room.gUID;
-                                    }
+                                    roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                                 }
                             }
                             else if (proDto.categoryName == "床品/床垫")
@@ -211,10 +195,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                     gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                     roomProDto.coordinate = out01.x + "_" + out01.y;
 
-                                    foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                    {
-                                        roomProDto.RoomDtoGuid = room.gUID;
-                                    }
+                                    roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                                 }
 
                             }
@@ -234,10 +215,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                 gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                 roomProDto.coordinate = out01.x + "_" + out01.y;
 
-                                foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                {
-                                    roomProDto.RoomDtoGuid = room.gUID;
-                                }
+                                roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                             }
                             else if (proDto.categoryName == "茶几/边桌")
                             {
@@ -272,10 +250,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                 gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                 roomProDto.coordinate = out01.x + "_" + out01.y;
 
-                                foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                {
-                                    roomProDto.RoomDtoGuid = room.gUID;
-                                }
+                                roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                                 
                             }
                             else if (proDto.categoryName == "电视柜")
@@ -293,10 +268,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                 gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                 roomProDto.coordinate = out01.x + "_" + out01.y;
 
-                                foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                {
-                                    roomProDto.RoomDtoGuid = room.gUID;
-                                }
+                                roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
 
                             }
 
@@ -317,10 +289,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                 gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                 roomProDto.coordinate = out01.x + "_" + out01.y;
 
-                                foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                {
-                                    roomProDto.RoomDtoGuid = room.gUID;
-                                }
+                                roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                             }
                             else if (proDto.categoryName == "窗帘")
                             {
@@ -337,10 +306,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                 gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                 roomProDto.coordinate = out01.x + "_" + out01.y;
 
-                                foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                {
-                                    roomProDto.RoomDtoGuid = room.gUID;
-                                }
+                                roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                             }
                             else if (proDto.categoryName == "餐桌")
                             {
@@ -360,10 +326,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                 IntelligenceIsPut.current.ProductPos("cantingbeijingqiang", pos,models.Length, out out01);
                                 gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                 roomProDto.coordinate = out01.x + "_" + out01.y;
-                                foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                {
-                                    roomProDto.RoomDtoGuid = room.gUID;
-                                }
+                                roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                             }
                             else if (proDto.categoryName == "餐椅")
                             {
@@ -381,10 +344,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                 roomProDto.angle = angle;
                                 gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                 roomProDto.coordinate = out01.x + "_" + out01.y;
-                                foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                {
-                                    roomProDto.RoomDtoGuid = room.gUID;
-                                }
+                                roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
 
 
                             }
@@ -402,10 +362,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                 IntelligenceIsPut.current.RetumChestPos(pos, models.Weight, out out01);
                                 gobj.transform.localPosition = new Vector3(out01.x, out01.y, -6);
                                 roomProDto.coordinate = out01.x + "_" + out01.y;
-                                foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
-                                {
-                                    roomProDto.RoomDtoGuid = room.gUID;
-                                }
+                                roomProDto.RoomDtoGuid = ShareMethods.GetLoactionInRoomInside(out01) ?? roomProDto.RoomDtoGuid;
                                 Debug.Log("创建~~~~~~~~~~");
                             }
                         }

@@ -673,19 +673,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
             }
         }
-        // In auto-layout mode, the item is listed in every room, and RoomDtoGuid ends as the last
-        // room in the list.
-        if (IntelligenceIsPut.current.isZhiNengBaiFang)
-        {
-            foreach (var item in ShareMethods.currentProgramData.RoomList)
-            {
-                curproductDto.RoomDtoGuid = item.gUID;
-                if (!item.RoomProductDtoGUIDList.Contains(curproductDto.gUID))
-                {
-                    item.RoomProductDtoGUIDList.Add(curproductDto.gUID);
-                }
-            }
-        }
         ShareMethods.shareMethods.AddLogStrMessage("CreateProductData end");
         if (is3D)
         {
