@@ -646,8 +646,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             scaleY = float.Parse(realSize[2]) / float.Parse(originalSize[2]);
         }
-        // Unlike the other paths, a zero depth here is not guarded.
-        float scaleZ = float.Parse(realSize[1]) / float.Parse(originalSize[1]);
+        // As in the other paths, a zero depth keeps the Z scale at 1.
+        float scaleZ = 1;
+        if (originalSize[1] != "0")
+            scaleZ = float.Parse(realSize[1]) / float.Parse(originalSize[1]);
 
         if (_roomProDto.wallGUID != null && _roomProDto.wallGUID.Length > 0 && !_roomProDto.wallGUID.Contains("_3DFloor"))
         {
