@@ -105,7 +105,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour //下载 加载
                                         // characters or fewer counts as none. The old bedding
                                         // loses both views and is only marked deleted, not removed
                                         // from the data.
-                                        if (cHitProduct.BeddingGUID != null && cHitProduct.BeddingGUID.Length > 5)
+                                        if (cHitProduct.BeddingGUID != null && cHitProduct.BeddingGUID.Length > 5 && cHitProduct.BeddingGUID != curRoomProductDto.gUID)
                                         {
                                             GameObject _3DddGObj = ShareMethods.GetProduct3DGObj(cHitProduct.BeddingGUID);
                                             if (_3DddGObj != null)
@@ -127,10 +127,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour //下载 加载
                                         string[] tempddProPoint = cHitProduct.realSize.Split('_');
                                         cProductOldWidth = float.Parse(tempddProPoint[0]);
                                         cProductOldLenght = float.Parse(tempddProPoint[1]);
-                                        // The mattress takes the bed's width and length but keeps
-                                        // its own height, which needs realSize to have three
-                                        // parts.
-                                        curRoomProductDto.realSize = tempddProPoint[0] + "_" + tempddProPoint[1] + "_" + tempRealsizes[2];//设置床垫的尺寸
+                                        // The mattress takes the bed's width and length and keeps
+                                        // its own height when its realSize has a third part.
+                                        curRoomProductDto.realSize = tempddProPoint[0] + "_" + tempddProPoint[1] + (tempRealsizes.Length > 2 ? "_" + tempRealsizes[2] : "");//设置床垫的尺寸
                                         // Icon size is the bed size over furnitureScale,
                                         // truncated. With furnitureScale 10, 1800 gives 180. The
                                         // collider is resized to match.
