@@ -168,8 +168,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             gObj2D = cObj;
             gObj3D = ShareMethods.GetProduct3DGObj(roomProDto.gUID);
         }
-        // The new position comes from the 2D widget. If there is no 2D object, the 3D object is
-        // moved to the origin.
+        // The new position comes from the 2D widget. If there is no 2D object, it comes from the
+        // stored coordinate.
         float _textX = 0;
         float _textY = 0;
         if (gObj2D != null)
@@ -179,13 +179,17 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             // z = -6 keeps the inlay widget at a fixed depth in the NGUI plan.
             gObj2D.transform.localPosition = new Vector3(_textX, _textY, -6);
         }
+        else
+        {
+            _textX = float.Parse(roomProDto.coordinate.Split('_')[0]) + moveX;
+            _textY = float.Parse(roomProDto.coordinate.Split('_')[1]) + moveY;
+        }
         if (gObj3D != null)
         {
             gObj3D.transform.localPosition = new Vector3(_textX / ShareMethods.exceptNum, 0, _textY / ShareMethods.exceptNum);
         }
-        // gObj2D is dereferenced here without a null check. The stored coordinate is always in 2D
-        // plan units.
-        roomProDto.coordinate = gObj2D.transform.localPosition.x + "_" + gObj2D.transform.localPosition.y;
+        // The stored coordinate is always in 2D plan units.
+        roomProDto.coordinate = _textX + "_" + _textY;
     }
 
     //被调用： setPinHuaAngle
@@ -275,6 +279,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             gObj3D = obj;
             // obj.name is passed as the GUID here. In the 3D case that name ends in "_3D".
             gObj2D = ShareMethods.GetProductGObj(obj.name);
+        }
+        else if (obj.name.EndsWith("_3D"))
+        {
+            gObj3D = obj;
+            RoomProductDto roomProDto = ShareMethods.GetProductDataByGUID(obj.name);
+            if (roomProDto != null)
+            {
+                gObj2D = ShareMethods.GetProductGObj(roomProDto.gUID);
+            }
         }
         else
         {
