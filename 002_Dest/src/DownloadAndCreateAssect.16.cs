@@ -244,6 +244,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
             #region 计算门离墙壁起点的距离,穿墙距离
             RoomWallDto _wall = ShareMethods.GetWallDataByGUID(cacheDoorData.wallGUID);
+            if (_wall == null)
+            {
+                CSencesController.Instance.fnDragProDontAdd(true);
+                return;
+            }
             if (_wall.WallDoorList == null)
             {
                 _wall.WallDoorList = new List<RoomWallDoorDto>();
