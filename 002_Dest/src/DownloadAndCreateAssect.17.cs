@@ -185,7 +185,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
             {
                 _holeDtoDic.Add(_gUID, _holeData);
             }
-            if (ShareMethods.currentProgramData.ProviderVersion == 2 && _doorData!=null)
+            if (ShareMethods.currentProgramData.ProviderVersion == 2 && _doorData!=null && proDto.ModelList != null && proDto.ModelList.Count > 0)
             {
                 int _tempScaleZ = (int)(proDto.ModelList[0].Weight / ShareMethods.furnitureScale);
                 int _tempWeightZ = (_tempScaleZ / 2);
