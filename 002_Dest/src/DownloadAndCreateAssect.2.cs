@@ -358,8 +358,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 						
 							ShareMethods.SetNewFloorUVMeshChange(cBodaxianPingMianBody,"2_"+boDto.FloorTex.TexAngle);
 						}
-						string[] cNewTexSizeArray=boDto.FloorTex.TexSize.Split('_');
-						ShareMethods.Refresh2DFloorMesh(cBodaxianPingTuBody,(float)(System.Convert.ToDouble(cNewTexSizeArray[0])),(float)(System.Convert.ToDouble(cNewTexSizeArray[1])),true);
+						if(boDto.FloorTex.TexSize!=null&&boDto.FloorTex.TexSize.Length>0)
+						{
+							string[] cNewTexSizeArray=boDto.FloorTex.TexSize.Split('_');
+							ShareMethods.Refresh2DFloorMesh(cBodaxianPingTuBody,(float)(System.Convert.ToDouble(cNewTexSizeArray[0])),(float)(System.Convert.ToDouble(cNewTexSizeArray[1])),true);
+						}
 					}
 					else
 					{
