@@ -280,10 +280,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     // With ProviderVersion 2 the model is pushed half its depth along local
                     // forward. The sign depends on which wall the hole is attached to. For
                     // example, a depth of 240 with exceptNum and Scale both 1 moves it by 120.
-                    if (ShareMethods.currentProgramData.ProviderVersion == 2)
+                    if (holeObj != null && ShareMethods.currentProgramData.ProviderVersion == 2)
                     {
-                        // holeObj can still be null here if the model was not built or found, so
-                        // this step assumes one of the branches above produced it.
+                        // This step runs only when one of the branches above built or found the
+                        // model.
                         if (_wall.gUID == holeDto.wallGUID)
                         {
                             float depth1 = float.Parse(finallySize[1]) / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
