@@ -628,7 +628,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             fenquObj.GetComponent<Renderer>().material = GlobalObject.defWallMat;
             // The literal "default" means there is no floor product, so only the default UV scale
             // is applied.
-            if (boDaXianDto.FloorTex.ProductTexURL == "default")
+            if (boDaXianDto.FloorTex != null && boDaXianDto.FloorTex.ProductTexURL == "default")
             {
                 ShareMethods.Refresh2DFloorMesh(fenquObj, ShareMethods.defFloorUVScale, ShareMethods.defFloorUVScale, false);
             }
@@ -645,10 +645,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     {
                         ShareMethods.Refresh2DFloorMesh(fenquObj, ShareMethods.defFloorUVScale, ShareMethods.defFloorUVScale, false);
                     }
-                    else if (cFloorDto.proSort == ProduceSortList.defaultDiZhuanID && int.Parse(cFloorDto.ID) > ShareMethods.newDizhuanID)
+                    else if (cFloorDto.proSort == ProduceSortList.defaultDiZhuanID && int.Parse(cFloorDto.ID) > ShareMethods.newDizhuanID && boDaXianDto.FloorTex.TexSize != null && boDaXianDto.FloorTex.TexSize.Length > 0)
                     {
                         string[] tex_require_Array = boDaXianDto.FloorTex.TexSize.Split('_');
-                        ShareMethods.Refresh2DFloorMesh(fenquObj, (float)System.Convert.ToDouble(tex_require_Array[0]), (float)System.Convert.ToDouble(tex_require_Array[1]), true);
+                        ShareMethods.Refresh2DFloorMesh(fenquObj, (float)System.Convert.ToDouble(tex_require_Array[0], System.Globalization.CultureInfo.InvariantCulture), (float)System.Convert.ToDouble(tex_require_Array[1], System.Globalization.CultureInfo.InvariantCulture), true);
                     }
                 }
                 else if (boDaXianDto.BoDaXianTex.TexColor != null && boDaXianDto.BoDaXianTex.TexColor != string.Empty)
@@ -657,8 +657,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     // TexColor must be at least three '_'-separated floats; a shorter or malformed
                     // string throws.
                     string[] tex_color_Array = boDaXianDto.BoDaXianTex.TexColor.Split('_');
-                    fenquObj.GetComponent<Renderer>().material.color = new Color(float.Parse(tex_color_Array[0]),
-                        float.Parse(tex_color_Array[1]), float.Parse(tex_color_Array[2]));
+                    fenquObj.GetComponent<Renderer>().material.color = new Color(float.Parse(tex_color_Array[0], System.Globalization.CultureInfo.InvariantCulture),
+                        float.Parse(tex_color_Array[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(tex_color_Array[2], System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
 
@@ -675,9 +675,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 _newCustomImage = item.Clone();
             }
         }
-        // The image is copied only when the isNewAndProgram flag is false; the copy gets a new
-        // GUID and is bound to this zone.
-        if (_newCustomImage != null && !this.isNewAndProgram)
+        // The image is copied only when the isNewAndProgram flag is false and the zone has no
+        // image yet; the copy gets a new GUID and is bound to this zone.
+        if (_newCustomImage != null && !this.isNewAndProgram && !ShareMethods.currentProgramData.HouseUsedCustomImage.Any(x => x.WallGUID == fenquObj.name))
         {
             _newCustomImage.gUID = System.Guid.NewGuid().ToString() + "";
             _newCustomImage.WallGUID = fenquObj.name;
