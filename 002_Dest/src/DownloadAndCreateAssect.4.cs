@@ -68,9 +68,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 fenquObj.GetComponent<Renderer>().material = GlobalObject.defWallMat;
                 
 
-                // ProductTexURL is read before the FloorTex null check on the next branch, so
-                // FloorTex must not be null when this method is called.
-                if (boDaXianDto.FloorTex.ProductTexURL == "default")
+                // FloorTex is checked for null before ProductTexURL is read, so a null FloorTex
+                // falls through to the colour branch.
+                if (boDaXianDto.FloorTex != null && boDaXianDto.FloorTex.ProductTexURL == "default")
                 {
                     ShareMethods.Refresh3DFloorMesh(fenquObj, ShareMethods.defFloorUVScale, ShareMethods.defFloorUVScale, true, false);
                 }
