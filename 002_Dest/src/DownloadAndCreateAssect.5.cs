@@ -127,7 +127,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     DownloadManage.downloadManage.downloadTestureAsset2(yaoXianDto.YaoXianTex.ProductTexURL, 0, null, 0, DownLoadWallTextureCallBacks, yaoxianGObj, proDto);
                 }
             }
-            else if (yaoXianDto.YaoXianTex.TexColor != null && yaoXianDto.YaoXianTex.TexColor != string.Empty)
+            else if (yaoXianDto.YaoXianTex != null && yaoXianDto.YaoXianTex.TexColor != null && yaoXianDto.YaoXianTex.TexColor != string.Empty)
             {
                 // TexColor is "r_g_b" with 0..1 floats. float.Parse uses the current culture, so a
                 // decimal comma locale would misread these values.
@@ -146,9 +146,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         fenQuGObj.name = yaoXianDto.WallTex.GUID;
         fenQuGObj.tag = "yaoxianfenqu";
         FurnitureInfo3D fenQuData = null;
-        // When the band already existed, the zone is assumed to exist with its FurnitureInfo3D
-        // too. A rebuild that passes a null fenQuGObj would get no component here and fail on the
-        // next line.
+        // When the band already existed, the zone's FurnitureInfo3D is reused. A zone created here
+        // during a rebuild has none, so it gets a new one that is added to the list.
         if (isNewCreate)
         {
             fenQuData = fenQuGObj.AddComponent<FurnitureInfo3D>();
@@ -156,6 +155,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         else
         {
             fenQuData = fenQuGObj.GetComponent<FurnitureInfo3D>();
+            if (fenQuData == null)
+            {
+                fenQuData = fenQuGObj.AddComponent<FurnitureInfo3D>();
+                CHouse3D.FurnitureInfoList.Add(fenQuData);
+            }
         }
         fenQuData.myProGUID = yaoXianDto.WallTex.GUID;
         fenQuData.furniture = fenQuGObj;
@@ -406,9 +410,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 {
                     continue;
                 }
-                // Unlike the earlier height loop, this one has no GUID check. It uses only a band
-                // whose margin lies above the current wall height.
-                if (_yaoxian.WallMeshName.ToLower() == _item.WallMeshName.ToLower() && _item.MarginFloor/ (float)ShareMethods.exceptNum/ShareMethods.furnitureScale > currentWallHeight)
+                // Like the earlier height loop, this one skips its own entry. It uses only a band
+                // whose margin lies above this band's margin.
+                if (_yaoxian.WallMeshName.ToLower() == _item.WallMeshName.ToLower() && _item.GUID != _yaoxian.GUID && _item.MarginFloor > _yaoxian.MarginFloor)
                 {
                     currentWallHeight = (float)_item.MarginFloor / (float)ShareMethods.exceptNum / ShareMethods.furnitureScale-(float)_yaoxian.MarginFloor / (float)ShareMethods.exceptNum / ShareMethods.furnitureScale;
                 }
