@@ -447,7 +447,7 @@ public partial class CHouse3D : MonoBehaviour
 					if (yaoXian.WallMeshName.ToLower () == theyaoXian.WallMeshName.ToLower ()) {
 						if (theyaoXian.GUID != yaoXian.GUID) {
 							if (theyaoXian.MarginFloor > yaoXian.MarginFloor) {
-								yaoxianHeight = (float)(theyaoXian.MarginFloor - yaoXian.MarginFloor);
+								yaoxianHeight = Mathf.Min(yaoxianHeight, (float)(theyaoXian.MarginFloor - yaoXian.MarginFloor));
 							}
 						}
 					}

@@ -207,7 +207,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 // margins. For example, margins of 900 and 2400 give 1.5.
                 if (_item.GUID != yaoXianDto.GUID && _item.MarginFloor > yaoXianDto.MarginFloor)
                 {
-                    currentFenquHeight = (_item.MarginFloor - yaoXianDto.MarginFloor) / (float)ShareMethods.exceptNum / ShareMethods.furnitureScale;
+                    currentFenquHeight = Mathf.Min(currentFenquHeight, (_item.MarginFloor - yaoXianDto.MarginFloor) / (float)ShareMethods.exceptNum / ShareMethods.furnitureScale);
                 }
             }
         }
@@ -356,7 +356,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
                 if (_yaoxian.WallMeshName.ToLower() == _item.WallMeshName.ToLower() && _item.GUID != _yaoxian.GUID && _item.MarginFloor > _yaoxian.MarginFloor)
                 {
-                    _yaoxian_height = (_item.MarginFloor - _yaoxian.MarginFloor) / (float)ShareMethods.exceptNum / ShareMethods.furnitureScale;
+                    _yaoxian_height = Mathf.Min(_yaoxian_height, (_item.MarginFloor - _yaoxian.MarginFloor) / (float)ShareMethods.exceptNum / ShareMethods.furnitureScale);
                 }
             }
             
@@ -414,7 +414,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 // whose margin lies above this band's margin.
                 if (_yaoxian.WallMeshName.ToLower() == _item.WallMeshName.ToLower() && _item.GUID != _yaoxian.GUID && _item.MarginFloor > _yaoxian.MarginFloor)
                 {
-                    currentWallHeight = (float)_item.MarginFloor / (float)ShareMethods.exceptNum / ShareMethods.furnitureScale-(float)_yaoxian.MarginFloor / (float)ShareMethods.exceptNum / ShareMethods.furnitureScale;
+                    currentWallHeight = Mathf.Min(currentWallHeight, (float)_item.MarginFloor / (float)ShareMethods.exceptNum / ShareMethods.furnitureScale-(float)_yaoxian.MarginFloor / (float)ShareMethods.exceptNum / ShareMethods.furnitureScale);
                 }
             }
             if (fenquObj.GetComponent<Renderer>().material.mainTexture != null)

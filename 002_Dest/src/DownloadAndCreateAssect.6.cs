@@ -91,14 +91,14 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             ShareMethods.shareMethods.AddLogStrMessage("CreateYaoXianOrFenQuMesh isFenQu");
             // Caps a zone at the floor margin of another live strip on the same side that starts
-            // higher. If several qualify, the last one in the list wins. Deleted items are
+            // higher. If several qualify, the lowest one wins. Deleted items are
             // skipped, so marking an item deleted before rebuilding lets the strips below it grow
             // back up.
             foreach (YaoXianDto item in _wall.YaoXianList)
             {
                 if (item.DeleteStatus == 1)
                     continue;
-                if (cYaoXianDto.WallMeshName.ToLower() == item.WallMeshName.ToLower() && item.GUID != cYaoXianDto.GUID && item.MarginFloor > cYaoXianDto.MarginFloor)
+                if (cYaoXianDto.WallMeshName.ToLower() == item.WallMeshName.ToLower() && item.GUID != cYaoXianDto.GUID && item.MarginFloor > cYaoXianDto.MarginFloor && (float)item.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale < wallHeight)
                 {
                     wallHeight = (float)item.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
                 }
@@ -229,18 +229,18 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     
                     // A trim strip only cuts openings that span its bottom height. A skipped
-                    // opening also clears the flag, so when the last opening is skipped the full
-                    // quad is drawn as well.
+                    // opening clears the flag only when no earlier opening was cut, so the full
+                    // quad is drawn when none is cut.
                     if (!isFenQu)
                     {
                         if (ariseHeight < doorHeight)
                         {
-                            addcommonuvw = false;
+                            addcommonuvw = beginIndex != 0;
                             continue;
                         }
                         if (ariseHeight > doorHeight + myDoorHeight)
                         {
-                            addcommonuvw = false;
+                            addcommonuvw = beginIndex != 0;
                             continue;
                         }
                     }
@@ -285,7 +285,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         // to head height.
                         if (myDoorHeight + doorHeight > ariseHeight)
                         {
-                            float _subHeight = myDoorHeight + doorHeight;
+                            float _subHeight = Mathf.Min(myDoorHeight + doorHeight, wallHeight);
                             Vector3 m_ep_Left1 = new Vector3(m_ep_Left.x, _subHeight, m_ep_Left.z);
                             vectors.Add(m_ep_Left1);
                             Vector3 m_ep_Right1 = new Vector3(m_ep_Right.x, _subHeight, m_ep_Right.z);
@@ -333,9 +333,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         }
                     }
 
-                    // After the last opening, the strip is closed from the final column to the
-                    // right-hand corners 1 and 2.
-                    if (j + 1 == cMyDoorWinInWallDto.Count)
+                }
+                // After the last opening, the strip is closed from the final column to the
+                // right-hand corners 1 and 2.
+                if (addcommonuvw)
                     {
                         Indexes.Add(beginIndex);
                         Indexes.Add(1);
@@ -344,7 +345,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         Indexes.Add(beginIndex);
                         Indexes.Add(2);
                         Indexes.Add(endIndex);
-                    }
                 }
             }
         }
@@ -533,7 +533,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 {
                     if (_HouseUsedCustomImage.State == 1)
                         continue;
-                    if ((_HouseUsedCustomImage.WallGUID == _Room.FloorTex.GUID || _HouseUsedCustomImage.WallGUID.ToLower() == _Room.gUID.ToLower() + "_3dfloor"))
+                    if (((_Room.FloorTex != null && _HouseUsedCustomImage.WallGUID == _Room.FloorTex.GUID) || _HouseUsedCustomImage.WallGUID.ToLower() == _Room.gUID.ToLower() + "_3dfloor"))
                     {
                         _HouseUsedCustomImage.State = 1;
                     }

@@ -106,10 +106,10 @@ public partial class ShareMethods : MonoBehaviour
 						continue;
 					}
 					// Another live border line on the same wall face (case-insensitive name match)
-					// that sits higher caps this one's height at the gap between them. The last
-					// match in list order wins.
+					// that sits higher caps this one's height at the gap between them. The nearest
+					// one wins.
 					if (yaox.WallMeshName.ToLower() == y.WallMeshName.ToLower() && y.GUID != yaox.GUID && y.MarginFloor > yaox.MarginFloor) {
-						cWallHeight = (float)(y.MarginFloor - yaox.MarginFloor)/exceptNum/furnitureScale;
+						cWallHeight = Mathf.Min(cWallHeight, (float)(y.MarginFloor - yaox.MarginFloor)/exceptNum/furnitureScale);
 					}
 				}
 				yaox.WallTex.TexSize = (int)width+"_"+(int)height;
