@@ -82,10 +82,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour{
         }
         foreach (string key in temp.Keys) {//搜索字典第一层！！！
             string getProID = temp[key];
-            // Every pending entry that waits for this product ID is finished here, not only the
-            // one for cBoObj. Two zones waiting on the same product both lose their loading box on
-            // the first callback.
-            if (getProID == proDto.ID) {
+            // Only the pending entry for cBoObj is finished here. Other zones waiting on the same
+            // product keep their loading box until their own callback arrives.
+            if (getProID == proDto.ID && key == curBoDaXianDto.GUID) {
                 //加载完成后解除线程
                 if (waitingLoadDic.ContainsKey(key)) {
                     waitingLoadDic.Remove(key);
