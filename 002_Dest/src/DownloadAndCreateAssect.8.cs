@@ -117,13 +117,14 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             waitingLoadDic.Add(cWall.gUID, proDto.ID);
                         }
 
-                        if (_3DLoadingBoxDic.ContainsKey(cWall.gUID))
+                        string boxKey = cWall.gUID + "_";
+                        if (_3DLoadingBoxDic.ContainsKey(boxKey))
                         {
-                            RoomProductDto cRoomDto = new RoomProductDto();
-                            if (_3DLoadingBoxDic[cWall.gUID]!=null)
+                            if (_3DLoadingBoxDic[boxKey]!=null)
                             {
-                                cRoomDto.gUID = _3DLoadingBoxDic[cWall.gUID].name;
-                                DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, downloadAssetEnd, cRoomDto, cWall.gUID);
+                                waitingLoadDic[boxKey] = proDto.ID;
+                                addDownloadWallTextureGobj(proDto.FloorTexturedownloadURL, curHitObj);
+                                DownloadManage.downloadManage.downloadTestureAsset2(proDto.FloorTexturedownloadURL, proDto.FloorTextureResourceSize, null, 0, setYaoXianFenQuTexture, curHitObj, proDto);
                             }
                         }
                     }
@@ -259,13 +260,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             waitingLoadDic.Add(cWall.gUID, proDto.ID);
                         }
 
-                        if (_3DLoadingBoxDic.ContainsKey(cWall.gUID))
+                        string boxKey = cWall.gUID + "_" + (curHitObj.name.ToLower().Contains("_b") ? "B" : (curHitObj.name.ToLower().Contains("_a") ? "A" : ""));
+                        if (_3DLoadingBoxDic.ContainsKey(boxKey))
                         {
                             RoomProductDto cRoomDto = new RoomProductDto();
-                            if (_3DLoadingBoxDic[cWall.gUID]!=null)
+                            if (_3DLoadingBoxDic[boxKey]!=null)
                             {
-                                cRoomDto.gUID = _3DLoadingBoxDic[cWall.gUID].name;
-                                DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, downloadAssetEnd, cRoomDto, cWall.gUID);
+                                waitingLoadDic[boxKey] = proDto.ID;
+                                cRoomDto.gUID = _3DLoadingBoxDic[boxKey].name;
+                                DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, downloadAssetEnd, cRoomDto, boxKey);
                             }
                         }
                     }
@@ -585,9 +588,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
                 else if (furnitureInfo.myProSort == ProduceSortList.defaultZhuZi)
                 {
-                    // pp is dereferenced here, so a column with no product record for
-                    // liangZhuTexProID stops at this line.
-                    if (pp.proSort == ProduceSortList.defaultQiangZhiID)
+                    // pp is null when there is no product record for liangZhuTexProID; the
+                    // default scale is then used.
+                    if (pp != null && pp.proSort == ProduceSortList.defaultQiangZhiID)
                     {
                         if (furObj.name.ToLower() == "furniture01" || furObj.name.ToLower() == "furniture02")
                         {
@@ -605,7 +608,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             y = 0;
                         }
                     }
-                    else if (pp.proSort == ProduceSortList.defaultQiangZhuanID)
+                    else if (pp != null && pp.proSort == ProduceSortList.defaultQiangZhuanID)
                     {
                         if (furObj.name.ToLower() == "furniture01" || furObj.name.ToLower() == "furniture02")
                         {
