@@ -468,10 +468,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 				break;
 			}
 		}
+		string level1GUID = level1HGP.GUID;
 		Dictionary<string, string> downDic = new Dictionary<string, string>(waitingLoadDic);
 		foreach (string obj in downDic.Keys)
 		{
-			if (downDic[obj] == level1HGP.GUID)
+			if (downDic[obj] == level1GUID)
 			{
 				waitingLoadDic.Remove(obj);
 
@@ -498,11 +499,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
 				if (go3D != null)
 				{
-					CreateFavoritesGroup(_favoritesGroupData, addPoint, true, level1HGP.GUID);
+					CreateFavoritesGroup(_favoritesGroupData, addPoint, true, level1GUID);
 				}
 				else
 				{
-					CreateFavoritesGroup(_favoritesGroupData, addPoint, false, level1HGP.GUID);
+					CreateFavoritesGroup(_favoritesGroupData, addPoint, false, level1GUID);
 				}
 
 				if (go2D != null)
