@@ -278,7 +278,7 @@ public class DownloadManage : MonoBehaviour
 					break;
 				case "downloadModelAssetCallBackTo":
 					DownLoadModelCallBackTo downLoadModelCallBackToAlterDelegate = userInfoDic ["DownloadCallBack"] as DownLoadModelCallBackTo;
-					if (downLoadModelCallBackToAlterDelegate != null && userInfoDic.ContainsKey ("ProDto") && userInfoDic.ContainsKey ("FurData") && userInfoDic.ContainsKey ("FurInfo3D")) {
+					if (downLoadModelCallBackToAlterDelegate != null && userInfoDic.ContainsKey ("ProDto") && userInfoDic.ContainsKey ("FurData") && userInfoDic.ContainsKey ("FurInfo3D") && ShareMethods.shareMethods.loaderObjectDic.ContainsKey (urlStr)) {
 						ShareMethods.shareMethods.AddLogStrMessage("downLoadProductDtoAsset end downloadModelAssetCallBackTo");
 						ProductModels proDto = userInfoDic ["ProDto"] as ProductModels;
 						FurnitureData furData = userInfoDic ["FurData"] as FurnitureData;
@@ -413,12 +413,13 @@ public class DownloadManage : MonoBehaviour
 						string downloadURL = downloadDic ["URLStr"] as string;
 						if (userInfoDic.ContainsKey ("DownloadStatus")) {
 							Dictionary<string, int> dontDownloadStatus = userInfoDic ["DownloadStatus"] as Dictionary<string, int>;
+							string urlStr = userInfoDic ["UrlStr"] as string;
 							if (downloadURL == url) {
-								dontDownloadStatus [url] = 2;
+								dontDownloadStatus [urlStr] = 2;
 							}
 							yield return new WaitForEndOfFrame ();
 							checkProductDownloadEnd (userInfoDic);
-							ShareMethods.downloadedURL.Remove (url);
+							ShareMethods.downloadedURL.Remove (urlStr);
 						}
 						
                         
@@ -433,13 +434,13 @@ public class DownloadManage : MonoBehaviour
                             
                             if (dontDownloadUserInfoDic.ContainsKey ("DownloadStatus")) {
                                 Dictionary<string, int> dontDownloadStatus = dontDownloadUserInfoDic["DownloadStatus"] as Dictionary<string, int>;
-                                
+                                string dontUrlStr = dontDownloadUserInfoDic ["UrlStr"] as string;
                                 if (dontDownloadurl == url) {
-                                    dontDownloadStatus [url] = 2;
+                                    dontDownloadStatus [dontUrlStr] = 2;
                                 }
                                 yield return new WaitForEndOfFrame ();
                                 
-                                ShareMethods.downloadedURL.Remove (url);
+                                ShareMethods.downloadedURL.Remove (dontUrlStr);
                                 checkProductDownloadEnd (dontDownloadUserInfoDic);
                             }
                             
@@ -877,7 +878,9 @@ public class DownloadManage : MonoBehaviour
 						isError = true;
 						encryptedData = null;
 						decryptedData = null;
-						downLoadEndCreateAssetBundleIsError(userInfoDic,downloadDic,isError,localURL,downloadURLStr,t);
+						Loom.QueueOnMainThread(()=>{
+							downLoadEndCreateAssetBundleIsError(userInfoDic,downloadDic,isError,localURL,downloadURLStr,t);
+						});
 					}
 				}else if (UrlType == "2") {
 				if (url.ToLower ().Contains (".jpg")
@@ -914,8 +917,10 @@ public class DownloadManage : MonoBehaviour
 						isError = true;
 						encryptedData = null;
 						decryptedData = null;
-						downLoadEndCreateAssetBundleIsError(userInfoDic,downloadDic,isError,localURL,downloadURLStr,t);
-						_www.Dispose ();
+						Loom.QueueOnMainThread(()=>{
+							downLoadEndCreateAssetBundleIsError(userInfoDic,downloadDic,isError,localURL,downloadURLStr,t);
+							_www.Dispose ();
+						});
 					}
 				}
 				}
@@ -930,8 +935,8 @@ public class DownloadManage : MonoBehaviour
 
 	/// <summary>
 	/// Main-thread half of the threaded loader. It loads already-decrypted bytes as an asset
-	/// bundle, stores the main asset in the matching cache, and always reports success to the
-	/// shared finisher.
+	/// bundle, stores the main asset in the matching cache, and reports to the shared finisher
+	/// whether a model bundle failed to load.
 	/// </summary>
 	IEnumerator decryptedFileByData(WWW _www ,string UrlType ,bool isDisplay,byte[] encryptedData,byte[] decryptedData,
 	                                Dictionary<string,object> userInfoDic ,Dictionary<string,object> downloadDic,string localURL,
@@ -940,18 +945,22 @@ public class DownloadManage : MonoBehaviour
 		string url = userInfoDic ["UrlStr"] as string;
 		Dictionary<string,int> downloadStatus = userInfoDic ["DownloadStatus"] as Dictionary<string,int>;
 		
+		bool isBundleError = false;
 		if (UrlType == "1") {
 			AssetBundleCreateRequest request = null;
 			request = AssetBundle.LoadFromMemoryAsync (decryptedData);
 			yield return request;
 			AssetBundle bundle = request.assetBundle;
+			isBundleError = bundle == null;
 			
 			// The first loaded copy of a URL wins. A later load of the same URL leaves the cached
 			// object in place.
-			if (!ShareMethods.shareMethods.loaderObjectDic.ContainsKey (url)) {
+			if (!isBundleError && !ShareMethods.shareMethods.loaderObjectDic.ContainsKey (url)) {
 				ShareMethods.shareMethods.loaderObjectDic.Add (url, bundle.mainAsset);
 			}
-			bundle.Unload (false);
+			if (!isBundleError) {
+				bundle.Unload (false);
+			}
 			bundle = null;
 			request = null ;
 			
@@ -991,7 +1000,7 @@ public class DownloadManage : MonoBehaviour
 		decryptedData = null;
 		
 		yield return new WaitForEndOfFrame ();
-		downLoadEndCreateAssetBundleIsError(userInfoDic,downloadDic,false,localURL,downloadURLStr,t);
+		downLoadEndCreateAssetBundleIsError(userInfoDic,downloadDic,isBundleError,localURL,downloadURLStr,t);
 		_www.Dispose ();
 	}
 
@@ -1315,13 +1324,13 @@ public class DownloadManage : MonoBehaviour
 						// product waits on. Any other quality value records neither, so both
 						// default to displayed.
 						if(makeUpDto.ImageU3DUrl == makeUpDto.smallImageU3DUrl){
-							AllFileDisplayStatus.Add(makeUpDto.ImageU3DUrl ,true);
+							AllFileDisplayStatus[makeUpDto.ImageU3DUrl] = true;
 						}else if (ShareMethods.shareMethods.curTextureQuality == "High") {
-							AllFileDisplayStatus.Add(makeUpDto.ImageU3DUrl ,true);
-							AllFileDisplayStatus.Add(makeUpDto.smallImageU3DUrl ,false);
+							AllFileDisplayStatus[makeUpDto.ImageU3DUrl] = true;
+							AllFileDisplayStatus[makeUpDto.smallImageU3DUrl] = false;
 						} else if(ShareMethods.shareMethods.curTextureQuality == "Low"){
-							AllFileDisplayStatus.Add(makeUpDto.ImageU3DUrl ,false);
-							AllFileDisplayStatus.Add(makeUpDto.smallImageU3DUrl ,true);
+							AllFileDisplayStatus[makeUpDto.ImageU3DUrl] = false;
+							AllFileDisplayStatus[makeUpDto.smallImageU3DUrl] = true;
 						}
 					}
 				}
