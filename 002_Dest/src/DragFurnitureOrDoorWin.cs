@@ -122,6 +122,10 @@ public class DragFurnitureOrDoorWin : MonoBehaviour
 		ShareMethods.isMoveProduct = true;
 		ShareMethods.shareMethods.AddLogStrMessage("drag2d product fnPressDoing begin 222");
 		RoomProductDto cRoomProductDto = ShareMethods.GetProductDataByGUID (myProGUID);
+		isBeddingInBed = false;
+		cBeddingInBedDto = null;
+		cBeddingInBedObj3D = null;
+		cBeddingInBedObj2D = null;
 		if (cRoomProductDto != null && cRoomProductDto.BeddingGUID != null && cRoomProductDto.BeddingGUID.Length > 5) {
 			isBeddingInBed = true;
 			cBeddingInBedDto = ShareMethods.GetProductDataByGUID(cRoomProductDto.BeddingGUID);
@@ -372,7 +376,11 @@ public class DragFurnitureOrDoorWin : MonoBehaviour
 
 					}
 					gaWallTemp = hits [i].collider.transform.parent.gameObject;
-					hits [i].collider.transform.parent.GetComponent<Renderer> ().material.color = Color.green;
+					if (ShareMethods.currentProgramData.ProviderVersion == 2) {
+						gaWallTemp.GetComponent<UITexture> ().color = Color.green;
+					} else {
+						hits [i].collider.transform.parent.GetComponent<Renderer> ().material.color = Color.green;
+					}
 				} else {
 					if (gaWallTemp != null) {
 						if (DrawRoomScript.drawRoomScript.facsimileState) {
