@@ -282,9 +282,10 @@ public class DragPoingOrWall : MonoBehaviour {
 				wallDistanceL.transform.localPosition = new Vector3(distanceD/2,10,0);
 
 				// Only the neighbour's length and rotation change. Its anchor stays at lastP, and
-				// its rotation still uses angle3, which was taken before the intersection.
+				// its rotation is taken from lastP to the intersection point.
 				lastWallGObj.transform.localPosition = new Vector3(curBeginV2.x,curBeginV2.y,0);
 				distanceD = Vector2.Distance(curBeginV2,interPoint1);
+				angle3 = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(curBeginV2,interPoint1);
 				lastWallGObj.GetComponent<UITexture>().GetComponent<UIWidget>().width = (int)distanceD;
 				lastWallGObj.transform.localRotation = Quaternion.Euler(new Vector3(0,0,(angle3+180)));
 				lastWallGObj.GetComponent<BoxCollider>().size = new Vector3((int)distanceD,60,0);
@@ -346,6 +347,7 @@ public class DragPoingOrWall : MonoBehaviour {
 				// its length.
 				nextWallGObj.transform.localPosition = new Vector3(interPoint1.x,interPoint1.y,0);
 				distanceD = Vector2.Distance(interPoint1,curEndV2);
+				angle3 = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(interPoint1,curEndV2);
 				nextWallGObj.GetComponent<UITexture>().GetComponent<UIWidget>().width = (int)distanceD;
 				nextWallGObj.transform.localRotation = Quaternion.Euler(new Vector3(0,0,(angle3+180)));
 				nextWallGObj.GetComponent<BoxCollider>().size = new Vector3((int)distanceD,60,0);
@@ -432,7 +434,7 @@ public class DragPoingOrWall : MonoBehaviour {
 		// Setting isDrag here means a later DragEndWallToC also commits the data.
 		isDrag = true;
 		LastTargetPos = currentWallVs ;
-		Vector3 vector33 = new Vector3();
+		Vector3 vector33 = LastTargetPos;
 		if(tuningType == "left" && xOrY == true)
 		{
 			vector33 = new Vector3(LastTargetPos.x - 1, LastTargetPos.y, LastTargetPos.z);
