@@ -135,7 +135,14 @@ public class DragProductToU3D : MonoBehaviour {
         {
             if (lastover != null)
             {
-                lastover.GetComponent<Renderer>().material.color = DrawRoomScript.drawRoomScript.defaultWallColor;
+                if (ShareMethods.currentProgramData.ProviderVersion == 2)
+                {
+                    lastover.GetComponent<UITexture>().color = DrawRoomScript.drawRoomScript.defaultWallColor;
+                }
+                else
+                {
+                    lastover.GetComponent<Renderer>().material.color = DrawRoomScript.drawRoomScript.defaultWallColor;
+                }
             }
         }
         // The highlight has been undone, so the next drag starts with nothing to restore.
@@ -605,13 +612,15 @@ public class DragProductToU3D : MonoBehaviour {
                                     Vector2 spVec = new Vector2((float)startPoint.x, (float)startPoint.y);
                                     Vector2 epVec = new Vector2((float)endPoint.x, (float)endPoint.y);
                                     Vector2 dmPoint = new Vector2(roomPosition.x, roomPosition.y);
-                                    bool isOnExtension;
+                                    bool isOnSegment;
                                     // The foot of the perpendicular may lie on the wall's
-                                    // extension. The distance is still taken to that foot, so a
-                                    // wall far past its end can win.
-                                    Vector2 v2 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(spVec, epVec, dmPoint, out isOnExtension);
+                                    // extension. In that case the distance is taken to the nearer
+                                    // end point of the wall instead.
+                                    Vector2 v2 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(spVec, epVec, dmPoint, out isOnSegment);
 
-                                    float will_line = DrawRoomScript.drawRoomScript.shareMathD.DistanceLine(v2, dmPoint);
+                                    float will_line = isOnSegment
+                                        ? DrawRoomScript.drawRoomScript.shareMathD.DistanceLine(v2, dmPoint)
+                                        : Mathf.Min(Vector2.Distance(spVec, dmPoint), Vector2.Distance(epVec, dmPoint));
                                     if (cPoint == -1 || will_line < cPoint)
                                     {
                                         findWall = wall;
