@@ -329,8 +329,8 @@ public class DrawHouseImage : MonoBehaviour {
 			List<RoomWallDto> _walls;
 			List<RoomWallDto> _walls2;
 			// Each wall at the last point is checked with CheckTwolineAngle against the proposed
-			// segment. Each loop pass overwrites isIntersection2, so only the last wall checked
-			// decides the result.
+			// segment. Any wall that makes a forbidden angle sets isIntersection2, and later walls
+			// do not clear it.
 			ShareMethods.GetWallsByPoint(DrawRoomScript.drawRoomScript._lastPoint,out _walls,out _walls2);
 			Vector2 vec1=new Vector2((float)DrawRoomScript.drawRoomScript._lastPoint.x,(float)DrawRoomScript.drawRoomScript._lastPoint.y);
 			Vector2 vec2=new Vector2(DrawRoomScript.drawRoomScript.followMouseGObj.transform.localPosition.x,DrawRoomScript.drawRoomScript.followMouseGObj.transform.localPosition.y);
@@ -343,7 +343,7 @@ public class DrawHouseImage : MonoBehaviour {
 					{
 						Vector2 vec3=new Vector2((float)_p.x,(float)_p.y);
 						
-						isIntersection2=DrawRoomScript.drawRoomScript.shareMathD.CheckTwolineAngle(vec3,vec1,vec2);
+						isIntersection2|=DrawRoomScript.drawRoomScript.shareMathD.CheckTwolineAngle(vec3,vec1,vec2);
 					}
 				}
 			}
@@ -356,7 +356,7 @@ public class DrawHouseImage : MonoBehaviour {
 					{
 						Vector2 vec3=new Vector2((float)_p.x,(float)_p.y);
 						
-						isIntersection2=DrawRoomScript.drawRoomScript.shareMathD.CheckTwolineAngle(vec3,vec1,vec2);
+						isIntersection2|=DrawRoomScript.drawRoomScript.shareMathD.CheckTwolineAngle(vec3,vec1,vec2);
 					}
 				}
 			}
