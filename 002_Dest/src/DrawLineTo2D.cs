@@ -394,6 +394,7 @@ public class DrawLineTo2D : MonoBehaviour
 							// Removing a grouped product also removes and un-tints every other
 							// member of its top-level group that is in the list.
 							ShareMethods.shareMethods.currentGroupObjs.Remove(protraditObj);
+							removeAttachedFromGroup(protraditObj.name);
 							HouseGroupProduct groupInfo = null;
 							HouseGroupProduct level1Group = null;
 							ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(protraditObj.name,out groupInfo,out level1Group);
@@ -402,6 +403,7 @@ public class DrawLineTo2D : MonoBehaviour
 								List<string> allSubProducts = ShareMethods.shareMethods.GetGroupAllSubProduct(level1Group);
 								for(int i =0;i < allSubProducts.Count;i++){
 									if(allSubProducts[i] != protraditObj.name){
+										removeAttachedFromGroup(allSubProducts[i]);
 										GameObject proObj = ShareMethods.GetProductGObj(allSubProducts[i]);
 										if(proObj != null){
 											if(ShareMethods.shareMethods.currentGroupObjs.Contains(proObj)){
@@ -460,6 +462,27 @@ public class DrawLineTo2D : MonoBehaviour
 
 	}
 
+	// Takes the items on top of a product and its bedding out of the group being built.
+	private void removeAttachedFromGroup(string proGUID){
+		RoomProductDto proInfo = ShareMethods.GetProductDataByGUID(proGUID);
+		if(proInfo == null) return;
+		if(proInfo.OnProductsGUID != null && proInfo.OnProductsGUID != string.Empty && proInfo.OnProductsGUID.Length > 5) {
+			string[] onProGUIDs = proInfo.OnProductsGUID.Split(',');
+			for (int j = 0; j < onProGUIDs.Length; j++) {
+				GameObject proOnObj = ShareMethods.GetProductGObj(onProGUIDs[j]);
+				if(proOnObj != null) {
+					ShareMethods.shareMethods.currentGroupObjs.RemoveAll(o => o == proOnObj);
+				}
+			}
+		}
+		if(proInfo.BeddingGUID != null && proInfo.BeddingGUID != string.Empty && proInfo.BeddingGUID.Length > 5) {
+			GameObject proBedObj = ShareMethods.GetProductGObj(proInfo.BeddingGUID);
+			if(proBedObj != null) {
+				ShareMethods.shareMethods.currentGroupObjs.RemoveAll(o => o == proBedObj);
+			}
+		}
+	}
+
 	/// <summary>
 	/// Draws the four footprint edges as thin quads at z -8. The points come in pairs, so 8 points
 	/// give 4 segments. The half-thickness k is fixed at 0.002 world units.
@@ -481,7 +504,7 @@ public class DrawLineTo2D : MonoBehaviour
 		GL.Begin(GL.QUADS);
 		for (int i = 0; i < size/2; i++)
 		{
-			Vector3 perpendicular = (new Vector3(points[i*2].y,points[i*2].x,points[i*2].z) - new Vector3(points[i*2+1].y,points[i*2+1].x,points[i*2+1].z)).normalized * k;
+			Vector3 perpendicular = new Vector3(points[i*2+1].y - points[i*2].y, points[i*2].x - points[i*2+1].x, 0).normalized * k;
 			Vector3 begin = new Vector3 (points[i * 2].x, points[i * 2].y,-8.0f);
 			Vector3 end = new Vector3 (points[i * 2 + 1].x, points[i * 2 + 1].y,-8.0f);
 			GL.Vertex(begin - perpendicular);
