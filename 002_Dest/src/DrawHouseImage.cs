@@ -1501,6 +1501,7 @@ public class DrawHouseImage : MonoBehaviour {
 				RoomDto roomDTO=ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentProgramData.CPortRoomGUID);
 				
 				List<RoomWallDto> wallsr=new List<RoomWallDto>();
+				if(roomDTO!=null)
 				foreach(string gg in roomDTO.WallGUIDList)
 				{
 					RoomWallDto wwww=ShareMethods.GetWallDataByGUID(gg);

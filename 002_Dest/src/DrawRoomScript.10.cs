@@ -367,6 +367,7 @@ public partial class DrawRoomScript : MonoBehaviour
 				if (ShareMethods.currentProgramData.CPortRoomGUID != null && ShareMethods.currentProgramData.CPortRoomGUID.Length > 10)
 				{
 					RoomDto tempRoom = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentProgramData.CPortRoomGUID);
+					if (tempRoom != null)
 					foreach (string pointGUID in tempRoom.PointGUIDList)
 					{
 						RoomPointDto tempPoint = ShareMethods.GetPointDataByGUID(pointGUID);
@@ -378,6 +379,7 @@ public partial class DrawRoomScript : MonoBehaviour
 
 					}
 					List<RoomWallDto> tempWallList = new List<RoomWallDto>();
+					if (tempRoom != null)
 					foreach (string wallGUID in tempRoom.WallGUIDList)
 					{
 						RoomWallDto tempWall = ShareMethods.GetWallDataByGUID(wallGUID);
@@ -650,7 +652,7 @@ public partial class DrawRoomScript : MonoBehaviour
 			//新建一个方案
 			ShareMethods.currentProgramData = new HouseLayoutSolutionDto();
 			ShareMethods.currentProgramData.CurUsePort = 0;
-			if (playU3DData.IsFromC == 1)//是从c端启动的
+			if (playU3DData != null && playU3DData.IsFromC == 1)//是从c端启动的
 			{
 				setCPortScene();
 				ShareMethods.currentProgramData.CurUsePort = 1;

@@ -66,6 +66,7 @@ public partial class DrawRoomScript : MonoBehaviour {
             List<RoomPointDto> dncPointDtoList = new List<RoomPointDto>();
             // The point list follows PointGUIDList order, which is the order the centre and camera
             // target are calculated from.
+            if (rentRoomDT != null)
             foreach (string pointGUID in rentRoomDT.PointGUIDList)
             {
                 RoomPointDto dncPoint = ShareMethods.GetPointDataByGUID(pointGUID);
