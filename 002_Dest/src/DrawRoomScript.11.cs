@@ -211,13 +211,13 @@ public partial class DrawRoomScript : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("CreateCurrentScene ShareMethods.currentClickRoomGUID!=\"\"");
 
         // The camera is moved to the selected room's undeleted corners, and that room is rendered
-        // in 3D. The room found by GUID is used without a null check.
-        if(ShareMethods.currentClickRoomGUID != string.Empty)
+        // in 3D. Nothing is done when no room matches the GUID.
+        if(!string.IsNullOrEmpty(ShareMethods.currentClickRoomGUID))
         {
             RoomDto roomData = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
 
             List<RoomPointDto> roomPoints = new List<RoomPointDto>();
-            if (roomData.PointGUIDList != null && roomData.PointGUIDList.Count > 0)
+            if (roomData != null && roomData.PointGUIDList != null && roomData.PointGUIDList.Count > 0)
             {
                 foreach (string pointguid in roomData.PointGUIDList)
                 {
@@ -234,7 +234,8 @@ public partial class DrawRoomScript : MonoBehaviour
                 this.cHouse3D_Set3DCam.SetCameraTargetPosition(roomPoints, 2800);
             }
 
-            Set3DGObjRendered(roomData);
+            if (roomData != null)
+                Set3DGObjRendered(roomData);
         }
 
         ShareMethods.shareMethods.AddLogStrMessage("CreateCurrentScene showOrHidden2DRoomPoint");
@@ -385,7 +386,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 {
                     if (boda.DeleteStatus == 1)
                         continue;
-                    if (boda.BoDaXianTex.ProductID != null && int.Parse(boda.BoDaXianTex.ProductID) != 0)
+                    if (boda.BoDaXianTex.ProductID != null && boda.BoDaXianTex.ProductID != string.Empty && int.Parse(boda.BoDaXianTex.ProductID) != 0)
                     {
                         if (!needDownLoadProIDs.Contains(boda.BoDaXianTex.ProductID))
                         {
@@ -602,11 +603,11 @@ public partial class DrawRoomScript : MonoBehaviour
                 {
                     ShareMethods.SetNewFloorUVMeshChange(floorGObj, "0_" + _room.FloorTex.TexOffset);
                 }
-                if (_room.FloorTex.TexSize != null && _room.FloorTex.TexSize.Length > 0 && int.Parse(_room.floorTextureID) > ShareMethods.newDizhuanID)
+                if (_room.FloorTex.TexSize != null && _room.FloorTex.TexSize.Length > 0 && int.Parse(_room.FloorTex.ProductID) > ShareMethods.newDizhuanID)
                 {
                     ShareMethods.SetNewFloorUVMeshChange(floorGObj, "1_" + _room.FloorTex.TexSize);
                 }
-                if (_room.FloorTex.TexAngle > 0 && int.Parse(_room.floorTextureID) > ShareMethods.newDizhuanID)
+                if (_room.FloorTex.TexAngle > 0 && int.Parse(_room.FloorTex.ProductID) > ShareMethods.newDizhuanID)
                 {
                     ShareMethods.SetNewFloorUVMeshChange(floorGObj, "2_" + _room.FloorTex.TexAngle);
                 }
