@@ -871,7 +871,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 //检测射线没检测出来墙吸附，那么就使用计算吸附墙的方式
                 foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
                 {
-                    if (wall == null || wall.DeleteStatus == 1)
+                    if (wall == null || wall.DeleteStatus == 1 || beginWallList.Contains(wall) || endWallList.Contains(wall))
                     {
                         continue;
                     }
@@ -883,10 +883,10 @@ public partial class DrawRoomScript : MonoBehaviour
                     {
                         bool isHaveFootPoint = false;
                         var resutlPos = shareMathD.GetVerticalIntersectionPoint(new Vector2((float)beginPoint.x, (float)beginPoint.y), new Vector2((float)endPoint.x, (float)endPoint.y),
-                                                                                 new Vector2(mousePosPoint.x, mousePosPoint.y), out isHaveFootPoint);
-                        // This fallback uses screen coordinates from WorldToScreenPoint against
-                        // local wall coordinates. Its 20-unit test applies to those mixed values.
-                        if (isHaveFootPoint && Vector2.Distance(resutlPos, new Vector2(mousePosPoint.x, mousePosPoint.y)) < 20)
+                                                                                 new Vector2(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y), out isHaveFootPoint);
+                        // This fallback uses the point's local position against local wall
+                        // coordinates. Its 20-unit test applies in those local units.
+                        if (isHaveFootPoint && Vector2.Distance(resutlPos, new Vector2(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y)) < 20)
                         {
                             wallGObj = ShareMethods.GetWallGObj(wall);
                             break;
