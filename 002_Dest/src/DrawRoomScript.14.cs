@@ -140,9 +140,9 @@ public partial class DrawRoomScript : MonoBehaviour
                 if (!isClickBiHeBtn)
                 {
                     // Taps on default doors, windows or openings never add a drawing point.
-                    if (!UICamera.lastHit.collider.CompareTag("2DDefaultDoorTag")
+                    if (UICamera.lastHit.collider == null || (!UICamera.lastHit.collider.CompareTag("2DDefaultDoorTag")
                         && !UICamera.lastHit.collider.CompareTag("2DDefaultWinTag")
-                        && !UICamera.lastHit.collider.CompareTag("2DDefaultYaKouTag"))
+                        && !UICamera.lastHit.collider.CompareTag("2DDefaultYaKouTag")))
                     {
                         AccurateDrawShareMathods.current.addPoint(pointConvertByLocalPosition, false);
                     }
@@ -154,9 +154,9 @@ public partial class DrawRoomScript : MonoBehaviour
             else {
                 if (!isClickBiHeBtn)
                 {
-                    if (!UICamera.lastHit.collider.CompareTag("2DDefaultDoorTag")
+                    if (UICamera.lastHit.collider == null || (!UICamera.lastHit.collider.CompareTag("2DDefaultDoorTag")
                         && !UICamera.lastHit.collider.CompareTag("2DDefaultWinTag")
-                        && !UICamera.lastHit.collider.CompareTag("2DDefaultYaKouTag"))
+                        && !UICamera.lastHit.collider.CompareTag("2DDefaultYaKouTag")))
                     {
                         FreeDrawRoom.current.onTapPoint(pointConvertByLocalPosition);
                     }
