@@ -50,10 +50,11 @@ public partial class DrawRoomScript : MonoBehaviour
             float movex = 0;
             float movey = 0;
             float angle = shareMathD.anglefromLine(new Vector2((float)point.x, (float)point.y), new Vector2((float)_lastPoint.x, (float)_lastPoint.y));
-            // Angles are truncated to whole degrees and folded into 0..359 by absolute value, so
-            // -30 and 30 fold to the same value.
-            int startAngle = Mathf.Abs((int)angle) % 360;
-            int endAngle = Mathf.Abs((int)ct.paramsAry.angle) % 360;
+            // Angles are truncated to whole degrees and wrapped into 0..359. The request is put in
+            // the same terms as the current angle: the else branch below turns the wall so that its
+            // end-to-begin direction is 180 - angle when it runs right, and -angle otherwise.
+            int startAngle = ((int)angle % 360 + 360) % 360;
+            int endAngle = (((_lastPoint.x > point.x ? 180 : 0) - (int)ct.paramsAry.angle) % 360 + 360) % 360;
             // A requested angle within 3 degrees of the current one, including across the 0/360
             // seam (e.g. 1 and 359), is treated as unchanged, and the point slides along the
             // existing direction.
