@@ -550,14 +550,22 @@ public partial class DrawRoomScript : MonoBehaviour
         detailedList.WallDataList = getDetaiedListWallDataList();
 
         RoomDto roomdto = null;
-        // Ends with the last entry in RoomList, whether or not it is deleted. An empty list leaves
-        // this null.
+        // Ends with the last live entry in RoomList. With no live room this stays null and the
+        // texture data is left unset.
         foreach (RoomDto rd in ShareMethods.currentProgramData.RoomList)//循环每个Room
         {
+            if (rd.DeleteStatus == 1)
+            {
+                continue;
+            }
             roomdto = rd;                
         }
 
 
+        if (roomdto == null)
+        {
+            return detailedList;
+        }
         if (roomdto.floorTextureID!=null && roomdto.floorTextureID.Length>0 && roomdto.floorTextureID != "0")
         {
             Products pro=CSencesController.Instance.fnGetProducts(roomdto.floorTextureID);
@@ -644,8 +652,8 @@ public partial class DrawRoomScript : MonoBehaviour
     private List<DetailedListWallData> getDetaiedListWallDataList()
     {
         List<DetailedListWallData> detailedListWallDataList = new List<DetailedListWallData>();
-        // These door, window and hole lists, and mianJi, are created once and filled across all
-        // walls. Each wall entry gets the same list objects.
+        // These door, window and hole lists, and mianJi, are reset for each wall, so each wall
+        // entry gets its own lists.
         List<DetailedListDoors> detailedListDoors = new List<DetailedListDoors>();
         List<DetailedListWindows> detailedListWindows = new List<DetailedListWindows>();
         List<DetailedListHoles> detailedListHoles = new List<DetailedListHoles>();
@@ -654,11 +662,17 @@ public partial class DrawRoomScript : MonoBehaviour
         RoomDto roomdto = null;
         foreach (RoomDto rd in ShareMethods.currentProgramData.RoomList)//循环每个Room
         {
+            if (rd.DeleteStatus == 1) continue;
             roomdto = rd;            
         }
+        if (roomdto == null) return detailedListWallDataList;
         foreach (string wDto in roomdto.WallGUIDList)
         {
             
+            detailedListDoors = new List<DetailedListDoors>();
+            detailedListWindows = new List<DetailedListWindows>();
+            detailedListHoles = new List<DetailedListHoles>();
+            mianJi = 0f;
             float wallMeshAMianji = 0f;
             DetailedListWallData detailedListWallData = new DetailedListWallData();
             DetailedListDoors doors = new DetailedListDoors();
@@ -691,13 +705,14 @@ public partial class DrawRoomScript : MonoBehaviour
                             float wall_win_w = float.Parse(doorWinsize[0]) / 10;
                             float wall_win_d = float.Parse(doorWinsize[1]) / 10;
                             float wall_win_h = float.Parse(doorWinsize[2]) / 10;
-                            float windowArea = wall_win_w * wall_win_h;//一个窗的面积
+                            float windowArea = wall_win_w / 100 * wall_win_h / 100;//一个窗的面积
                             mianJi = mianJi + windowArea;//除去窗的总面积
                             Products opro = CSencesController.Instance.fnGetProducts(win_wall.doorProductID);
+                            win = new DetailedListWindows();
                             win.ID = win_wall.doorProductID;
                             win.CategoryName = opro.categoryName;
                             win.Specification = win_wall.realSize;
-                            win.Count = wall.WallWindowList.Count + 1;
+                            win.Count = 1;
                             float PositionUpY = (float)ShareMethods.currentProgramData.houseHeight * 100 - wall_win_h - win_wall.marginFloor;
                             win.Up = PositionUpY * 10;
                             win.Down = win_wall.marginFloor;
@@ -727,10 +742,11 @@ public partial class DrawRoomScript : MonoBehaviour
                             float mj = wall_door_w / 100 * height/100;
                             mianJi = mianJi + mj;
                             Products opro = CSencesController.Instance.fnGetProducts(door_wall.doorProductID);
+                            doors = new DetailedListDoors();
                             doors.ID = door_wall.doorProductID;
                             doors.CategoryName = opro.categoryName;
                             doors.Specification = door_wall.realSize;
-                            doors.Count = wall.WallWindowList.Count + 1;
+                            doors.Count = 1;
                             float PositionUpY = (float)ShareMethods.currentProgramData.houseHeight * 100 - height - door_wall.marginFloor;
                             doors.Up = PositionUpY * 10;
                             doors.Down = door_wall.marginFloor;
@@ -750,13 +766,14 @@ public partial class DrawRoomScript : MonoBehaviour
                             string[] doorWinsize = hole_wall.originalSize.Split(Convert.ToChar("_"));
                             float wall_hole_w = float.Parse(doorWinsize[0]) / 10;
                             float height = float.Parse(doorWinsize[2]) / 10;
-                            float mj = wall_hole_w * height;
+                            float mj = wall_hole_w / 100 * height / 100;
                             mianJi = mianJi + mj;
                             Products opro = CSencesController.Instance.fnGetProducts(hole_wall.doorProductID);
+                            hole = new DetailedListHoles();
                             hole.ID = hole_wall.doorProductID;
                             hole.CategoryName = opro.categoryName;
                             hole.Specification = hole_wall.realSize;
-                            hole.Count = wall.WallWindowList.Count + 1;
+                            hole.Count = 1;
                             float PositionUpY = (float)ShareMethods.currentProgramData.houseHeight * 100 - height-hole_wall.marginFloor;
                             hole.Up = PositionUpY * 10;
                             hole.Down = hole_wall.marginFloor;
@@ -829,8 +846,8 @@ public partial class DrawRoomScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Sums the net face-A area over the walls of the last room in RoomList. Each wall's result is
-    /// also written back to WallmeshAArea.
+    /// Sums the net face-A area over the walls of the last live room in RoomList. Each wall's result
+    /// is also written back to WallmeshAArea.
     /// </summary>
     public float getWallmeshAArea()
     {
@@ -838,8 +855,10 @@ public partial class DrawRoomScript : MonoBehaviour
         RoomDto roomdto = null;
         foreach (RoomDto rd in ShareMethods.currentProgramData.RoomList)//循环每个Room
         {
+            if (rd.DeleteStatus == 1) continue;
             roomdto = rd;
         }
+        if (roomdto == null) return mianji;
         foreach (string wDto in roomdto.WallGUIDList)
         {
             float mianji1 = 0f;

@@ -86,6 +86,25 @@ namespace Dest.Tests
             }
         }
 
+        // Each window of a papered wall is listed once, and their area in square metres comes off the wall's.
+        [Fact]
+        public void SaveAWallWithTwoWindows_ListsEachWindowOnceAndTheNetArea()
+        {
+            using (Served served = new Served())
+            using (Harness h = Room(served))
+            {
+                Drop(h, "2D", "401", 400, 134);
+                Drop(h, "2D", "401", 624, 134);
+                Go3D(h, 0f, 2f, 0f);
+                Drop(h, "3D", "701", 512, 384);
+                HouseLayoutSolutionDto saved = JsonMapper.ToObject<HouseLayoutSolutionDto>(Harness.Arg(h.Send("fnModifySaveDataBase"), "_HouseSaveToDataBase"));
+                DetailedListWallData wall = saved.DetailedList.WallDataList.Single(w => w.ProductID == 701);
+                Assert.Equal(new[] { 630.0, 2870.0 }, wall.WindowsList.Select(w => w.Left));
+                Assert.All(wall.WindowsList, w => Assert.Equal(1, w.Count));
+                Assert.Equal(9.5, wall.Area, 2);
+            }
+        }
+
         [Theory]
         [InlineData("2D", "999", 512, 384, "_fnDragProDataError ")]          // not in the catalogue
         [InlineData("2D", "301", 512, 384, "_DragProDontAddLocal true")]     // a door on the floor
