@@ -327,12 +327,19 @@ public partial class DrawRoomScript : MonoBehaviour
         // the same GUID that appears again, for example on a neighbouring wall, receives the same
         // new GUID instead of a second one.
         Dictionary<string, string> ElementsOldNewGUID = new Dictionary<string, string>();
+        // Every wall gets its new GUID first, so a door, window or opening can remap both its
+        // front and its back wall whichever wall's list it is met in.
+        Dictionary<string, string> wallOldNewGUID = new Dictionary<string, string>();
+        foreach (var wall in ShareMethods.currentProgramData.WallList)
+        {
+            wallOldNewGUID[wall.gUID] = Guid.NewGuid().ToString();
+        }
         //先改墙的
         foreach (var wall in ShareMethods.currentProgramData.WallList)
         {
             // This new wall GUID is written to products, doors, windows, openings, YaoXian, rooms
             // and custom images before wall.gUID is replaced.
-            string wallGUID = Guid.NewGuid().ToString();
+            string wallGUID = wallOldNewGUID[wall.gUID];
             //引用墙的改下
             foreach (var product in ShareMethods.currentProgramData.RoomProductDtoList)
             {
@@ -363,13 +370,13 @@ public partial class DrawRoomScript : MonoBehaviour
 
 
                 //关联墙的修改
-                if (wallDoor.wallGUID == wall.gUID)
+                if (wallDoor.wallGUID != null && wallOldNewGUID.ContainsKey(wallDoor.wallGUID))
                 {
-                    wallDoor.wallGUID = wallGUID;
+                    wallDoor.wallGUID = wallOldNewGUID[wallDoor.wallGUID];
                 }
-                else if (wallDoor.backWallGUID == wall.gUID)
+                if (wallDoor.backWallGUID != null && wallOldNewGUID.ContainsKey(wallDoor.backWallGUID))
                 {
-                    wallDoor.backWallGUID = wallGUID;
+                    wallDoor.backWallGUID = wallOldNewGUID[wallDoor.backWallGUID];
                 }
             }
             foreach (var wallWin in wall.WallWindowList)
@@ -392,13 +399,13 @@ public partial class DrawRoomScript : MonoBehaviour
                     wallWin.gUID = doorGUID;
                 }
                 //关联墙的修改
-                if (wallWin.wallGUID == wall.gUID)
+                if (wallWin.wallGUID != null && wallOldNewGUID.ContainsKey(wallWin.wallGUID))
                 {
-                    wallWin.wallGUID = wallGUID;
+                    wallWin.wallGUID = wallOldNewGUID[wallWin.wallGUID];
                 }
-                else if (wallWin.backWallGUID == wall.gUID)
+                if (wallWin.backWallGUID != null && wallOldNewGUID.ContainsKey(wallWin.backWallGUID))
                 {
-                    wallWin.backWallGUID = wallGUID;
+                    wallWin.backWallGUID = wallOldNewGUID[wallWin.backWallGUID];
                 }
             }
 
@@ -422,13 +429,13 @@ public partial class DrawRoomScript : MonoBehaviour
                     item.gUID = guid;
                 }
                 //关联墙的修改
-                if (item.wallGUID == wall.gUID)
+                if (item.wallGUID != null && wallOldNewGUID.ContainsKey(item.wallGUID))
                 {
-                    item.wallGUID = wallGUID;
+                    item.wallGUID = wallOldNewGUID[item.wallGUID];
                 }
-                else if (item.backWallGUID == wall.gUID)
+                if (item.backWallGUID != null && wallOldNewGUID.ContainsKey(item.backWallGUID))
                 {
-                    item.backWallGUID = wallGUID;
+                    item.backWallGUID = wallOldNewGUID[item.backWallGUID];
                 }
             }
 

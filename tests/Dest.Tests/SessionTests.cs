@@ -103,7 +103,7 @@ namespace Dest.Tests
 
         /// <summary>
         /// What the load checks in its input: text that is no JSON opens an empty design with an
-        /// alert, a final design (SaveStatus 1) is copied under a new GUID, a product missing from
+        /// alert, a final design (SaveStatus 1) is copied under new GUIDs, a product missing from
         /// the catalogue is counted but never loads, and a plan image missing on the server still
         /// lets the load end.
         /// </summary>
@@ -127,6 +127,11 @@ namespace Dest.Tests
                         break;
                     case "final":
                         house.SaveStatus = 1;
+                        // A door in room a's right wall whose back is room b's left wall; each wall's list
+                        // holds its own copy.
+                        RoomWallDoorDto door = new RoomWallDoorDto { gUID = Id("door"), wallGUID = Id("a-w3"), backWallGUID = Id("b-w1"), distanceFromStart = 200, originalSize = "900_100_2100", realSize = "900_100_2100", FlipStatus = "0_0", doorProductID = "0" };
+                        house.WallList[3].WallDoorList.Add(door);
+                        house.WallList[5].WallDoorList.Add(door);
                         message = Load(house, 7, 2);
                         break;
                     case "unknown product":
@@ -152,6 +157,8 @@ namespace Dest.Tests
                         Assert.Contains("_CurrentHouseLayoutGUID " + h.House.gUID, printed);
                         Assert.DoesNotContain(h.House.RoomList, r => r.gUID == Id("room-a"));
                         Assert.Equal(h.House.RoomList[0].gUID, h.House.RoomProductDtoList[0].RoomDtoGuid);
+                        // Both copies of the door name the walls' new GUIDs.
+                        Assert.Equal(new[] { 2, 2 }, h.House.WallList.SelectMany(w => w.WallDoorList).Select(d => h.House.WallList.Count(w => w.gUID == d.wallGUID || w.gUID == d.backWallGUID)));
                         break;
                     case "unknown product":
                         InOrder(printed, "_returnDownloadNum2D 2_0", "_returnDownloadNum2D 2_1", "_HouseLoadingComplete ");
