@@ -1153,7 +1153,7 @@ public class DrawWallSizeInfo : MonoBehaviour
         }
         else
         {
-            if (currentObj != null)
+            if (currentObj != null && currentXNT != null)
             {
                 if (currentObj.CompareTag("Furniture"))
                 {
@@ -1519,16 +1519,17 @@ public class DrawWallSizeInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the first hit that is a wall: either a product whose sort maps to "wall" or
+    /// Returns the nearest hit that is a wall: either a product whose sort maps to "wall" or
     /// "wallparent", or an object tagged "Wall". With no such hit, it returns a default RaycastHit
     /// whose transform is null.
     /// </summary>
     private RaycastHit raycastWall(Vector3 start, Vector3 dir)
     {
         Ray ray = new Ray(start, dir);
-        // RaycastAll does not sort its results by distance, so the first matching wall found is
-        // not necessarily the nearest one.
+        // RaycastAll does not sort its results by distance, so they are sorted here and the first
+        // matching wall found is the nearest one.
         RaycastHit[] hits = Physics.RaycastAll(ray);
+        Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
         RaycastHit curHit;
         curHit = new RaycastHit();
 

@@ -15,6 +15,7 @@ namespace UnityEngine
         public Collider collider { get { return colliderValue; } }
         public Transform transform { get { return colliderValue == null ? null : colliderValue.transform; } }
         public Vector3 point { get { return pointValue; } }
+        public float distance { get { return distanceValue; } }
     }
 
     public static class Physics
