@@ -1582,7 +1582,7 @@ public class FastLoadShowRoom : MonoBehaviour {
 		public void CancelSuDa()
 		{
 			RoomDto sourceRoomDto = ShareMethods.GetRoomDtoDataByGUID(rayRoom);
-			if (sourceRoomDto == null)
+			if (sourceRoomDto == null || oldHouseJson == null)
 			{
 				return;
 			}
