@@ -154,9 +154,8 @@ public class FurnitureInfo3D : MonoBehaviour {
             // isTriggerStay is one static flag for all furniture, so the last enter or exit
             // anywhere decides its value.
             CHouse3D_Drag.isTriggerStay = true;
-            // dtoParms is dereferenced with no null check here, so a null dtoParms throws at this
-            // point.
-            if (dtoParms.proSort != ProduceSortList.defaultShiPinID)
+            // A null dtoParms is treated as not a ShiPin sort here.
+            if (dtoParms == null || dtoParms.proSort != ProduceSortList.defaultShiPinID)
             {
                 CHouse3D_Drag.setObjectColorWithChild(furniture, CHouse3D_Drag.overColor);
                 // Adds without checking for duplicates, so a repeated enter for the same object
@@ -198,13 +197,16 @@ public class FurnitureInfo3D : MonoBehaviour {
                 }
             }
             
-            // Clears the shared flag and the red colour on the first exit, even when
-            // currentOverlapFurs still holds other overlaps.
-            CHouse3D_Drag.isTriggerStay = false;
+            // Clears the shared flag and the red colour only when currentOverlapFurs holds no
+            // other overlaps. Every copy of the leaving object goes, and so do pieces since
+            // destroyed or hidden, which send no exit.
+            currentOverlapFurs.RemoveAll(fur => fur == null || fur == fifOther.furniture || !fur.activeInHierarchy);
+            if (currentOverlapFurs.Count == 0)
+            {
+                CHouse3D_Drag.isTriggerStay = false;
 
-            CHouse3D_Drag.setObjectColorWithChild(furniture, CHouse3D_Drag.cWhite);
-            // Remove takes out only one copy when the object appears more than once.
-            currentOverlapFurs.Remove(fifOther.furniture);
+                CHouse3D_Drag.setObjectColorWithChild(furniture, CHouse3D_Drag.cWhite);
+            }
             fifOther.GetComponent<BoxCollider>().enabled = false;
         }
     }
