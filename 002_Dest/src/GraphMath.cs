@@ -45,10 +45,10 @@ public class GraphMath : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// 2^27 + 1 splits a value into high and low halves so each partial product of halves is exact
+	/// 2^12 + 1 splits a value into high and low halves so each partial product of halves is exact
 	/// in the product steps below.
 	/// </summary>
-	private static float SPLITTER = Mathf.Pow(2f, 27f) + 1f;
+	private static float SPLITTER = Mathf.Pow(2f, 12f) + 1f;
 	// a * b = x + y
 	// result = {y, x}
 	public static List<float> twoProduct(float a, float b, List<float> result) {
@@ -278,9 +278,9 @@ public class GraphMath : MonoBehaviour
 		// Final error and total are appended last, so the largest-magnitude term sits at the end
 		// of the list.
 		if(Mathf.Abs(sbar) > EPSILON && h.Count > hIndex + 1) h[hIndex++] = sbar;
-		if(Mathf.Abs(Q) > EPSILON && h.Count > hIndex + 1) h[hIndex++] = Q;
-		// hIndex is an int, so this appends a 0 whenever any term was kept and room remains.
-		if(Mathf.Abs(hIndex) > EPSILON && h.Count > hIndex + 1) h[hIndex++] = 0f;
+		if(Mathf.Abs(Q) > EPSILON && h.Count > hIndex) h[hIndex++] = Q;
+		// Appends a single 0 when no term was kept.
+		if(hIndex == 0 && h.Count > hIndex + 1) h[hIndex++] = 0f;
 
 		// Trims the unused zero-filled tail so the list length equals the kept-term count.
 		if(h.Count > hIndex) {
