@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// Created for every RoomProductDto by its field initializer and shared with that product's shallow
-/// clones.
+/// Created for every RoomProductDto by its field initializer; each clone of the product gets its
+/// own copy.
 /// </summary>
 [Serializable]
 public class ProductFloorDto
@@ -36,4 +36,12 @@ public class ProductFloorDto
     /// 产品贴图角度
     /// </summary>
     public double TexAngle { get; set; }
+
+    /// <summary>
+    /// Every member is a string or a number, so a shallow copy is a full copy.
+    /// </summary>
+    public ProductFloorDto Clone()
+    {
+        return (ProductFloorDto)this.MemberwiseClone();
+    }
 }

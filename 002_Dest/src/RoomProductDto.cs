@@ -40,9 +40,12 @@ public class RoomProductDto
     /// </summary>
     public RoomProductDto Clone()
     {
-        // Shallow copy: the copy and the original share the same ProductFloor instance, so
-        // changing a ProductFloor member through one shows through the other.
-        return (RoomProductDto)this.MemberwiseClone();
+        // Shallow copy, except that the copy gets its own ProductFloor instance, so
+        // changing a ProductFloor member through one does not show through the other.
+        var copy = (RoomProductDto)this.MemberwiseClone();
+        if (ProductFloor != null)
+            copy.ProductFloor = ProductFloor.Clone();
+        return copy;
     }
 
     /// <summary>
