@@ -35,6 +35,7 @@ public partial class ShareMethods : MonoBehaviour
 					Vector2 disPoint = GetDisStartPointLocation (_window.wallGUID, _window.distanceFromStart);
 					if (win != null) {
 						win.transform.localPosition = new Vector3 (disPoint.x, disPoint.y, -6.0f);
+						float _winAngle = _angle;
 						FurnitureInfo3D data = win.GetComponent<FurnitureInfo3D> ();
 						if (data != null && data.myProSort == ProduceSortList.defultYangTai) {
 							RoomDto _room = null;
@@ -46,11 +47,11 @@ public partial class ShareMethods : MonoBehaviour
 							if (_room != null) {
 								bool _bl = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise (CompositionRoomOrderPointList (_wall, _room));
 								if (!_bl) {  
-									_angle -= 180.0f;
+									_winAngle -= 180.0f;
 								}
 							}
 						}
-						win.transform.localEulerAngles = new Vector3 (0.0f, 0.0f, _angle);
+						win.transform.localEulerAngles = new Vector3 (0.0f, 0.0f, _winAngle);
 					}
 				}
 			}
@@ -291,9 +292,9 @@ public partial class ShareMethods : MonoBehaviour
 			RoomPointDto _begin = null, _end = null;
 			GetWallBeginAndEndPoint (Walls [0], out _begin, out _end);
 			
-			WhetherTheEnclosedArea (beginPoint, _end);
 			if (beginPoint.gUID == nextPoint.gUID)
 				return false;
+			WhetherTheEnclosedArea (beginPoint, (_end != null && _end.gUID == nextPoint.gUID) ? _begin : _end);
 		} else if (Walls.Count > 1) {
 			return true;
 			
@@ -360,7 +361,7 @@ public partial class ShareMethods : MonoBehaviour
 				foreach(var i in room.WallGUIDList)
 				{
 					RoomWallDto _wall = GetWallDataByGUID(i);
-					if(_wall.DeleteStatus == 1)continue;
+					if(_wall == null || _wall.DeleteStatus == 1)continue;
 					if(w.gUID == _wall.gUID)
 					{
 						num ++;
@@ -989,7 +990,7 @@ public partial class ShareMethods : MonoBehaviour
 			
 		} else if (Application.platform == RuntimePlatform.WindowsEditor) {
 			
-			path = Application.dataPath.Replace ("Assets", string.Empty) + "AssetBundles\\" + productID.Replace ("/", "\\");
+			path = Application.dataPath.Replace ("Assets", string.Empty) + "AssetBundles\\" + (productID ?? string.Empty).Replace ("/", "\\");
 			
 			
 		} else if (Application.platform == RuntimePlatform.WindowsWebPlayer || Application.platform == RuntimePlatform.OSXWebPlayer) {
@@ -1110,7 +1111,7 @@ public partial class ShareMethods : MonoBehaviour
 		if (!Directory.Exists (filepath)) {
 			Directory.CreateDirectory (filepath);
 		}
-		FileStream stream = new FileStream (path, FileMode.OpenOrCreate);
+		FileStream stream = new FileStream (path, FileMode.Create);
 		
 		
 		
