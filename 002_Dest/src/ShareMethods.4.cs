@@ -551,6 +551,9 @@ public partial class ShareMethods : MonoBehaviour
 		}
 		else{
 			RoomDto curRoom = GetRoomDtoDataByGUID(currentClickRoomGUID);
+			if(curRoom == null){
+				return JsonMapper.ToJson(_mArticle);
+			}
 			//地板贴图和天花
 			//地板贴图ID
 			if(curRoom.floorTextureID!=null && curRoom.floorTextureID.Length>0 && curRoom.floorTextureID!="0"){
