@@ -120,7 +120,9 @@ public partial class ShareMethods : MonoBehaviour
 				                              width,
 				                              height,cWallHeight);
 				if (yaox.WallTex.TexOffset != null && yaox.WallTex.TexOffset.Length > 0) {
-					SetYaoxianUVMeshChange(currentObj,"0_"+yaox.WallTex.TexOffset);
+					string savedOffset = yaox.WallTex.TexOffset;
+					SetYaoxianUVMeshChange(currentObj,"0_"+savedOffset);
+					yaox.WallTex.TexOffset = savedOffset;
 				}
 				
 			}
@@ -177,9 +179,9 @@ public partial class ShareMethods : MonoBehaviour
 					}
 				}
 
-				// The product is always looked up through face A's ProductID, even when face B is
-				// being edited. For the default wallpaper category, the mesh is not rebuilt.
-				Products product = CSencesController.Instance.fnGetProducts(cWall.WallMeshATex.ProductID);
+				// The product is looked up through the ProductID of the face being edited. For the
+				// default wallpaper category, the mesh is not rebuilt.
+				Products product = CSencesController.Instance.fnGetProducts(attribute == "b" ? cWall.WallMeshBTex.ProductID : cWall.WallMeshATex.ProductID);
 				if (product.proSort != ProduceSortList.defaultQiangZhiID) {
 					AccordingLengWidthRefreshMesh(currentObj,
 					                              width,
