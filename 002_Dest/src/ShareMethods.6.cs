@@ -327,6 +327,20 @@ public partial class ShareMethods : MonoBehaviour
         // Y is flattened so that the bounds give only the footprint of the wall on the ground.
         aabbMin = new Vector3(aabbMin.x, 0.0f, aabbMin.z);
         aabbMax = new Vector3(aabbMax.x, 0.0f, aabbMax.z);
+        // When x and z fall as each other rises, the wall runs along the other diagonal, so the
+        // reference corner is taken from that diagonal.
+        Vector3 aabbCenter = meshFilter.mesh.bounds.center;
+        float xzSpread = 0.0f;
+        for (int i = 0; i < vertices.Length; i++)
+        {
+            xzSpread += (vertices[i].x - aabbCenter.x) * (vertices[i].z - aabbCenter.z);
+        }
+        if (xzSpread < 0.0f)
+        {
+            float tmpZ = aabbMin.z;
+            aabbMin.z = aabbMax.z;
+            aabbMax.z = tmpZ;
+        }
         // This is the distance between the footprint corners of the bounds. For a wall lying along
         // one axis, it is its length plus its thickness.
         float orginalWidth = Vector3.Distance(aabbMin, aabbMax) * ShareMethods.exceptNum * ShareMethods.furnitureScale;
@@ -508,6 +522,11 @@ public partial class ShareMethods : MonoBehaviour
         // The 2D floor lies in x/y, so y is used as V here.
         Vector3[] vertices = meshfilter.mesh.vertices;
         Vector2[] uvs = new Vector2[meshfilter.mesh.vertices.Length];
+
+        if (vertices.Length == 0)
+        {
+            return;
+        }
 
         float minXvalue = vertices[0].x;
         float minYvalue = vertices[0].y;
