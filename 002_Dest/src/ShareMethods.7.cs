@@ -240,11 +240,11 @@ public partial class ShareMethods : MonoBehaviour
                 }
                 else //添加分组时，做了移组为同级组，要考虑到父级主组为空
                 {
-                    // Only direct children lose their parent link. Deeper descendants keep their
-                    // ParentGUID and only drop this group's segment from the key.
+                    // Only direct children are relinked, to this group's own parent. Deeper
+                    // descendants keep their ParentGUID and only drop this group's segment from the key.
                     if (item.ParentGUID == groupObj.GUID)
                     {
-                        item.ParentGUID = null;
+                        item.ParentGUID = groupObj.ParentGUID;
                     }
                     item.key = item.key.Replace("_" + groupObj.GUID, string.Empty);
                 }
@@ -561,14 +561,14 @@ public partial class ShareMethods : MonoBehaviour
                 if (haveCreateSubObj[i].GUID != _newHouseGroup.GUID)
                 {
                     HouseGroupProduct tempData = shareMethods.GetHouseGroupProductByGUID(haveCreateSubObj[i].GUID);
-                    // retGObj follows the parent of each subgroup, so a later subgroup without a
-                    // found parent goes under the last parent used. The method returns that node
-                    // rather than the selected group's node.
+                    // A subgroup whose parent node cannot be found attaches to the selected
+                    // group's node, which is what the method returns.
+                    GameObject cParentNode = retGObj;
                     if (tempData.ParentGUID != null && shareMethods.getGroupNodeObjIn3D(tempData.ParentGUID) != null)
                     {
-                        retGObj = shareMethods.getGroupNodeObjIn3D(tempData.ParentGUID);
+                        cParentNode = shareMethods.getGroupNodeObjIn3D(tempData.ParentGUID);
                     }
-                    create3DGroupObj(tempData, retGObj);
+                    create3DGroupObj(tempData, cParentNode);
                 }
             }
         }
