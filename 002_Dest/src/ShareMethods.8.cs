@@ -516,8 +516,9 @@ public partial class ShareMethods : MonoBehaviour {
 					continue;
 				}
 				
-				// BoDaXianTex is read without a null check, unlike FloorTex below.
-				if(curBoDaXianDto.BoDaXianTex.ProductID != null 
+				// BoDaXianTex is checked for null, like FloorTex below.
+				if(curBoDaXianDto.BoDaXianTex != null 
+				   && curBoDaXianDto.BoDaXianTex.ProductID != null 
 				   && curBoDaXianDto.BoDaXianTex.ProductID != string.Empty 
 				   && curBoDaXianDto.BoDaXianTex.ProductID != "0")
 				{
@@ -700,10 +701,10 @@ public partial class ShareMethods : MonoBehaviour {
 				}
 			}
 		}
-		// Walls are read without a null check, unlike the room product loop below.
+		// Walls whose data is not found are skipped, like in the room product loop below.
 		foreach (string curWallGUID in room.WallGUIDList) {
 			RoomWallDto curWallDto = GetWallDataByGUID (curWallGUID);
-			if (curWallDto.DeleteStatus == 1 ) {
+			if (curWallDto == null || curWallDto.DeleteStatus == 1 ) {
 				continue;
 			}
 			
