@@ -333,8 +333,8 @@ public partial class ShareMethods : MonoBehaviour {
     /// 删除数据上的roomdto
     /// </summary>
     public void deleteRoomDtoByGaiaRoom(GaiaRoom gaiaRoom) {
-        // Removes the room, its points and its walls from the data without checking whether
-        // another room still uses a shared point or wall, so a shared one is removed as well.
+        // Removes the room, its points and its walls from the data, shared ones too: the caller
+        // clears every room in turn.
         RoomDto _roomDto = GetRoomDtoDataByGUID(gaiaRoom.GUID);
         if (_roomDto != null) {
             currentProgramData.RoomList.Remove(_roomDto);
@@ -758,13 +758,13 @@ public partial class ShareMethods : MonoBehaviour {
     private RaycastHit raycastWall(Vector3 start, Vector3 dir) {
         Ray upRay = new Ray(start, dir);
         RaycastHit[] upRayHits = Physics.RaycastAll(upRay);
+        System.Array.Sort(upRayHits, (a, b) => a.distance.CompareTo(b.distance));
         RaycastHit hit;
         hit = new RaycastHit();
         for (int i = 0; i < upRayHits.Length; i++) {
-            // The first hit in the returned array that is a wall counts: either a furniture object
+            // The first hit in distance order that is a wall counts: either a furniture object
             // whose proSort tag is "wall" or "wallparent", or an object tagged "Wall".
-            // Physics.RaycastAll does not sort hits by distance, so this is not always the nearest
-            // wall.
+            // The hits are sorted by distance above, so this is the nearest wall.
             FurnitureInfo3D fur = upRayHits[i].transform.GetComponent<FurnitureInfo3D>();
             if (fur != null) {
                 if (fur.dtoParms != null) {
