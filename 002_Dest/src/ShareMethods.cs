@@ -513,9 +513,17 @@ public partial class ShareMethods : MonoBehaviour
                         }
                     }
                 }
-                else
+                else if (!is3D)
                 {
                     Refresh2DFloorMesh(myFloorObj, ShareMethods.defFloorUVScale, ShareMethods.defFloorUVScale, false);
+                }
+                else
+                {
+                    // The 3D refresh stores the size it is given as the floor's TexSize; the stored
+                    // size is kept.
+                    string texSize = roomDto.FloorTex.TexSize;
+                    Refresh3DFloorMesh(myFloorObj, ShareMethods.defFloorUVScale, ShareMethods.defFloorUVScale, false, false);
+                    roomDto.FloorTex.TexSize = texSize;
                 }
             }
         }
