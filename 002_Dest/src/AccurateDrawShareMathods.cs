@@ -1302,12 +1302,15 @@ public class AccurateDrawShareMathods : MonoBehaviour
                         foreach (GaiaWall wall in gaiaWalls)
                         {
                             GameObject wallGameObj = current.get2DWallGObjByName(wall.GUID);
-                            wallGameObj.transform.GetComponent<UITexture>().color = UnityEngine.Color.green;
+                            if (wallGameObj != null)
+                                wallGameObj.transform.GetComponent<UITexture>().color = UnityEngine.Color.green;
 
                             GameObject beginPoint = get2DWallPoint(wall.StartingPoint.GUID);
                             GameObject endPoint = get2DWallPoint(wall.EndingPoint.GUID);
-                            beginPoint.GetComponent<UISprite>().color = UnityEngine.Color.green;
-                            endPoint.GetComponent<UISprite>().color = UnityEngine.Color.green;
+                            if (beginPoint != null)
+                                beginPoint.GetComponent<UISprite>().color = UnityEngine.Color.green;
+                            if (endPoint != null)
+                                endPoint.GetComponent<UISprite>().color = UnityEngine.Color.green;
                         }
 
                         if (ShareMethods.currentProgramData.ProviderType == 1)

@@ -121,12 +121,15 @@ public class ToCSelectState : MonoBehaviour
                         foreach (GaiaWall gw in walls)
                         {
                             GameObject wall = AccurateDrawShareMathods.current.get2DWallGObjByName(gw.GUID);//wallName（墙名 Wall_XXX_GUID）
-                            wall.transform.GetComponent<UITexture>().color = c1;
+                            if (wall != null)
+                                wall.transform.GetComponent<UITexture>().color = c1;
 
                             GameObject wallPointStart = AccurateDrawShareMathods.current.get2DWallPoint(gw.StartingPoint.GUID);
                             GameObject wallPointEnd = AccurateDrawShareMathods.current.get2DWallPoint(gw.EndingPoint.GUID);
-                            wallPointStart.GetComponent<UISprite>().color = c1;
-                            wallPointEnd.GetComponent<UISprite>().color = c1;
+                            if (wallPointStart != null)
+                                wallPointStart.GetComponent<UISprite>().color = c1;
+                            if (wallPointEnd != null)
+                                wallPointEnd.GetComponent<UISprite>().color = c1;
                         }
                     }
                 }
