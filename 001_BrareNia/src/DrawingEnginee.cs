@@ -1520,9 +1520,9 @@ namespace BrareNia
             return result;
         }
 
-        public ManagerWallMManagerBeamResultarkResult AddBeam(GaiaRoom room, Vector3 position, Specification3 specification)
+        public ManagerBeamResult AddBeam(GaiaRoom room, Vector3 position, Specification3 specification)
         {
-            ManagerWallMManagerBeamResultarkResult result = new ManagerWallMManagerBeamResultarkResult();
+            ManagerBeamResult result = new ManagerBeamResult();
             this.SafeCall(result, () =>
                 {
                     Beam beam = Beam.CreateBeam(this.Result.DataContext, room, position, specification);
@@ -1533,9 +1533,9 @@ namespace BrareNia
         }
 
 
-        public ManagerWallMManagerBeamResultarkResult UpdateBeam(Beam beam, Specification3 specification, Vector3 newPosition)
+        public ManagerBeamResult UpdateBeam(Beam beam, Specification3 specification, Vector3 newPosition)
         {
-            ManagerWallMManagerBeamResultarkResult result = new ManagerWallMManagerBeamResultarkResult();
+            ManagerBeamResult result = new ManagerBeamResult();
             this.SafeCall(result, () =>
                 {
                     beam.UpdateSpecification(specification, newPosition);
@@ -1544,9 +1544,9 @@ namespace BrareNia
             return result;
         }
 
-        public ManagerWallMManagerBeamResultarkResult DeleteBeam(Beam beam)
+        public ManagerBeamResult DeleteBeam(Beam beam)
         {
-            ManagerWallMManagerBeamResultarkResult result = new ManagerWallMManagerBeamResultarkResult();
+            ManagerBeamResult result = new ManagerBeamResult();
             this.SafeCall(result, () =>
                 {
                     if (this.IsCallingLogRequired)

@@ -2063,7 +2063,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
         {
             // A beam's stored y is its top: the margin from the floor plus its height.
             Vector3 vec = new Vector3(curBeam.Position.x, marginfloor+height, curBeam.Position.z);
-            ManagerWallMManagerBeamResultarkResult actionResult = drawingEnginee.UpdateBeam(curBeam, spec,vec);
+            ManagerBeamResult actionResult = drawingEnginee.UpdateBeam(curBeam, spec,vec);
             if (!actionResult.IsSuccess)
             {
                 Debug.Log("updateWallMark3DSize=" + actionResult.ErrorMessage);
@@ -2151,7 +2151,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
     {
         if (curBeam != null)
         {
-            ManagerWallMManagerBeamResultarkResult actionResult = drawingEnginee.DeleteBeam(curBeam);
+            ManagerBeamResult actionResult = drawingEnginee.DeleteBeam(curBeam);
             if (!actionResult.IsSuccess)
             {
                 Debug.Log("deleteWallFloorMark actionResult.ErrorMessage =" + actionResult.ErrorMessage);

@@ -2223,7 +2223,7 @@ public class AccurateDrawShareMathods : MonoBehaviour
                 if (findRoom != null)
                 {
                     // Positions are scaled by exceptNum into engine units.
-                    ManagerWallMManagerBeamResultarkResult managerBeamResult = AccurateDrawCreateGObj.current.drawingEnginee.AddBeam(findRoom, V3 * ShareMethods.exceptNum, tmpSpeci3);
+                    ManagerBeamResult managerBeamResult = AccurateDrawCreateGObj.current.drawingEnginee.AddBeam(findRoom, V3 * ShareMethods.exceptNum, tmpSpeci3);
                     if (!managerBeamResult.IsSuccess)
                     {
                         Debug.Log("addWallMark2D error =" + managerBeamResult.ErrorMessage);

@@ -56,7 +56,7 @@ namespace BrareNia.ActionResults
         public WallMark AffactedWallMark { get; internal set; }
     }
 
-    public class ManagerWallMManagerBeamResultarkResult : CommonActionResult
+    public class ManagerBeamResult : CommonActionResult
     {
         public Beam AffactedBeam { get; internal set; }
     }
