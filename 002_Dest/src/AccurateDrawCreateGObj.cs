@@ -884,7 +884,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
                         }
                         // MoveTowards never passes the end point, so an offset longer than the
                         // wall puts the item at the wall end.
-                        Vector3 pointPosition = Vector3.MoveTowards(wall.StartingPoint.ToVector3(), wall.EndingPoint.ToVector3(), (float)windowDistance);
+                        Vector3 pointPosition = Vector3.MoveTowards(wall.StartingPoint.ToVector3(), wall.EndingPoint.ToVector3(), windowDistance);
                         windowObj.transform.localPosition = new Vector3(pointPosition.x, pointPosition.z, -5);
 
                         Vector2 APosition = new Vector2(wall.StartingPoint.ToVector3().x, wall.StartingPoint.ToVector3().z);
@@ -936,7 +936,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
                             isFrontWall = true;
                             doorDistance = (float)door.distanceFromStart;
                         }
-                        Vector3 pointPosition = Vector3.MoveTowards(wall.StartingPoint.ToVector3(), wall.EndingPoint.ToVector3(), (float)doorDistance);
+                        Vector3 pointPosition = Vector3.MoveTowards(wall.StartingPoint.ToVector3(), wall.EndingPoint.ToVector3(), doorDistance);
                         doorObj.transform.localPosition = new Vector3(pointPosition.x, pointPosition.z, -5);
 
                         Vector2 APosition = new Vector2(wall.StartingPoint.ToVector3().x, wall.StartingPoint.ToVector3().z);
@@ -982,7 +982,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
                             isFrontWall = true;
                             holeDistance = (float)hole.distanceFromStart;
                         }
-                        Vector3 pointPosition = Vector3.MoveTowards(wall.StartingPoint.ToVector3(), wall.EndingPoint.ToVector3(), (float)holeDistance);
+                        Vector3 pointPosition = Vector3.MoveTowards(wall.StartingPoint.ToVector3(), wall.EndingPoint.ToVector3(), holeDistance);
                         holeObj.transform.localPosition = new Vector3(pointPosition.x, pointPosition.z, -5);
 
                         Vector2 APosition = new Vector2(wall.StartingPoint.ToVector3().x, wall.StartingPoint.ToVector3().z);
@@ -2506,8 +2506,8 @@ public class AccurateDrawCreateGObj : MonoBehaviour {
                 GameObject mesh = _3DWallMark.transform.FindChild("FloorMakr_3DPrefab").gameObject;
                 mesh.AddComponent<FloorMarkData>().myRoomFloorMark = floorMark;
                 mesh.GetComponent<Renderer>().material.mainTexture = tex;
-                float xScale1 = (float)xScale;
-                float zScale1 = (float)zScale;
+                float xScale1 = xScale;
+                float zScale1 = zScale;
                 if (xScale1 < 0.4f)
                 {
                     xScale1 = 0.6f;

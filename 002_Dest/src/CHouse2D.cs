@@ -2873,12 +2873,12 @@ public class CHouse2D : MonoBehaviour
                         {
                             Vector3 minus = currDragObj.transform.localPosition - furProductGo.transform.localPosition;
 
-                            float length1 = ((float)(length + pmaxLength) / 2f) / ShareMethods.furnitureScale;
-                            float zhenlength1 = ((float)(width + pmaxZhenLength) / 2f) / ShareMethods.furnitureScale;
+                            float length1 = ((length + pmaxLength) / 2f) / ShareMethods.furnitureScale;
+                            float zhenlength1 = ((width + pmaxZhenLength) / 2f) / ShareMethods.furnitureScale;
 
                             // Boxes overlap when the centre gap on each axis is below the sum of
                             // the half sizes, e.g. 80 + 60 = 140 wide gives 70.
-                            if (Mathf.Abs((float)minus.x) < Mathf.Abs(length1) && Mathf.Abs((float)minus.y) < Mathf.Abs(zhenlength1))
+                            if (Mathf.Abs(minus.x) < Mathf.Abs(length1) && Mathf.Abs(minus.y) < Mathf.Abs(zhenlength1))
                             {
                                 overlapObj = cProduct;
                                 if (!overLapObjs.Contains(overlapObj))

@@ -679,7 +679,7 @@ public partial class CHouse3D : MonoBehaviour
             }
             x = x / room.PointGUIDList.Count;
             y = y / room.PointGUIDList.Count;
-            GlobalObject.camera3D.transform.position = new Vector3((float)x, 4, (float)y);
+            GlobalObject.camera3D.transform.position = new Vector3(x, 4, y);
         }
         GlobalObject.camera3D.transform.localRotation = Quaternion.Euler(new Vector3(90f, 0, 0));
         // Starting a new drawing clears the working points and walls so a new outline does not

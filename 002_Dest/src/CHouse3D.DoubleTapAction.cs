@@ -705,7 +705,7 @@ public partial class CHouse3D : MonoBehaviour {
             }
             // The Y scale is set as an absolute value (the new height in scene units), not as a
             // delta. The position shift above uses the delta.
-            curTiJiaoXianAndDingXian.transform.localScale = new Vector3(curTiJiaoXianAndDingXian.transform.localScale.x, (float)meterHeight, curTiJiaoXianAndDingXian.transform.localScale.z);
+            curTiJiaoXianAndDingXian.transform.localScale = new Vector3(curTiJiaoXianAndDingXian.transform.localScale.x, meterHeight, curTiJiaoXianAndDingXian.transform.localScale.z);
             //改变与他相连的墙也需要改变
             RoomDto thisSideRoom = ShareMethods.GetWallMeshInRoom(wallDto, wallMesh);
             if (typeString.ToLower() == "tijiaoxian")
@@ -757,7 +757,7 @@ public partial class CHouse3D : MonoBehaviour {
                         // transform are left unchanged.
                         if (tiJiaoObj != null)
                         {
-                            tiJiaoObj.transform.localScale = new Vector3(tiJiaoObj.transform.localScale.x, (float)meterHeight, tiJiaoObj.transform.localScale.z);
+                            tiJiaoObj.transform.localScale = new Vector3(tiJiaoObj.transform.localScale.x, meterHeight, tiJiaoObj.transform.localScale.z);
                             wallDtoIn.WallMeshATiJiaoXianHeight =height;
                             tiJiaoObj.transform.position += tiJiaoObj.transform.TransformDirection(Vector3.up * ( changdu/2)); 
                         }
@@ -767,7 +767,7 @@ public partial class CHouse3D : MonoBehaviour {
                         GameObject tiJiaoObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.tijiaoxianParent, wallGUIDIn + "_b_" + typeString);
                         if (tiJiaoObj != null)
                         {
-                            tiJiaoObj.transform.localScale = new Vector3(tiJiaoObj.transform.localScale.x, (float)meterHeight, tiJiaoObj.transform.localScale.z);
+                            tiJiaoObj.transform.localScale = new Vector3(tiJiaoObj.transform.localScale.x, meterHeight, tiJiaoObj.transform.localScale.z);
                             wallDtoIn.WallMeshBTiJiaoXianHeight = height;
                             tiJiaoObj.transform.position += tiJiaoObj.transform.TransformDirection(Vector3.up * (changdu/2)); 
                         }
@@ -780,7 +780,7 @@ public partial class CHouse3D : MonoBehaviour {
                         GameObject dingObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.dingxianParent, wallGUIDIn + "_a_" + typeString);
                         if (dingObj != null)
                         {
-                            dingObj.transform.localScale = new Vector3(dingObj.transform.localScale.x, (float)meterHeight, dingObj.transform.localScale.z);
+                            dingObj.transform.localScale = new Vector3(dingObj.transform.localScale.x, meterHeight, dingObj.transform.localScale.z);
                             wallDtoIn.WallMeshADingXianHeight = height;
                             dingObj.transform.position += dingObj.transform.TransformDirection(Vector3.down * (changdu/2));
                         }
@@ -790,7 +790,7 @@ public partial class CHouse3D : MonoBehaviour {
                         GameObject dingObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.dingxianParent, wallGUIDIn + "_b_" + typeString);
                         if (dingObj)
                         {
-                            dingObj.transform.localScale = new Vector3(dingObj.transform.localScale.x, (float)meterHeight, dingObj.transform.localScale.z);
+                            dingObj.transform.localScale = new Vector3(dingObj.transform.localScale.x, meterHeight, dingObj.transform.localScale.z);
                             wallDtoIn.WallMeshBDingXianHeight = height;
                             dingObj.transform.position += dingObj.transform.TransformDirection(Vector3.down * (changdu/2));
                         }

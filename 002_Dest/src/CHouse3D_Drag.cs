@@ -559,7 +559,7 @@ public class CHouse3D_Drag : MonoBehaviour
 								});
 								float width = (float)Convert.ToDouble(array[0]);
 								float num3 = (float)Convert.ToDouble(array[1]);
-								List<Vector2> vertexsByPoint = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(width / ShareMethods.furnitureScale / ShareMethods.exceptNum, num3 / ShareMethods.furnitureScale / ShareMethods.exceptNum, new Vector2(vector.x, vector.z), 0.0174532924f * (float)roomProductDto.angle);
+								List<Vector2> vertexsByPoint = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(width / ShareMethods.furnitureScale / ShareMethods.exceptNum, num3 / ShareMethods.furnitureScale / ShareMethods.exceptNum, new Vector2(vector.x, vector.z), Mathf.Deg2Rad * (float)roomProductDto.angle);
 								bool flag2 = false;
 								// Ceiling and beam items are the reverse case. They move only when
 								// none of the four corners and none of the centre hit a room
@@ -1415,8 +1415,8 @@ public class CHouse3D_Drag : MonoBehaviour
 			float num4 = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start, end);
 			// The half-width is split along the wall's angle so both ends sit on the wall line. At
 			// 0 degrees the whole half-width goes into x.
-			float num5 = num / ShareMethods.furnitureScale * Mathf.Cos(0.0174532924f * num4);
-			float num6 = num / ShareMethods.furnitureScale * Mathf.Sin(0.0174532924f * num4);
+			float num5 = num / ShareMethods.furnitureScale * Mathf.Cos(Mathf.Deg2Rad * num4);
+			float num6 = num / ShareMethods.furnitureScale * Mathf.Sin(Mathf.Deg2Rad * num4);
 			Vector2 vector = new Vector2(newcurrentObj.x * ShareMethods.exceptNum + num5, newcurrentObj.z * ShareMethods.exceptNum + num6);
 			Vector2 vector2 = new Vector2(newcurrentObj.x * ShareMethods.exceptNum - num5, newcurrentObj.z * ShareMethods.exceptNum - num6);
 			if (Mathf.Abs(Vector2.Distance(start, vector) + Vector2.Distance(vector, end) - Vector2.Distance(start, end)) > 2f)
@@ -1475,8 +1475,8 @@ public class CHouse3D_Drag : MonoBehaviour
 		Vector2 start = new Vector2((float)roomPointDto.x, (float)roomPointDto.y);
 		Vector2 end = new Vector2((float)roomPointDto2.x, (float)roomPointDto2.y);
 		float num = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start, end);
-		float num2 = length / ShareMethods.furnitureScale * Mathf.Cos(0.0174532924f * num);
-		float num3 = length / ShareMethods.furnitureScale * Mathf.Sin(0.0174532924f * num);
+		float num2 = length / ShareMethods.furnitureScale * Mathf.Cos(Mathf.Deg2Rad * num);
+		float num3 = length / ShareMethods.furnitureScale * Mathf.Sin(Mathf.Deg2Rad * num);
 		Vector2 vector = new Vector2(newcurrentObj.x * ShareMethods.exceptNum + num2, newcurrentObj.z * ShareMethods.exceptNum + num3);
 		Vector2 vector2 = new Vector2(newcurrentObj.x * ShareMethods.exceptNum - num2, newcurrentObj.z * ShareMethods.exceptNum - num3);
 		return Mathf.Abs(Vector2.Distance(start, vector) + Vector2.Distance(vector, end) - Vector2.Distance(start, end)) <= 2f && Mathf.Abs(Vector2.Distance(start, vector2) + Vector2.Distance(vector2, end) - Vector2.Distance(start, end)) <= 2f;

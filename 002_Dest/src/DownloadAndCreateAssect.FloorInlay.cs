@@ -630,7 +630,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 Vector3 pp2 = _meFilter.mesh.vertices[2]; //点2
                 Vector3 p3 = Vector3.MoveTowards(pp1, pp2, Vector3.Distance(pp1, pp2) / 2);                    
                 _3DGObj.transform.position = p3;//定位
-                _3DGObj.transform.position += _3DGObj.transform.TransformDirection(Vector3.forward * (float)((float)(_height) / ShareMethods.exceptNum / ShareMethods.furnitureScale / 2 + 0.01f));//当前中心点+世界坐标值+挡板1/2    
+                _3DGObj.transform.position += _3DGObj.transform.TransformDirection(Vector3.forward * (_height / ShareMethods.exceptNum / ShareMethods.furnitureScale / 2 + 0.01f));//当前中心点+世界坐标值+挡板1/2    
             }
             #endregion
         }

@@ -303,7 +303,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         // across the opening.
                         if (doorHeight > ariseHeight)
                         {
-                            float _subHeight = (float)doorHeight;
+                            float _subHeight = doorHeight;
                             Vector3 m_ep_Left1 = new Vector3(m_ep_Left.x, _subHeight, m_ep_Left.z);
                             vectors.Add(m_ep_Left1);
                             Vector3 m_ep_Right1 = new Vector3(m_ep_Right.x, _subHeight, m_ep_Right.z);

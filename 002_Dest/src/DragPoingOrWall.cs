@@ -467,10 +467,10 @@ public class DragPoingOrWall : MonoBehaviour {
 		}
 
 
-		float newBeginX = firstP.x + (float)v33.x;
-		float newBeginY = firstP.y + (float)v33.y;
-		float newEndX = secondP.x + (float)v33.x;
-		float newEndY = secondP.y + (float)v33.y;
+		float newBeginX = firstP.x + v33.x;
+		float newBeginY = firstP.y + v33.y;
+		float newEndX = secondP.x + v33.x;
+		float newEndY = secondP.y + v33.y;
 		
 		DrawRoomScript.drawRoomScript.followMouseGObj.transform.localPosition = DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint(new Vector2(newBeginX,newBeginY),new Vector2(newEndX,newEndY));
 

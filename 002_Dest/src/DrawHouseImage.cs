@@ -726,7 +726,7 @@ public class DrawHouseImage : MonoBehaviour {
 			wallLength1=GetWallLength(newV2WallVertexList, pointB, pointDto,true);
 			
 			changeType.paramsAry.Thickness=currWall.thickness*10;
-			changeType.paramsAry.length=(int)(wallLength1)*10;
+			changeType.paramsAry.length=wallLength1*10;
 			changeType.paramsAry.angle=DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new  Vector2((float)pointB.x,(float)pointB.y),new  Vector2((float)pointDto.x,(float)pointDto.y));
 			
 			string json=LitJson.JsonMapper.ToJson(changeType);

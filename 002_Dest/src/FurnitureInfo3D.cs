@@ -75,23 +75,19 @@ public class FurnitureInfo3D : MonoBehaviour {
     }
     public RoomProductDto GetMyProductDto()
     {
-        RoomProductDto returnType = ShareMethods.GetProductDataByGUID(myProGUID);
-        return returnType;
+        return ShareMethods.GetProductDataByGUID(myProGUID);
     }
     public RoomWallDoorDto GetMyDoorDto()
     {
-        RoomWallDoorDto returnType = ShareMethods.searchDoorFromData(myProGUID);
-        return returnType;
+        return ShareMethods.searchDoorFromData(myProGUID);
     }
     public RoomWallWindowDto GetMyWinDto()
     {
-        RoomWallWindowDto returnType = ShareMethods.searchWindowFromData(myProGUID);
-        return returnType;
+        return ShareMethods.searchWindowFromData(myProGUID);
     }
     public RoomWallHoleDto GetMyHoleDto()
     {
-        RoomWallHoleDto returnType = ShareMethods.searchHoleFromData(myProGUID);
-        return returnType;
+        return ShareMethods.searchHoleFromData(myProGUID);
     }
 
     /// <summary>

@@ -124,8 +124,7 @@ public partial class ShareMethods : MonoBehaviour
 		hits = Physics.RaycastAll(ray,1000f);
 		if(hits.Length > 0){
 			if(CHouse3D.cHouse3D.isSetCloudLight){
-				GameObject curObj = null;
-				return curObj;
+				return null;
 			}
 			//鼠标射线遍历点击上限
 			List<RaycastHit> raycastList = new List<RaycastHit>();
