@@ -64,23 +64,23 @@ public class CHouse3D_Drag : MonoBehaviour
 			if (raycastHit.transform.CompareTag("Furniture"))
 			{
 				ShareMethods.shareMethods.AddLogStrMessage("OnDragMoveBegin hit.transform tag Furniture");
-				FurnitureInfo3D component = raycastHit.transform.gameObject.GetComponent<FurnitureInfo3D>();
-				bool flag = false;
-				if (component != null)
+				FurnitureInfo3D furnitureInfo = raycastHit.transform.gameObject.GetComponent<FurnitureInfo3D>();
+				bool isGroupProduct = false;
+				if (furnitureInfo != null)
 				{
-					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(component.myProGUID);
+					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(furnitureInfo.myProGUID);
 					if (productDataByGUID != null)
 					{
-						HouseGroupProduct houseGroupProduct = null;
-						HouseGroupProduct houseGroupProduct2 = null;
+						HouseGroupProduct productGroup = null;
+						HouseGroupProduct level1Group = null;
 						if (productDataByGUID != null)
 						{
-							ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(productDataByGUID.gUID, out houseGroupProduct, out houseGroupProduct2);
+							ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(productDataByGUID.gUID, out productGroup, out level1Group);
 						}
 						// A product inside a group drags the selected level-1 group. The helper
 						// object starts at the group's stored x_z coordinate, turned into local
 						// units by dividing by exceptNum.
-						if (houseGroupProduct2 != null)
+						if (level1Group != null)
 						{
 							if (DrawWallSizeInfo.current.currentObj == null)
 							{
@@ -89,11 +89,11 @@ public class CHouse3D_Drag : MonoBehaviour
 							this.currentObj = DrawWallSizeInfo.current.currentObj.transform;
 							this.tempPinHuaObj = new GameObject();
 							this.tempPinHuaObj.transform.parent = this.currentObj.transform.parent;
-							float x = float.Parse(houseGroupProduct2.coordinate.Split(new char[]
+							float x = float.Parse(level1Group.coordinate.Split(new char[]
 							{
 								'_'
 							})[0]);
-							float z = float.Parse(houseGroupProduct2.coordinate.Split(new char[]
+							float z = float.Parse(level1Group.coordinate.Split(new char[]
 							{
 								'_'
 							})[1]);
@@ -109,7 +109,7 @@ public class CHouse3D_Drag : MonoBehaviour
 							// items get a vertical plane with the right and up axes, and all
 							// others get a horizontal plane with the right and forward axes.
 							this.v2 = this.currentObj.transform.position + this.currentObj.TransformDirection(Vector3.right * 10f);
-							if (component.parentTag.ToLower() == "wall" || component.parentTag.ToLower() == "wallparent")
+							if (furnitureInfo.parentTag.ToLower() == "wall" || furnitureInfo.parentTag.ToLower() == "wallparent")
 							{
 								this.v3 = DrawWallSizeInfo.current.currentObj.transform.position + this.currentObj.TransformDirection(Vector3.up * 10f);
 							}
@@ -127,10 +127,10 @@ public class CHouse3D_Drag : MonoBehaviour
 							// lastPosition without moving.
 							CHouse3D_Drag.lastPosition = new Vector3(-5000f, 0f, 0f);
 							this.isDrag = true;
-							flag = true;
+							isGroupProduct = true;
 						}
 					}
-					if (!flag)
+					if (!isGroupProduct)
 					{
 						ShareMethods.shareMethods.AddLogStrMessage("OnDragMoveBegin !isGroupProduct");
 						// Tiled products move only when the hit collider is the selected object,
@@ -166,7 +166,7 @@ public class CHouse3D_Drag : MonoBehaviour
 								Debug.Log("设置三个点，用来计算平面方程");
 								this.v1 = this.currentObj.transform.position;
 								this.v2 = this.currentObj.transform.position + this.currentObj.TransformDirection(Vector3.right * 10f);
-								if (component.parentTag.ToLower() == "wall" || component.parentTag.ToLower() == "wallparent")
+								if (furnitureInfo.parentTag.ToLower() == "wall" || furnitureInfo.parentTag.ToLower() == "wallparent")
 								{
 									this.v3 = DrawWallSizeInfo.current.currentObj.transform.position + this.currentObj.TransformDirection(Vector3.up * 10f);
 								}
@@ -181,13 +181,13 @@ public class CHouse3D_Drag : MonoBehaviour
 								CHouse3D_Drag.lastPosition = new Vector3(-5000f, 0f, 0f);
 							}
 						}
-						else if (component != null)
+						else if (furnitureInfo != null)
 						{
 							ShareMethods.shareMethods.AddLogStrMessage("OnDragMoveBegin furData !=null");
-							RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(component.myProGUID);
-							if (component.dtoParms == null && productDataByGUID2 != null)
+							RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(furnitureInfo.myProGUID);
+							if (furnitureInfo.dtoParms == null && productDataByGUID2 != null)
 							{
-								component.dtoParms = CSencesController.Instance.fnGetProducts(productDataByGUID2.productID);
+								furnitureInfo.dtoParms = CSencesController.Instance.fnGetProducts(productDataByGUID2.productID);
 							}
 							if (DrawWallSizeInfo.current.currentObj == null)
 							{
@@ -208,7 +208,7 @@ public class CHouse3D_Drag : MonoBehaviour
 								CHouse3D_Drag.lastPosition = this.currentObj.position;
 								this.v1 = raycastHit.transform.position;
 								this.v2 = raycastHit.transform.position + this.currentObj.TransformDirection(Vector3.right * 10f);
-								if (component.parentTag.ToLower() == "wall" || component.parentTag.ToLower() == "wallparent")
+								if (furnitureInfo.parentTag.ToLower() == "wall" || furnitureInfo.parentTag.ToLower() == "wallparent")
 								{
 									this.v3 = raycastHit.transform.position + this.currentObj.TransformDirection(Vector3.up * 10f);
 								}
@@ -231,14 +231,14 @@ public class CHouse3D_Drag : MonoBehaviour
 						{
 							this.currentXNT.GetComponent<BoxCollider>().enabled = true;
 						}
-						FurnitureInfo3D component2 = this.currentXNT.GetComponent<FurnitureInfo3D>();
-						if (component2 != null)
+						FurnitureInfo3D xntFurnitureInfo = this.currentXNT.GetComponent<FurnitureInfo3D>();
+						if (xntFurnitureInfo != null)
 						{
-							switch (component2.myType)
+							switch (xntFurnitureInfo.myType)
 							{
 							case 0:
 								ShareMethods.shareMethods.AddLogStrMessage("OnDragMoveBegin fi.myType =0");
-								this._curMovePro = ShareMethods.GetProductDataByGUID(component2.myProGUID);
+								this._curMovePro = ShareMethods.GetProductDataByGUID(xntFurnitureInfo.myProGUID);
 								if (this._curMovePro != null)
 								{
 									// A wallGUID longer than 5 characters counts as attached to a
@@ -250,11 +250,11 @@ public class CHouse3D_Drag : MonoBehaviour
 										this._curWall = ShareMethods.GetWallDataByGUID(this._curMovePro.wallGUID);
 									}
 									this.realSize = this._curMovePro.realSize;
-									GameObject product3DGObj = ShareMethods.GetProduct3DGObj(component2.myProGUID);
+									GameObject product3DGObj = ShareMethods.GetProduct3DGObj(xntFurnitureInfo.myProGUID);
 									// Records relative positions of products at the start, which
 									// the end step completes with a second call.
 									CHouse2D_API.RecordOnProductsRelativePos(product3DGObj, true, false);
-									RoomProductDto myProductDto = component2.GetMyProductDto();
+									RoomProductDto myProductDto = xntFurnitureInfo.GetMyProductDto();
 									if (myProductDto != null && myProductDto.BeddingGUID != null && myProductDto.BeddingGUID.Length > 5)
 									{
 										this.isBeddingInBed = true;
@@ -262,21 +262,21 @@ public class CHouse3D_Drag : MonoBehaviour
 										this.cBeddingInBedObj2D = ShareMethods.GetProductGObj(myProductDto.BeddingGUID);
 										this.cBeddingInBedObj3D = ShareMethods.GetProduct3DGObj(myProductDto.BeddingGUID);
 									}
-									bool flag2 = true;
+									bool canDrag = true;
 									// Beams and floor marks start no furniture drag, so they get
 									// no undo entry and isDrag stays false.
 									if (myProductDto != null)
 									{
 										if (AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetBeam(myProductDto.gUID) != null)
 										{
-											flag2 = false;
+											canDrag = false;
 										}
 										else if (AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetRoomFloorMark(myProductDto.gUID) != null)
 										{
-											flag2 = false;
+											canDrag = false;
 										}
 									}
-									if (flag2)
+									if (canDrag)
 									{
 										CHous3D_UndoAndRedo.Instance.fnSertPosAndRotData(UndoOrRedoType.MoveFurniture, null, null, this._curMovePro, null, null, null, null, this.cBeddingInBedDto);
 										this.isDrag = true;
@@ -285,7 +285,7 @@ public class CHouse3D_Drag : MonoBehaviour
 								break;
 							case 1:
 								ShareMethods.shareMethods.AddLogStrMessage("OnDragMoveBegin fi.myType =1");
-								this._curMoveDoor = ShareMethods.searchDoorFromData(component2.myProGUID);
+								this._curMoveDoor = ShareMethods.searchDoorFromData(xntFurnitureInfo.myProGUID);
 								if (this._curMoveDoor != null)
 								{
 									this.realSize = this._curMoveDoor.realSize;
@@ -296,7 +296,7 @@ public class CHouse3D_Drag : MonoBehaviour
 								break;
 							case 2:
 								ShareMethods.shareMethods.AddLogStrMessage("OnDragMoveBegin fi.myType =2");
-								this._curMoveWin = ShareMethods.searchWindowFromData(component2.myProGUID);
+								this._curMoveWin = ShareMethods.searchWindowFromData(xntFurnitureInfo.myProGUID);
 								if (this._curMoveWin != null)
 								{
 									this.realSize = this._curMoveWin.realSize;
@@ -307,7 +307,7 @@ public class CHouse3D_Drag : MonoBehaviour
 								break;
 							case 3:
 								ShareMethods.shareMethods.AddLogStrMessage("OnDragMoveBegin fi.myType =3");
-								this._curMoveHole = ShareMethods.searchHoleFromData(component2.myProGUID);
+								this._curMoveHole = ShareMethods.searchHoleFromData(xntFurnitureInfo.myProGUID);
 								if (this._curMoveHole != null)
 								{
 									this.realSize = this._curMoveHole.realSize;
@@ -488,8 +488,8 @@ public class CHouse3D_Drag : MonoBehaviour
 				{
 					return;
 				}
-				FurnitureInfo3D component = this.currentXNT.GetComponent<FurnitureInfo3D>();
-				if (component != null)
+				FurnitureInfo3D furnitureInfo = this.currentXNT.GetComponent<FurnitureInfo3D>();
+				if (furnitureInfo != null)
 				{
 					if (this.currentXNT.GetComponent<BoxCollider>() != null)
 					{
@@ -502,20 +502,20 @@ public class CHouse3D_Drag : MonoBehaviour
 					this.l1 = GlobalObject.camera3D.transform.position;
 					this.l2 = GlobalObject.camera3D.ScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, 100f));
 					Vector3 linePlanePoint2 = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(this.l1, this.l2, this.v1, this.v2, this.v3);
-					Vector3 vector = linePlanePoint2 + this.mouseOffset;
-					if (component.boDaXianDto == null)
+					Vector3 dropPoint = linePlanePoint2 + this.mouseOffset;
+					if (furnitureInfo.boDaXianDto == null)
 					{
-						RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(component.myProGUID);
+						RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(furnitureInfo.myProGUID);
 						if (ShareMethods.shareMethods.CheckRoomProductIsPinHua(productDataByGUID))
 						{
-							Vector3 vector2 = linePlanePoint2 + this.mouseOffset;
-							bool flag = false;
-							Vector3 b = vector2;
-							float num = float.Parse(productDataByGUID.coordinate.Split(new char[]
+							Vector3 newPos = linePlanePoint2 + this.mouseOffset;
+							bool moved = false;
+							Vector3 step = newPos;
+							float coordX = float.Parse(productDataByGUID.coordinate.Split(new char[]
 							{
 								'_'
 							})[0]);
-							float num2 = float.Parse(productDataByGUID.coordinate.Split(new char[]
+							float coordZ = float.Parse(productDataByGUID.coordinate.Split(new char[]
 							{
 								'_'
 							})[1]);
@@ -523,24 +523,24 @@ public class CHouse3D_Drag : MonoBehaviour
 							// applied to the helper object, and the result is written back as
 							// local x_z times exceptNum. lastPosition.x of -5000 marks the first
 							// frame, which only seeds the value.
-							if (this.isInRoomWall(vector2))
+							if (this.isInRoomWall(newPos))
 							{
 								if (CHouse3D_Drag.lastPosition.x == -5000f)
 								{
-									CHouse3D_Drag.lastPosition = vector2;
+									CHouse3D_Drag.lastPosition = newPos;
 								}
-								if (CHouse3D_Drag.lastPosition != vector2)
+								if (CHouse3D_Drag.lastPosition != newPos)
 								{
-									flag = true;
-									b = CHouse3D_Drag.lastPosition - vector2;
-									CHouse3D_Drag.lastPosition = vector2;
+									moved = true;
+									step = CHouse3D_Drag.lastPosition - newPos;
+									CHouse3D_Drag.lastPosition = newPos;
 								}
 							}
-							if (flag)
+							if (moved)
 							{
-								num -= b.x * ShareMethods.exceptNum * ShareMethods.furnitureScale;
-								num2 -= b.z * ShareMethods.exceptNum * ShareMethods.furnitureScale;
-								this.tempPinHuaObj.transform.position -= b;
+								coordX -= step.x * ShareMethods.exceptNum * ShareMethods.furnitureScale;
+								coordZ -= step.z * ShareMethods.exceptNum * ShareMethods.furnitureScale;
+								this.tempPinHuaObj.transform.position -= step;
 								productDataByGUID.coordinate = this.tempPinHuaObj.transform.localPosition.x * ShareMethods.exceptNum + "_" + this.tempPinHuaObj.transform.localPosition.z * ShareMethods.exceptNum;
 								this.currentObj.transform.position = new Vector3(this.tempPinHuaObj.transform.position.x, 0f, this.tempPinHuaObj.transform.position.z);
 							}
@@ -553,47 +553,47 @@ public class CHouse3D_Drag : MonoBehaviour
 							if (this.raytag == "untagged")
 							{
 								RoomProductDto roomProductDto = productDataByGUID;
-								string[] array = roomProductDto.realSize.Split(new char[]
+								string[] sizeParts = roomProductDto.realSize.Split(new char[]
 								{
 									'_'
 								});
-								float width = (float)Convert.ToDouble(array[0]);
-								float num3 = (float)Convert.ToDouble(array[1]);
-								List<Vector2> vertexsByPoint = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(width / ShareMethods.furnitureScale / ShareMethods.exceptNum, num3 / ShareMethods.furnitureScale / ShareMethods.exceptNum, new Vector2(vector.x, vector.z), Mathf.Deg2Rad * (float)roomProductDto.angle);
-								bool flag2 = false;
+								float width = (float)Convert.ToDouble(sizeParts[0]);
+								float depth = (float)Convert.ToDouble(sizeParts[1]);
+								List<Vector2> vertexsByPoint = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(width / ShareMethods.furnitureScale / ShareMethods.exceptNum, depth / ShareMethods.furnitureScale / ShareMethods.exceptNum, new Vector2(dropPoint.x, dropPoint.z), Mathf.Deg2Rad * (float)roomProductDto.angle);
+								bool blocked = false;
 								// Ceiling and beam items are the reverse case. They move only when
 								// none of the four corners and none of the centre hit a room
 								// floor.
-								if (component.myProSort == ProduceSortList.defaultDiaoDing || component.myProSort == ProduceSortList.defaultLiang)
+								if (furnitureInfo.myProSort == ProduceSortList.defaultDiaoDing || furnitureInfo.myProSort == ProduceSortList.defaultLiang)
 								{
-									vertexsByPoint.Add(new Vector2(vector.x, vector.z));
-									int num4 = 0;
-									foreach (Vector2 vec in vertexsByPoint)
+									vertexsByPoint.Add(new Vector2(dropPoint.x, dropPoint.z));
+									int inRoomCount = 0;
+									foreach (Vector2 point in vertexsByPoint)
 									{
-										GameObject gameObject = this.CurrentMovePointInWhereRoomInter(vec);
-										if (gameObject != null)
+										GameObject roomFloor = this.CurrentMovePointInWhereRoomInter(point);
+										if (roomFloor != null)
 										{
-											num4++;
+											inRoomCount++;
 										}
 									}
-									if (num4 == 0)
+									if (inRoomCount == 0)
 									{
-										flag2 = true;
+										blocked = true;
 									}
 								}
 								else
 								{
-									foreach (Vector2 vec2 in vertexsByPoint)
+									foreach (Vector2 corner in vertexsByPoint)
 									{
-										GameObject gameObject2 = this.CurrentMovePointInWhereRoomInter(vec2);
-										if (gameObject2 == null)
+										GameObject roomFloor = this.CurrentMovePointInWhereRoomInter(corner);
+										if (roomFloor == null)
 										{
-											flag2 = true;
+											blocked = true;
 											break;
 										}
 									}
 								}
-								if (!flag2)
+								if (!blocked)
 								{
 									// Bedding tied to a bed follows it in x and z but keeps its
 									// own height.
@@ -608,7 +608,7 @@ public class CHouse3D_Drag : MonoBehaviour
 							{
 								this.currentObj.position = linePlanePoint2 + this.mouseOffset;
 							}
-							this.setDoorTransform(component, false);
+							this.setDoorTransform(furnitureInfo, false);
 						}
 					}
 					else
@@ -617,35 +617,35 @@ public class CHouse3D_Drag : MonoBehaviour
 						// shifts every point. A single edge shifts both of its end points across
 						// the edge: in z when the edge is near horizontal (within 45 degrees of 0
 						// or 180), and in x otherwise.
-						Vector3 vector3 = linePlanePoint2 + this.mouseOffset;
-						bool flag3 = false;
-						Vector3 b2 = vector3;
-						if (this.isInRoomWall(vector3))
+						Vector3 newPos = linePlanePoint2 + this.mouseOffset;
+						bool moved = false;
+						Vector3 step = newPos;
+						if (this.isInRoomWall(newPos))
 						{
 							if (CHouse3D_Drag.lastPosition.x == -5000f)
 							{
-								CHouse3D_Drag.lastPosition = vector3;
+								CHouse3D_Drag.lastPosition = newPos;
 							}
-							if (CHouse3D_Drag.lastPosition != vector3)
+							if (CHouse3D_Drag.lastPosition != newPos)
 							{
-								flag3 = true;
-								b2 = CHouse3D_Drag.lastPosition - vector3;
-								CHouse3D_Drag.lastPosition = vector3;
+								moved = true;
+								step = CHouse3D_Drag.lastPosition - newPos;
+								CHouse3D_Drag.lastPosition = newPos;
 							}
 						}
-						if (flag3)
+						if (moved)
 						{
 							// raytag is lowercased at begin, so the tags compared here and on
 							// the next branch are written in lowercase too.
 							if (this.raytag == "bodaxianfenqu")
 							{
-								for (int i = 0; i < component.boDaXianDto.BoDaXianPoints.Count; i++)
+								for (int i = 0; i < furnitureInfo.boDaXianDto.BoDaXianPoints.Count; i++)
 								{
-									BoDaXianPointDto boDaXianPointDto = component.boDaXianDto.BoDaXianPoints[i];
-									boDaXianPointDto.X -= b2.x * ShareMethods.exceptNum;
-									boDaXianPointDto.Y -= b2.z * ShareMethods.exceptNum;
+									BoDaXianPointDto boDaXianPointDto = furnitureInfo.boDaXianDto.BoDaXianPoints[i];
+									boDaXianPointDto.X -= step.x * ShareMethods.exceptNum;
+									boDaXianPointDto.Y -= step.z * ShareMethods.exceptNum;
 								}
-								DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(component.boDaXianDto);
+								DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(furnitureInfo.boDaXianDto);
 							}
 							else if (this.raytag == "bodaxian")
 							{
@@ -657,18 +657,18 @@ public class CHouse3D_Drag : MonoBehaviour
 								{
 									Vector2 start = new Vector2((float)boDaXianPointDto2.X, (float)boDaXianPointDto2.Y);
 									Vector2 end = new Vector2((float)boDaXianPointDto3.X, (float)boDaXianPointDto3.Y);
-									float num5 = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start, end);
-									if (num5 < 45f || (num5 < 225f && num5 > 135f) || num5 > 315f)
+									float edgeAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start, end);
+									if (edgeAngle < 45f || (edgeAngle < 225f && edgeAngle > 135f) || edgeAngle > 315f)
 									{
-										boDaXianPointDto2.Y -= b2.z * ShareMethods.exceptNum;
-										boDaXianPointDto3.Y -= b2.z * ShareMethods.exceptNum;
+										boDaXianPointDto2.Y -= step.z * ShareMethods.exceptNum;
+										boDaXianPointDto3.Y -= step.z * ShareMethods.exceptNum;
 									}
 									else
 									{
-										boDaXianPointDto2.X -= b2.x * ShareMethods.exceptNum;
-										boDaXianPointDto3.X -= b2.x * ShareMethods.exceptNum;
+										boDaXianPointDto2.X -= step.x * ShareMethods.exceptNum;
+										boDaXianPointDto3.X -= step.x * ShareMethods.exceptNum;
 									}
-									DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(component.boDaXianDto);
+									DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(furnitureInfo.boDaXianDto);
 								}
 							}
 						}
@@ -677,8 +677,8 @@ public class CHouse3D_Drag : MonoBehaviour
 				else if (this.raytag.ToLower() == "ceilingpartition" || this.raytag.ToLower() == "ceilingpartitionfloor")
 				{
 					this.l2 = GlobalObject.camera3D.ScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, 100f));
-					Vector3 vector4 = this.l2 - this.mouseOffset;
-					Vector3 b3 = vector4;
+					Vector3 fingerStep = this.l2 - this.mouseOffset;
+					Vector3 step = fingerStep;
 					if (DrawCeilingPartition.current.isDrawCeilingState && !DrawCeilingPartition.current.isBeginDrawCeiling)
 					{
 						RoomDto roomDto = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
@@ -698,23 +698,23 @@ public class CHouse3D_Drag : MonoBehaviour
 									break;
 								}
 							}
-							List<Vector2> list = new List<Vector2>();
+							List<Vector2> movedPoints = new List<Vector2>();
 							for (int j = 0; j < ceilingPartitionDto.CeilingPartitionPointList.Count; j++)
 							{
 								CeilingPartitionPointDto ceilingPartitionPointDto = ceilingPartitionDto.CeilingPartitionPointList[j];
 								// Candidate points are scaled by exceptNum before
 								// ISContainsCeilingPartitions checks them. The stored points keep
 								// their unscaled values.
-								list.Add(new Vector2((float)ceilingPartitionPointDto.x + b3.x, (float)ceilingPartitionPointDto.y + b3.z) * ShareMethods.exceptNum);
+								movedPoints.Add(new Vector2((float)ceilingPartitionPointDto.x + step.x, (float)ceilingPartitionPointDto.y + step.z) * ShareMethods.exceptNum);
 							}
-							bool flag4 = DrawCeilingPartition.current.ISContainsCeilingPartitions(ceilingPartitionDto, roomDto, list);
-							if (!flag4)
+							bool rejected = DrawCeilingPartition.current.ISContainsCeilingPartitions(ceilingPartitionDto, roomDto, movedPoints);
+							if (!rejected)
 							{
 								for (int k = 0; k < ceilingPartitionDto.CeilingPartitionPointList.Count; k++)
 								{
 									CeilingPartitionPointDto ceilingPartitionPointDto2 = ceilingPartitionDto.CeilingPartitionPointList[k];
-									ceilingPartitionPointDto2.x += b3.x;
-									ceilingPartitionPointDto2.y += b3.z;
+									ceilingPartitionPointDto2.x += step.x;
+									ceilingPartitionPointDto2.y += step.z;
 								}
 								DrawCeilingPartition.current.RefreshCeilingPartitionMesh(ceilingPartitionDto);
 							}
@@ -756,7 +756,7 @@ public class CHouse3D_Drag : MonoBehaviour
 									}
 								}
 							}
-							List<Vector2> list2 = new List<Vector2>();
+							List<Vector2> movedPoints = new List<Vector2>();
 							for (int m = 0; m < ceilingPartitionDto3.CeilingPartitionPointList.Count; m++)
 							{
 								CeilingPartitionPointDto ceilingPartitionPointDto6 = ceilingPartitionDto3.CeilingPartitionPointList[m];
@@ -766,42 +766,42 @@ public class CHouse3D_Drag : MonoBehaviour
 									{
 										Vector2 start2 = new Vector2((float)ceilingPartitionPointDto3.x, (float)ceilingPartitionPointDto3.y);
 										Vector2 end2 = new Vector2((float)ceilingPartitionPointDto4.x, (float)ceilingPartitionPointDto4.y);
-										float num6 = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start2, end2);
+										float edgeAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start2, end2);
 										float x = (float)ceilingPartitionPointDto6.x;
 										float y = (float)ceilingPartitionPointDto6.y;
-										if (num6 < 45f || (num6 < 225f && num6 > 135f) || num6 > 315f)
+										if (edgeAngle < 45f || (edgeAngle < 225f && edgeAngle > 135f) || edgeAngle > 315f)
 										{
-											y = (float)ceilingPartitionPointDto6.y + b3.z;
+											y = (float)ceilingPartitionPointDto6.y + step.z;
 										}
 										else
 										{
-											x = (float)ceilingPartitionPointDto6.x + b3.x;
+											x = (float)ceilingPartitionPointDto6.x + step.x;
 										}
-										list2.Add(new Vector2(x, y) * ShareMethods.exceptNum);
+										movedPoints.Add(new Vector2(x, y) * ShareMethods.exceptNum);
 									}
 									else
 									{
-										list2.Add(new Vector2((float)ceilingPartitionPointDto6.x, (float)ceilingPartitionPointDto6.y) * ShareMethods.exceptNum);
+										movedPoints.Add(new Vector2((float)ceilingPartitionPointDto6.x, (float)ceilingPartitionPointDto6.y) * ShareMethods.exceptNum);
 									}
 								}
 							}
-							bool flag5 = DrawCeilingPartition.current.ISContainsCeilingPartitions(ceilingPartitionDto3, roomDto, list2);
-							if (!flag5 && ceilingPartitionPointDto3 != null)
+							bool rejected = DrawCeilingPartition.current.ISContainsCeilingPartitions(ceilingPartitionDto3, roomDto, movedPoints);
+							if (!rejected && ceilingPartitionPointDto3 != null)
 							{
 								Vector2 start3 = new Vector2((float)ceilingPartitionPointDto3.x, (float)ceilingPartitionPointDto3.y);
 								Vector2 end3 = new Vector2((float)ceilingPartitionPointDto4.x, (float)ceilingPartitionPointDto4.y);
-								float num7 = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start3, end3);
+								float edgeAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start3, end3);
 								// Same edge rule as floor line zones: near-horizontal edges move
 								// in z and the others move in x.
-								if (num7 < 45f || (num7 < 225f && num7 > 135f) || num7 > 315f)
+								if (edgeAngle < 45f || (edgeAngle < 225f && edgeAngle > 135f) || edgeAngle > 315f)
 								{
-									ceilingPartitionPointDto3.y += b3.z;
-									ceilingPartitionPointDto4.y += b3.z;
+									ceilingPartitionPointDto3.y += step.z;
+									ceilingPartitionPointDto4.y += step.z;
 								}
 								else
 								{
-									ceilingPartitionPointDto3.x += b3.x;
-									ceilingPartitionPointDto4.x += b3.x;
+									ceilingPartitionPointDto3.x += step.x;
+									ceilingPartitionPointDto4.x += step.x;
 								}
 								DrawCeilingPartition.current.RefreshCeilingPartitionMesh(ceilingPartitionDto3);
 							}
@@ -814,22 +814,22 @@ public class CHouse3D_Drag : MonoBehaviour
 					this.l1 = GlobalObject.camera3D.transform.position;
 					this.l2 = GlobalObject.camera3D.ScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, 100f));
 					Vector3 linePlanePoint3 = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(this.l1, this.l2, this.v1, this.v2, this.v3);
-					Vector3 vector5 = linePlanePoint3 + this.mouseOffset;
-					bool flag6 = false;
-					Vector3 b4 = vector5;
+					Vector3 newPos = linePlanePoint3 + this.mouseOffset;
+					bool moved = false;
+					Vector3 step = newPos;
 					if (CHouse3D_Drag.lastPosition.x == -5000f)
 					{
-						CHouse3D_Drag.lastPosition = vector5;
+						CHouse3D_Drag.lastPosition = newPos;
 					}
-					if (CHouse3D_Drag.lastPosition != vector5)
+					if (CHouse3D_Drag.lastPosition != newPos)
 					{
-						flag6 = true;
-						b4 = CHouse3D_Drag.lastPosition - vector5;
-						CHouse3D_Drag.lastPosition = vector5;
+						moved = true;
+						step = CHouse3D_Drag.lastPosition - newPos;
+						CHouse3D_Drag.lastPosition = newPos;
 					}
-					if (flag6)
+					if (moved)
 					{
-						this.tempPinHuaObj.transform.position -= b4;
+						this.tempPinHuaObj.transform.position -= step;
 						HouseGroupProduct houseGroupProductByGUID = ShareMethods.shareMethods.GetHouseGroupProductByGUID(this.currentXNT.name);
 						this.currentObj.transform.position = new Vector3(this.tempPinHuaObj.transform.position.x, 0f, this.tempPinHuaObj.transform.position.z);
 						houseGroupProductByGUID.coordinate = this.currentObj.transform.localPosition.x * ShareMethods.exceptNum + "_" + this.currentObj.transform.localPosition.z * ShareMethods.exceptNum + "_";
@@ -849,10 +849,10 @@ public class CHouse3D_Drag : MonoBehaviour
 		RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
 		if (roomDtoDataByGUID != null && !ShareMethods.TriangleInPolygonOuterOther(roomDtoDataByGUID.WallGUIDList, vec))
 		{
-			GameObject result = null;
-			GameObject result2 = null;
-			ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(roomDtoDataByGUID.gUID, out result2, out result);
-			return result;
+			GameObject floorObj = null;
+			GameObject ceilObj = null;
+			ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(roomDtoDataByGUID.gUID, out ceilObj, out floorObj);
+			return floorObj;
 		}
 		return null;
 	}
@@ -888,28 +888,28 @@ public class CHouse3D_Drag : MonoBehaviour
 				{
 					return;
 				}
-				FurnitureInfo3D component = this.currentXNT.GetComponent<FurnitureInfo3D>();
-				if (component != null)
+				FurnitureInfo3D furnitureInfo = this.currentXNT.GetComponent<FurnitureInfo3D>();
+				if (furnitureInfo != null)
 				{
 					// Clears the green highlight collected by setObjectColorWithChild during the
 					// drag.
 					if (CHouse3D_Drag.greenColorGObjs != null && CHouse3D_Drag.greenColorGObjs.Count > 0)
 					{
-						foreach (GameObject gameObject in CHouse3D_Drag.greenColorGObjs)
+						foreach (GameObject coloredObj in CHouse3D_Drag.greenColorGObjs)
 						{
-							if (!(gameObject == null))
+							if (!(coloredObj == null))
 							{
-								CHouse3D_Drag.setObjectColorWithChild(gameObject, CHouse3D_Drag.cWhite);
+								CHouse3D_Drag.setObjectColorWithChild(coloredObj, CHouse3D_Drag.cWhite);
 							}
 						}
 						CHouse3D_Drag.greenColorGObjs.Clear();
 					}
-					if (component.boDaXianDto == null)
+					if (furnitureInfo.boDaXianDto == null)
 					{
-						RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(component.myProGUID);
+						RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(furnitureInfo.myProGUID);
 						if (productDataByGUID != null && ShareMethods.shareMethods.CheckRoomProductIsPinHua(productDataByGUID))
 						{
-							GameObject productGObj = ShareMethods.GetProductGObj(component.myProGUID);
+							GameObject productGObj = ShareMethods.GetProductGObj(furnitureInfo.myProGUID);
 							if (productGObj != null)
 							{
 								float x = float.Parse(productDataByGUID.coordinate.Split(new char[]
@@ -927,9 +927,9 @@ public class CHouse3D_Drag : MonoBehaviour
 						}
 						else
 						{
-							if (component.myType == 0 && productDataByGUID != null)
+							if (furnitureInfo.myType == 0 && productDataByGUID != null)
 							{
-								GameObject product3DGObj = ShareMethods.GetProduct3DGObj(component.myProGUID);
+								GameObject product3DGObj = ShareMethods.GetProduct3DGObj(furnitureInfo.myProGUID);
 								if (product3DGObj != null)
 								{
 									CHouse2D_API.RecordOnProductsRelativePos(product3DGObj, false, false);
@@ -948,15 +948,15 @@ public class CHouse3D_Drag : MonoBehaviour
 										this.cBeddingInBedObj3D = null;
 									}
 								}
-								else if (component.myType == 0 && productDataByGUID != null)
+								else if (furnitureInfo.myType == 0 && productDataByGUID != null)
 								{
-									RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(component.myProGUID);
+									RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(furnitureInfo.myProGUID);
 									if (productDataByGUID2 == null)
 									{
 										return;
 									}
 									Products products = CSencesController.Instance.fnGetProducts(productDataByGUID2.productID);
-									float num = 0f;
+									float halfDepth = 0f;
 									if (products != null)
 									{
 										ProduceSortList proSort = products.proSort;
@@ -968,25 +968,25 @@ public class CHouse3D_Drag : MonoBehaviour
 										{
 											if (proSort == ProduceSortList.default3DWallParentID || proSort == ProduceSortList.defaultShiGaoXian)
 											{
-												num = 0f;
+												halfDepth = 0f;
 											}
 										}
 										else
 										{
-											num = (float)products.ModelList[0].Weight / ShareMethods.exceptNum / 10f / 2f;
+											halfDepth = (float)products.ModelList[0].Weight / ShareMethods.exceptNum / 10f / 2f;
 										}
 									}
-									this.currentObj.transform.Translate(Vector3.back * num);
+									this.currentObj.transform.Translate(Vector3.back * halfDepth);
 									Vector3 localPosition = this.currentObj.localPosition;
 									productDataByGUID2.coordinate = localPosition.x * ShareMethods.exceptNum + "_" + localPosition.z * ShareMethods.exceptNum;
 									productDataByGUID2.marginFloor = localPosition.y * ShareMethods.exceptNum;
-									this.currentObj.transform.Translate(Vector3.forward * num);
+									this.currentObj.transform.Translate(Vector3.forward * halfDepth);
 								}
 								CHouse3D_Drag.lastPosition = this.currentObj.position;
-								this.setDoorTransform(component, true);
-								if (component.myType == 0 && productDataByGUID != null)
+								this.setDoorTransform(furnitureInfo, true);
+								if (furnitureInfo.myType == 0 && productDataByGUID != null)
 								{
-									RoomProductDto productDataByGUID3 = ShareMethods.GetProductDataByGUID(component.myProGUID);
+									RoomProductDto productDataByGUID3 = ShareMethods.GetProductDataByGUID(furnitureInfo.myProGUID);
 									if (productDataByGUID3 != null)
 									{
 										ShareMethods.shareMethods.check3DQiangShiPoint(this.currentObj.gameObject, productDataByGUID3);
@@ -1000,13 +1000,13 @@ public class CHouse3D_Drag : MonoBehaviour
 				{
 					HouseGroupProduct houseGroupProductByGUID = ShareMethods.shareMethods.GetHouseGroupProductByGUID(this.currentXNT.name);
 					GameObject groupNodeObjIn2D = ShareMethods.shareMethods.getGroupNodeObjIn2D(houseGroupProductByGUID.GUID);
-					string[] array = houseGroupProductByGUID.coordinate.Split(new char[]
+					string[] coordParts = houseGroupProductByGUID.coordinate.Split(new char[]
 					{
 						'_'
 					});
 					if (groupNodeObjIn2D != null)
 					{
-						groupNodeObjIn2D.transform.localPosition = new Vector3(float.Parse(array[0]), float.Parse(array[1]), -6f);
+						groupNodeObjIn2D.transform.localPosition = new Vector3(float.Parse(coordParts[0]), float.Parse(coordParts[1]), -6f);
 					}
 				}
 				CHouse3D_Drag.isTriggerStay = false;
@@ -1040,8 +1040,8 @@ public class CHouse3D_Drag : MonoBehaviour
 		this.curDragLightDto = null;
 		this.curDragLightInRoom = null;
 		Ray ray = GlobalObject.camera3D.ScreenPointToRay(fingerPos);
-		RaycastHit[] array = Physics.RaycastAll(ray, 10000f);
-		foreach (RaycastHit raycastHit in array)
+		RaycastHit[] hits = Physics.RaycastAll(ray, 10000f);
+		foreach (RaycastHit raycastHit in hits)
 		{
 			if (raycastHit.transform.CompareTag("MyLightTag") && CHouse3D.cHouse3D.curTapOneSelectLight != null && raycastHit.transform.parent.name == CHouse3D.cHouse3D.curTapOneSelectLight.name)
 			{
@@ -1067,8 +1067,8 @@ public class CHouse3D_Drag : MonoBehaviour
 				this.l2 = GlobalObject.camera3D.ScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, 100f));
 				Vector3 linePlanePoint = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(this.l1, this.l2, this.v1, this.v2, this.v3);
 				this.mouseOffset = this.currentObj.position - linePlanePoint;
-				float num = 0f;
-				this.curDragLightInRoomCenter = ShareMethods.GetRoomCenter(this.curDragLightInRoom, out num);
+				float maxRadius = 0f;
+				this.curDragLightInRoomCenter = ShareMethods.GetRoomCenter(this.curDragLightInRoom, out maxRadius);
 				break;
 			}
 		}
@@ -1081,22 +1081,22 @@ public class CHouse3D_Drag : MonoBehaviour
 			this.l1 = GlobalObject.camera3D.transform.position;
 			this.l2 = GlobalObject.camera3D.ScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, 100f));
 			Vector3 linePlanePoint = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(this.l1, this.l2, this.v1, this.v2, this.v3);
-			Vector3 a = linePlanePoint + this.mouseOffset;
+			Vector3 draggedPosition = linePlanePoint + this.mouseOffset;
 			Vector3 position = new Vector3(this.currentObj.position.x, this.currentObj.position.y, this.currentObj.position.z);
-			this.currentObj.position = a;
-			bool flag = true;
+			this.currentObj.position = draggedPosition;
+			bool outsideLightRange = true;
 			// The light keeps its new spot only if a downward ray hits "LightRange". If not, it
 			// goes back to its last position.
-			RaycastHit[] array = Physics.RaycastAll(this.currentObj.localPosition, Vector3.down, 10000f);
-			foreach (RaycastHit raycastHit in array)
+			RaycastHit[] hits = Physics.RaycastAll(this.currentObj.localPosition, Vector3.down, 10000f);
+			foreach (RaycastHit raycastHit in hits)
 			{
 				if (raycastHit.transform != null && raycastHit.transform.name == "LightRange")
 				{
-					flag = false;
+					outsideLightRange = false;
 					break;
 				}
 			}
-			if (flag)
+			if (outsideLightRange)
 			{
 				this.currentObj.position = position;
 			}
@@ -1136,8 +1136,8 @@ public class CHouse3D_Drag : MonoBehaviour
 		this.curDragLightDto = null;
 		this.curDragLightInRoom = null;
 		Ray ray = GlobalObject.camera3D.ScreenPointToRay(fingerPos);
-		RaycastHit[] array = Physics.RaycastAll(ray, 10000f);
-		foreach (RaycastHit raycastHit in array)
+		RaycastHit[] hits = Physics.RaycastAll(ray, 10000f);
+		foreach (RaycastHit raycastHit in hits)
 		{
 			if (raycastHit.transform.CompareTag("QuanJingXiangJi"))
 			{
@@ -1167,22 +1167,22 @@ public class CHouse3D_Drag : MonoBehaviour
 			this.l1 = GlobalObject.camera3D.transform.position;
 			this.l2 = GlobalObject.camera3D.ScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, 100f));
 			Vector3 linePlanePoint = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(this.l1, this.l2, this.v1, this.v2, this.v3);
-			Vector3 a = linePlanePoint + this.mouseOffset;
+			Vector3 draggedPosition = linePlanePoint + this.mouseOffset;
 			Vector3 position = new Vector3(this.currentObj.position.x, this.currentObj.position.y, this.currentObj.position.z);
-			this.currentObj.position = a;
-			bool flag = true;
+			this.currentObj.position = draggedPosition;
+			bool offFloor = true;
 			// The panorama camera must stay above a Floor-tagged surface, or it goes back to its
 			// last position.
-			RaycastHit[] array = Physics.RaycastAll(this.currentObj.localPosition, Vector3.down, 10000f);
-			foreach (RaycastHit raycastHit in array)
+			RaycastHit[] hits = Physics.RaycastAll(this.currentObj.localPosition, Vector3.down, 10000f);
+			foreach (RaycastHit raycastHit in hits)
 			{
 				if (raycastHit.transform != null && raycastHit.transform.CompareTag("Floor"))
 				{
-					flag = false;
+					offFloor = false;
 					break;
 				}
 			}
-			if (flag)
+			if (offFloor)
 			{
 				this.currentObj.position = position;
 			}
@@ -1219,11 +1219,11 @@ public class CHouse3D_Drag : MonoBehaviour
 				if (fi.myProSort == ProduceSortList.defaultMenID)
 				{
 					this.currentObj.transform.position = new Vector3(this.currentObj.transform.position.x, (float)this._curMoveDoor.marginFloor / ShareMethods.exceptNum, this.currentObj.transform.position.z);
-					RoomPointDto roomPointDto = null;
-					RoomPointDto roomPointDto2 = null;
-					ShareMethods.GetWallBeginAndEndPoint(this._curWall, out roomPointDto, out roomPointDto2);
-					Vector2 v = new Vector2(this.currentObj.transform.position.x * ShareMethods.exceptNum, this.currentObj.transform.position.z * ShareMethods.exceptNum);
-					this._curMoveDoor.distanceFromStart = Vector2.Distance(new Vector2((float)roomPointDto.x, (float)roomPointDto.y), v);
+					RoomPointDto wallBegin = null;
+					RoomPointDto wallEnd = null;
+					ShareMethods.GetWallBeginAndEndPoint(this._curWall, out wallBegin, out wallEnd);
+					Vector2 planPos = new Vector2(this.currentObj.transform.position.x * ShareMethods.exceptNum, this.currentObj.transform.position.z * ShareMethods.exceptNum);
+					this._curMoveDoor.distanceFromStart = Vector2.Distance(new Vector2((float)wallBegin.x, (float)wallBegin.y), planPos);
 					GameObject winAndDoor2DGObj = ShareMethods.GetWinAndDoor2DGObj(this.currentObj.name.Split(new char[]
 					{
 						'_'
@@ -1236,23 +1236,23 @@ public class CHouse3D_Drag : MonoBehaviour
 						{
 							Transform parent = winAndDoor2DGObj.transform.parent.transform;
 							winAndDoor2DGObj.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
-							winAndDoor2DGObj.transform.localPosition = new Vector3(v.x, v.y, winAndDoor2DGObj.transform.localPosition.z);
+							winAndDoor2DGObj.transform.localPosition = new Vector3(planPos.x, planPos.y, winAndDoor2DGObj.transform.localPosition.z);
 							winAndDoor2DGObj.transform.parent = parent;
 						}
 						else
 						{
-							winAndDoor2DGObj.transform.localPosition = new Vector3(v.x, v.y, winAndDoor2DGObj.transform.localPosition.z);
+							winAndDoor2DGObj.transform.localPosition = new Vector3(planPos.x, planPos.y, winAndDoor2DGObj.transform.localPosition.z);
 						}
 					}
 				}
 				else if (fi.dtoParms.proSort == ProduceSortList.defaultWallHole)
 				{
 					this.currentObj.transform.position = new Vector3(this.currentObj.transform.position.x, ShareMethods.zeroY, this.currentObj.transform.position.z);
-					RoomPointDto roomPointDto3 = null;
-					RoomPointDto roomPointDto4 = null;
-					ShareMethods.GetWallBeginAndEndPoint(this._curWall, out roomPointDto3, out roomPointDto4);
-					Vector2 v2 = new Vector2(this.currentObj.transform.position.x * ShareMethods.exceptNum, this.currentObj.position.z * ShareMethods.exceptNum);
-					this._curMoveHole.distanceFromStart = Vector2.Distance(new Vector2((float)roomPointDto3.x, (float)roomPointDto3.y), v2);
+					RoomPointDto wallBegin = null;
+					RoomPointDto wallEnd = null;
+					ShareMethods.GetWallBeginAndEndPoint(this._curWall, out wallBegin, out wallEnd);
+					Vector2 planPos = new Vector2(this.currentObj.transform.position.x * ShareMethods.exceptNum, this.currentObj.position.z * ShareMethods.exceptNum);
+					this._curMoveHole.distanceFromStart = Vector2.Distance(new Vector2((float)wallBegin.x, (float)wallBegin.y), planPos);
 					this._curMoveHole.marginFloor = ShareMethods.zeroY;
 					GameObject winAndDoor2DGObj2 = ShareMethods.GetWinAndDoor2DGObj(this.currentObj.name);
 					if (winAndDoor2DGObj2 != null)
@@ -1261,22 +1261,22 @@ public class CHouse3D_Drag : MonoBehaviour
 						{
 							Transform parent2 = winAndDoor2DGObj2.transform.parent.transform;
 							winAndDoor2DGObj2.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
-							winAndDoor2DGObj2.transform.localPosition = new Vector3(v2.x, v2.y, winAndDoor2DGObj2.transform.localPosition.z);
+							winAndDoor2DGObj2.transform.localPosition = new Vector3(planPos.x, planPos.y, winAndDoor2DGObj2.transform.localPosition.z);
 							winAndDoor2DGObj2.transform.parent = parent2;
 						}
 						else
 						{
-							winAndDoor2DGObj2.transform.localPosition = new Vector3(v2.x, v2.y, winAndDoor2DGObj2.transform.localPosition.z);
+							winAndDoor2DGObj2.transform.localPosition = new Vector3(planPos.x, planPos.y, winAndDoor2DGObj2.transform.localPosition.z);
 						}
 					}
 				}
 				else
 				{
-					RoomPointDto roomPointDto5 = null;
-					RoomPointDto roomPointDto6 = null;
-					ShareMethods.GetWallBeginAndEndPoint(this._curWall, out roomPointDto5, out roomPointDto6);
-					Vector2 vector = new Vector2(fi.furniture.transform.position.x * ShareMethods.exceptNum, fi.furniture.transform.position.z * ShareMethods.exceptNum);
-					this._curMoveWin.distanceFromStart = Vector2.Distance(new Vector2((float)roomPointDto5.x, (float)roomPointDto5.y), vector);
+					RoomPointDto wallBegin = null;
+					RoomPointDto wallEnd = null;
+					ShareMethods.GetWallBeginAndEndPoint(this._curWall, out wallBegin, out wallEnd);
+					Vector2 planPos = new Vector2(fi.furniture.transform.position.x * ShareMethods.exceptNum, fi.furniture.transform.position.z * ShareMethods.exceptNum);
+					this._curMoveWin.distanceFromStart = Vector2.Distance(new Vector2((float)wallBegin.x, (float)wallBegin.y), planPos);
 					if (fi.dtoParms.proSort == ProduceSortList.defaultLuoDiChuangID || fi.dtoParms.proSort == ProduceSortList.defultYangTai)
 					{
 						this.currentObj.transform.position = new Vector3(this.currentObj.transform.position.x, (float)this._curMoveWin.marginFloor / ShareMethods.exceptNum, this.currentObj.transform.position.z);
@@ -1292,34 +1292,34 @@ public class CHouse3D_Drag : MonoBehaviour
 						{
 							if (ShareMethods.currentProgramData.ProviderVersion == 2)
 							{
-								float num = 0f;
-								FurnitureInfo3D component = winAndDoor2DGObj3.GetComponent<FurnitureInfo3D>();
-								RoomWallWindowDto roomWallWindowDto = ShareMethods.searchWindowFromData(component.myProGUID);
-								if (component.dtoParms.proSort == ProduceSortList.defultYangTai)
+								float depth = 0f;
+								FurnitureInfo3D windowInfo = winAndDoor2DGObj3.GetComponent<FurnitureInfo3D>();
+								RoomWallWindowDto roomWallWindowDto = ShareMethods.searchWindowFromData(windowInfo.myProGUID);
+								if (windowInfo.dtoParms.proSort == ProduceSortList.defultYangTai)
 								{
 									if (roomWallWindowDto != null)
 									{
-										string[] array = roomWallWindowDto.realSize.Split(new char[]
+										string[] sizeParts = roomWallWindowDto.realSize.Split(new char[]
 										{
 											'_'
 										});
-										num = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(array[1]);
+										depth = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(sizeParts[1]);
 									}
 									Transform parent3 = winAndDoor2DGObj3.transform.parent.transform;
 									winAndDoor2DGObj3.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
-									winAndDoor2DGObj3.transform.localPosition = new Vector3(vector.x, vector.y, winAndDoor2DGObj3.transform.localPosition.z);
+									winAndDoor2DGObj3.transform.localPosition = new Vector3(planPos.x, planPos.y, winAndDoor2DGObj3.transform.localPosition.z);
 									winAndDoor2DGObj3.transform.parent = parent3;
 									// Balconies under provider version 2 push the 2D icon by half
 									// the depth, read from the second realSize field and divided
 									// by 10.
-									float num2 = num / 10f / 2f;
-									winAndDoor2DGObj3.transform.localPosition = new Vector3(winAndDoor2DGObj3.transform.localPosition.x, winAndDoor2DGObj3.transform.localPosition.y + num2, winAndDoor2DGObj3.transform.localPosition.z);
+									float halfDepth = depth / 10f / 2f;
+									winAndDoor2DGObj3.transform.localPosition = new Vector3(winAndDoor2DGObj3.transform.localPosition.x, winAndDoor2DGObj3.transform.localPosition.y + halfDepth, winAndDoor2DGObj3.transform.localPosition.z);
 								}
 								else
 								{
 									Transform parent4 = winAndDoor2DGObj3.transform.parent.transform;
 									winAndDoor2DGObj3.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
-									winAndDoor2DGObj3.transform.localPosition = new Vector3(vector.x, vector.y, winAndDoor2DGObj3.transform.localPosition.z);
+									winAndDoor2DGObj3.transform.localPosition = new Vector3(planPos.x, planPos.y, winAndDoor2DGObj3.transform.localPosition.z);
 									winAndDoor2DGObj3.transform.parent = parent4;
 								}
 							}
@@ -1327,13 +1327,13 @@ public class CHouse3D_Drag : MonoBehaviour
 							{
 								Transform parent5 = winAndDoor2DGObj3.transform.parent.transform;
 								winAndDoor2DGObj3.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
-								winAndDoor2DGObj3.transform.localPosition = new Vector3(vector.x, vector.y, winAndDoor2DGObj3.transform.localPosition.z);
+								winAndDoor2DGObj3.transform.localPosition = new Vector3(planPos.x, planPos.y, winAndDoor2DGObj3.transform.localPosition.z);
 								winAndDoor2DGObj3.transform.parent = parent5;
 							}
 						}
 						else
 						{
-							winAndDoor2DGObj3.transform.localPosition = new Vector3(vector.x, vector.y, winAndDoor2DGObj3.transform.localPosition.z);
+							winAndDoor2DGObj3.transform.localPosition = new Vector3(planPos.x, planPos.y, winAndDoor2DGObj3.transform.localPosition.z);
 						}
 					}
 				}
@@ -1362,26 +1362,26 @@ public class CHouse3D_Drag : MonoBehaviour
 		{
 			return false;
 		}
-		FurnitureInfo3D component = this.currentXNT.GetComponent<FurnitureInfo3D>();
+		FurnitureInfo3D furnitureInfo = this.currentXNT.GetComponent<FurnitureInfo3D>();
 		// Furniture (myType 0) and anything with no current wall always count as inside.
-		if (component.myType > 0 && this._curWall != null)
+		if (furnitureInfo.myType > 0 && this._curWall != null)
 		{
-			RoomPointDto roomPointDto = null;
-			RoomPointDto roomPointDto2 = null;
-			ShareMethods.GetWallBeginAndEndPoint(this._curWall, out roomPointDto, out roomPointDto2);
-			float num = 0f;
-			float num2 = 0f;
-			float num3 = 0f;
-			switch (component.myType)
+			RoomPointDto wallBegin = null;
+			RoomPointDto wallEnd = null;
+			ShareMethods.GetWallBeginAndEndPoint(this._curWall, out wallBegin, out wallEnd);
+			float halfWidth = 0f;
+			float windowHeight = 0f;
+			float depth = 0f;
+			switch (furnitureInfo.myType)
 			{
 			case 1:
 			{
-				RoomWallDoorDto roomWallDoorDto = ShareMethods.searchDoorFromData(component.myProGUID);
-				num = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(roomWallDoorDto.realSize.Split(new char[]
+				RoomWallDoorDto roomWallDoorDto = ShareMethods.searchDoorFromData(furnitureInfo.myProGUID);
+				halfWidth = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(roomWallDoorDto.realSize.Split(new char[]
 				{
 					'_'
 				})[0]) / 2f;
-				num3 = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(roomWallDoorDto.realSize.Split(new char[]
+				depth = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(roomWallDoorDto.realSize.Split(new char[]
 				{
 					'_'
 				})[1]);
@@ -1389,12 +1389,12 @@ public class CHouse3D_Drag : MonoBehaviour
 			}
 			case 2:
 			{
-				RoomWallWindowDto roomWallWindowDto = ShareMethods.searchWindowFromData(component.myProGUID);
-				num = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(roomWallWindowDto.realSize.Split(new char[]
+				RoomWallWindowDto roomWallWindowDto = ShareMethods.searchWindowFromData(furnitureInfo.myProGUID);
+				halfWidth = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(roomWallWindowDto.realSize.Split(new char[]
 				{
 					'_'
 				})[0]) / 2f;
-				num2 = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(roomWallWindowDto.realSize.Split(new char[]
+				windowHeight = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(roomWallWindowDto.realSize.Split(new char[]
 				{
 					'_'
 				})[2]);
@@ -1402,59 +1402,59 @@ public class CHouse3D_Drag : MonoBehaviour
 			}
 			case 3:
 			{
-				RoomWallHoleDto roomWallHoleDto = ShareMethods.searchHoleFromData(component.myProGUID);
-				num = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(roomWallHoleDto.realSize.Split(new char[]
+				RoomWallHoleDto roomWallHoleDto = ShareMethods.searchHoleFromData(furnitureInfo.myProGUID);
+				halfWidth = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(roomWallHoleDto.realSize.Split(new char[]
 				{
 					'_'
 				})[0]) / 2f;
 				break;
 			}
 			}
-			Vector2 start = new Vector2((float)roomPointDto.x, (float)roomPointDto.y);
-			Vector2 end = new Vector2((float)roomPointDto2.x, (float)roomPointDto2.y);
-			float num4 = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start, end);
+			Vector2 start = new Vector2((float)wallBegin.x, (float)wallBegin.y);
+			Vector2 end = new Vector2((float)wallEnd.x, (float)wallEnd.y);
+			float wallAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start, end);
 			// The half-width is split along the wall's angle so both ends sit on the wall line. At
 			// 0 degrees the whole half-width goes into x.
-			float num5 = num / ShareMethods.furnitureScale * Mathf.Cos(Mathf.Deg2Rad * num4);
-			float num6 = num / ShareMethods.furnitureScale * Mathf.Sin(Mathf.Deg2Rad * num4);
-			Vector2 vector = new Vector2(newcurrentObj.x * ShareMethods.exceptNum + num5, newcurrentObj.z * ShareMethods.exceptNum + num6);
-			Vector2 vector2 = new Vector2(newcurrentObj.x * ShareMethods.exceptNum - num5, newcurrentObj.z * ShareMethods.exceptNum - num6);
-			if (Mathf.Abs(Vector2.Distance(start, vector) + Vector2.Distance(vector, end) - Vector2.Distance(start, end)) > 2f)
+			float halfWidthX = halfWidth / ShareMethods.furnitureScale * Mathf.Cos(Mathf.Deg2Rad * wallAngle);
+			float halfWidthZ = halfWidth / ShareMethods.furnitureScale * Mathf.Sin(Mathf.Deg2Rad * wallAngle);
+			Vector2 firstEnd = new Vector2(newcurrentObj.x * ShareMethods.exceptNum + halfWidthX, newcurrentObj.z * ShareMethods.exceptNum + halfWidthZ);
+			Vector2 secondEnd = new Vector2(newcurrentObj.x * ShareMethods.exceptNum - halfWidthX, newcurrentObj.z * ShareMethods.exceptNum - halfWidthZ);
+			if (Mathf.Abs(Vector2.Distance(start, firstEnd) + Vector2.Distance(firstEnd, end) - Vector2.Distance(start, end)) > 2f)
 			{
-				Vector2 vector3 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPointTo2D(start, end, num / ShareMethods.furnitureScale);
-				this.currentObj.localPosition = new Vector3(vector3.x / ShareMethods.exceptNum, this.currentObj.localPosition.y, vector3.y / ShareMethods.exceptNum);
+				Vector2 snapPoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPointTo2D(start, end, halfWidth / ShareMethods.furnitureScale);
+				this.currentObj.localPosition = new Vector3(snapPoint.x / ShareMethods.exceptNum, this.currentObj.localPosition.y, snapPoint.y / ShareMethods.exceptNum);
 				// With provider version 2 the snapped object is pushed back by half its depth,
-				// num3/exceptNum/Scale/2. For windows and holes num3 stays 0, so only doors move.
+				// depth/exceptNum/Scale/2. For windows and holes depth stays 0, so only doors move.
 				if (ShareMethods.currentProgramData.ProviderVersion == 2)
 				{
-					float d = num3 / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
-					this.currentObj.localPosition += this.currentObj.TransformDirection(Vector3.forward * -d);
+					float halfDepth = depth / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
+					this.currentObj.localPosition += this.currentObj.TransformDirection(Vector3.forward * -halfDepth);
 				}
 				return false;
 			}
-			if (Mathf.Abs(Vector2.Distance(start, vector2) + Vector2.Distance(vector2, end) - Vector2.Distance(start, end)) > 2f)
+			if (Mathf.Abs(Vector2.Distance(start, secondEnd) + Vector2.Distance(secondEnd, end) - Vector2.Distance(start, end)) > 2f)
 			{
-				Vector2 vector4 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPointTo2D(start, end, Vector2.Distance(start, end) - num / ShareMethods.furnitureScale);
-				this.currentObj.localPosition = new Vector3(vector4.x / ShareMethods.exceptNum, this.currentObj.localPosition.y, vector4.y / ShareMethods.exceptNum);
+				Vector2 snapPoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPointTo2D(start, end, Vector2.Distance(start, end) - halfWidth / ShareMethods.furnitureScale);
+				this.currentObj.localPosition = new Vector3(snapPoint.x / ShareMethods.exceptNum, this.currentObj.localPosition.y, snapPoint.y / ShareMethods.exceptNum);
 				if (ShareMethods.currentProgramData.ProviderVersion == 2)
 				{
-					float d2 = num3 / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
-					this.currentObj.localPosition += this.currentObj.TransformDirection(Vector3.forward * -d2);
+					float halfDepth = depth / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
+					this.currentObj.localPosition += this.currentObj.TransformDirection(Vector3.forward * -halfDepth);
 				}
 				return false;
 			}
-			// Windows also stay between the floor and the house height. num2 holds the window
+			// Windows also stay between the floor and the house height. windowHeight holds the window
 			// height from the third realSize field, so the top edge cannot pass houseHeight.
-			if (component.myType == 2)
+			if (furnitureInfo.myType == 2)
 			{
 				if (newcurrentObj.y < 0f)
 				{
 					this.currentObj.position = new Vector3(newcurrentObj.x, 0f, newcurrentObj.z);
 					return false;
 				}
-				if (newcurrentObj.y + num2 / ShareMethods.exceptNum / ShareMethods.furnitureScale > (float)ShareMethods.currentProgramData.houseHeight)
+				if (newcurrentObj.y + windowHeight / ShareMethods.exceptNum / ShareMethods.furnitureScale > (float)ShareMethods.currentProgramData.houseHeight)
 				{
-					this.currentObj.position = new Vector3(newcurrentObj.x, (float)ShareMethods.currentProgramData.houseHeight - num2 / ShareMethods.exceptNum / ShareMethods.furnitureScale, newcurrentObj.z);
+					this.currentObj.position = new Vector3(newcurrentObj.x, (float)ShareMethods.currentProgramData.houseHeight - windowHeight / ShareMethods.exceptNum / ShareMethods.furnitureScale, newcurrentObj.z);
 					return false;
 				}
 			}
@@ -1469,17 +1469,17 @@ public class CHouse3D_Drag : MonoBehaviour
 	/// </summary>
 	private bool isInRoomWalls(Vector3 newcurrentObj, float length)
 	{
-		RoomPointDto roomPointDto = null;
-		RoomPointDto roomPointDto2 = null;
-		ShareMethods.GetWallBeginAndEndPoint(this._curWall, out roomPointDto, out roomPointDto2);
-		Vector2 start = new Vector2((float)roomPointDto.x, (float)roomPointDto.y);
-		Vector2 end = new Vector2((float)roomPointDto2.x, (float)roomPointDto2.y);
-		float num = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start, end);
-		float num2 = length / ShareMethods.furnitureScale * Mathf.Cos(Mathf.Deg2Rad * num);
-		float num3 = length / ShareMethods.furnitureScale * Mathf.Sin(Mathf.Deg2Rad * num);
-		Vector2 vector = new Vector2(newcurrentObj.x * ShareMethods.exceptNum + num2, newcurrentObj.z * ShareMethods.exceptNum + num3);
-		Vector2 vector2 = new Vector2(newcurrentObj.x * ShareMethods.exceptNum - num2, newcurrentObj.z * ShareMethods.exceptNum - num3);
-		return Mathf.Abs(Vector2.Distance(start, vector) + Vector2.Distance(vector, end) - Vector2.Distance(start, end)) <= 2f && Mathf.Abs(Vector2.Distance(start, vector2) + Vector2.Distance(vector2, end) - Vector2.Distance(start, end)) <= 2f;
+		RoomPointDto wallBegin = null;
+		RoomPointDto wallEnd = null;
+		ShareMethods.GetWallBeginAndEndPoint(this._curWall, out wallBegin, out wallEnd);
+		Vector2 start = new Vector2((float)wallBegin.x, (float)wallBegin.y);
+		Vector2 end = new Vector2((float)wallEnd.x, (float)wallEnd.y);
+		float wallAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(start, end);
+		float halfWidthX = length / ShareMethods.furnitureScale * Mathf.Cos(Mathf.Deg2Rad * wallAngle);
+		float halfWidthZ = length / ShareMethods.furnitureScale * Mathf.Sin(Mathf.Deg2Rad * wallAngle);
+		Vector2 firstEnd = new Vector2(newcurrentObj.x * ShareMethods.exceptNum + halfWidthX, newcurrentObj.z * ShareMethods.exceptNum + halfWidthZ);
+		Vector2 secondEnd = new Vector2(newcurrentObj.x * ShareMethods.exceptNum - halfWidthX, newcurrentObj.z * ShareMethods.exceptNum - halfWidthZ);
+		return Mathf.Abs(Vector2.Distance(start, firstEnd) + Vector2.Distance(firstEnd, end) - Vector2.Distance(start, end)) <= 2f && Mathf.Abs(Vector2.Distance(start, secondEnd) + Vector2.Distance(secondEnd, end) - Vector2.Distance(start, end)) <= 2f;
 	}
 
 	/// <summary>
