@@ -36,8 +36,8 @@ public partial class CHouse3D : MonoBehaviour
 			if (ShareMethods.currentClickRoomGUID != null && ShareMethods.currentClickRoomGUID != string.Empty && ShareMethods.currentClickRoomGUID.Length > 5)
 			{
 				RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
-				List<RoomWallDto> list = ShareMethods.shareMethods.getCurrentRoomAllWallData(roomDtoDataByGUID);
-                foreach (RoomWallDto _wall in list)
+				List<RoomWallDto> roomWalls = ShareMethods.shareMethods.getCurrentRoomAllWallData(roomDtoDataByGUID);
+                foreach (RoomWallDto _wall in roomWalls)
 				{
 					GameObject wallObjectByGUID = ShareMethods.getWallObjectByGUID(_wall.gUID);
 					if (wallObjectByGUID != null)
@@ -47,15 +47,15 @@ public partial class CHouse3D : MonoBehaviour
 						// they already had.
 						if (wallInRoom.Count > 0)
 						{
-							RoomPointDto pointDto;
-							RoomPointDto pointDto2;
-							ShareMethods.GetWallBeginAndEndPoint(_wall, out pointDto, out pointDto2);
+							RoomPointDto beginPoint;
+							RoomPointDto endPoint;
+							ShareMethods.GetWallBeginAndEndPoint(_wall, out beginPoint, out endPoint);
 							// Both end points are needed to compute the wall's direction; a wall
 							// missing either one is left untouched.
-							if (!(pointDto == null) && !(pointDto2 == null))
+							if (!(beginPoint == null) && !(endPoint == null))
 							{
-								Vector2 a = new Vector2((float)pointDto.x, (float)pointDto.y);
-								Vector2 b = new Vector2((float)pointDto2.x, (float)pointDto2.y);
+								Vector2 beginPos = new Vector2((float)beginPoint.x, (float)beginPoint.y);
+								Vector2 endPos = new Vector2((float)endPoint.x, (float)endPoint.y);
 								// Reset step: enable every renderer and activate every child and
 								// grandchild before any hiding rule runs. Without it, a wall
 								// hidden for an earlier yaw would stay hidden after the camera
@@ -82,31 +82,31 @@ public partial class CHouse3D : MonoBehaviour
 								{
 									// Wall direction in whole degrees; the cast truncates, so
 									// 120.9 becomes 120 and fails the "> 120" test.
-									int num = (int)DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(a, b);
+									int wallAngle = (int)DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(beginPos, endPos);
 									// Winding of the room's points, as ordered from this wall,
 									// decides which face is kept. When true, "_a" children only
 									// lose their renderer; otherwise "_b" children do. Every other
 									// child is deactivated.
-									bool flag = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(ShareMethods.CompositionRoomOrderPointList(_wall, roomDtoDataByGUID));
-									List<Vector2> list2 = new List<Vector2>();
+									bool isClockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(ShareMethods.CompositionRoomOrderPointList(_wall, roomDtoDataByGUID));
+									List<Vector2> roomPolygon = new List<Vector2>();
 									for (int l = 0; l < roomDtoDataByGUID.PointGUIDList.Count; l++)
 									{
 										RoomPointDto pointDataByGUID = ShareMethods.GetPointDataByGUID(roomDtoDataByGUID.PointGUIDList[l]);
 										if (pointDataByGUID != null && pointDataByGUID.DeleteStatus == 0)
 										{
-											list2.Add(new Vector2((float)pointDataByGUID.x, (float)pointDataByGUID.y));
+											roomPolygon.Add(new Vector2((float)pointDataByGUID.x, (float)pointDataByGUID.y));
 										}
 									}
 									// The result of this test picks one of two tables that pair a
 									// wall direction with the camera yaw at which the wall is
 									// hidden.
-									bool flag2 = ShareMethods.shareMethods.clockTwoPointsInRoom(a, b, list2);
-                                    if (flag2)
+									bool followsRoomWinding = ShareMethods.shareMethods.clockTwoPointsInRoom(beginPos, endPos, roomPolygon);
+                                    if (followsRoomWinding)
 									{
 										// Each branch pairs a wall-angle band with a camera-yaw
 										// band. For example, a wall at 180 degrees is hidden when
 										// the yaw is between 120 and 240.
-										if (num < 240 && num > 120 && eulerAnglesY < 240f && eulerAnglesY > 120f)
+										if (wallAngle < 240 && wallAngle > 120 && eulerAnglesY < 240f && eulerAnglesY > 120f)
 										{
 											for (int m = 0; m < wallObjectByGUID.transform.childCount; m++)
 											{
@@ -117,7 +117,7 @@ public partial class CHouse3D : MonoBehaviour
                                                 if (ShareMethods.currentProgramData.ProviderVersion == 1)
                                                 {
                                                     Transform child2 = wallObjectByGUID.transform.GetChild(m);
-                                                    if (flag)
+                                                    if (isClockwise)
                                                     {
                                                         if (child2.name.ToLower().Contains("_a"))
                                                         {
@@ -142,14 +142,14 @@ public partial class CHouse3D : MonoBehaviour
 											// they do not float in view where the wall was.
 											setFurnitureActive(_wall.gUID, false);
 										}
-										else if (num < 328 && num > 211 && eulerAnglesY < 150f && eulerAnglesY > 30f)
+										else if (wallAngle < 328 && wallAngle > 211 && eulerAnglesY < 150f && eulerAnglesY > 30f)
 										{
 											for (int n = 0; n < wallObjectByGUID.transform.childCount; n++)
 											{
                                                 if (ShareMethods.currentProgramData.ProviderVersion == 1)
                                                 {
                                                     Transform child3 = wallObjectByGUID.transform.GetChild(n);
-                                                    if (flag)
+                                                    if (isClockwise)
                                                     {
                                                         if (child3.name.ToLower().Contains("_a"))
                                                         {
@@ -172,14 +172,14 @@ public partial class CHouse3D : MonoBehaviour
 											}
 											setFurnitureActive(_wall.gUID, false);
 										}
-										else if (num < 150 && num > 30 && eulerAnglesY < 328f && eulerAnglesY > 211f)
+										else if (wallAngle < 150 && wallAngle > 30 && eulerAnglesY < 328f && eulerAnglesY > 211f)
 										{
-											for (int num2 = 0; num2 < wallObjectByGUID.transform.childCount; num2++)
+											for (int childIndex = 0; childIndex < wallObjectByGUID.transform.childCount; childIndex++)
 											{
                                                 if (ShareMethods.currentProgramData.ProviderVersion == 1)
                                                 {
-                                                    Transform child4 = wallObjectByGUID.transform.GetChild(num2);
-                                                    if (flag)
+                                                    Transform child4 = wallObjectByGUID.transform.GetChild(childIndex);
+                                                    if (isClockwise)
                                                     {
                                                         if (child4.name.ToLower().Contains("_a"))
                                                         {
@@ -202,16 +202,16 @@ public partial class CHouse3D : MonoBehaviour
 											}
 											setFurnitureActive(_wall.gUID, false);
 										}
-										else if (num < 63 || num > 297)
+										else if (wallAngle < 63 || wallAngle > 297)
 										{
 											if (eulerAnglesY < 63f || eulerAnglesY > 297f)
 											{
-												for (int num3 = 0; num3 < wallObjectByGUID.transform.childCount; num3++)
+												for (int childIndex = 0; childIndex < wallObjectByGUID.transform.childCount; childIndex++)
 												{
                                                     if (ShareMethods.currentProgramData.ProviderVersion == 1)
                                                     {
-                                                        Transform child5 = wallObjectByGUID.transform.GetChild(num3);
-                                                        if (flag)
+                                                        Transform child5 = wallObjectByGUID.transform.GetChild(childIndex);
+                                                        if (isClockwise)
                                                         {
                                                             if (child5.name.ToLower().Contains("_a"))
                                                             {
@@ -241,16 +241,16 @@ public partial class CHouse3D : MonoBehaviour
 										// In this table a wall between 120 and 240 degrees pairs
 										// with a yaw near 0, the opposite band from the other
 										// table.
-										if (num < 240 && num > 120)
+										if (wallAngle < 240 && wallAngle > 120)
 										{
 											if (eulerAnglesY < 63f || eulerAnglesY > 297f)
 											{
-												for (int num4 = 0; num4 < wallObjectByGUID.transform.childCount; num4++)
+												for (int childIndex = 0; childIndex < wallObjectByGUID.transform.childCount; childIndex++)
 												{
                                                     if (ShareMethods.currentProgramData.ProviderVersion == 1)
                                                     {
-                                                        Transform child6 = wallObjectByGUID.transform.GetChild(num4);
-                                                        if (flag)
+                                                        Transform child6 = wallObjectByGUID.transform.GetChild(childIndex);
+                                                        if (isClockwise)
                                                         {
                                                             if (child6.name.ToLower().Contains("_a"))
                                                             {
@@ -280,14 +280,14 @@ public partial class CHouse3D : MonoBehaviour
 										}
 										// Here a wall between 211 and 328 is hidden when the yaw
 										// is in the same 211 to 328 band.
-										if (num < 328 && num > 211 && eulerAnglesY < 328f && eulerAnglesY > 211f)
+										if (wallAngle < 328 && wallAngle > 211 && eulerAnglesY < 328f && eulerAnglesY > 211f)
 										{
-											for (int num5 = 0; num5 < wallObjectByGUID.transform.childCount; num5++)
+											for (int childIndex = 0; childIndex < wallObjectByGUID.transform.childCount; childIndex++)
 											{
                                                 if (ShareMethods.currentProgramData.ProviderVersion == 1)
                                                 {
-                                                    Transform child7 = wallObjectByGUID.transform.GetChild(num5);
-                                                    if (flag)
+                                                    Transform child7 = wallObjectByGUID.transform.GetChild(childIndex);
+                                                    if (isClockwise)
                                                     {
                                                         if (child7.name.ToLower().Contains("_a"))
                                                         {
@@ -310,14 +310,14 @@ public partial class CHouse3D : MonoBehaviour
 											}
 											setFurnitureActive(_wall.gUID, false);
 										}
-										else if (num < 150 && num > 30 && eulerAnglesY < 150f && eulerAnglesY > 30f)
+										else if (wallAngle < 150 && wallAngle > 30 && eulerAnglesY < 150f && eulerAnglesY > 30f)
 										{
-											for (int num6 = 0; num6 < wallObjectByGUID.transform.childCount; num6++)
+											for (int childIndex = 0; childIndex < wallObjectByGUID.transform.childCount; childIndex++)
 											{
                                                 if (ShareMethods.currentProgramData.ProviderVersion == 1)
                                                 {
-                                                    Transform child8 = wallObjectByGUID.transform.GetChild(num6);
-                                                    if (flag)
+                                                    Transform child8 = wallObjectByGUID.transform.GetChild(childIndex);
+                                                    if (isClockwise)
                                                     {
                                                         if (child8.name.ToLower().Contains("_a"))
                                                         {
@@ -340,16 +340,16 @@ public partial class CHouse3D : MonoBehaviour
 											}
 											setFurnitureActive(_wall.gUID, false);
 										}
-										else if (num < 63 || num > 297)
+										else if (wallAngle < 63 || wallAngle > 297)
 										{
 											if (eulerAnglesY < 240f && eulerAnglesY > 120f)
 											{
-												for (int num7 = 0; num7 < wallObjectByGUID.transform.childCount; num7++)
+												for (int childIndex = 0; childIndex < wallObjectByGUID.transform.childCount; childIndex++)
 												{
                                                     if (ShareMethods.currentProgramData.ProviderVersion == 1)
                                                     {
-                                                        Transform child9 = wallObjectByGUID.transform.GetChild(num7);
-                                                        if (flag)
+                                                        Transform child9 = wallObjectByGUID.transform.GetChild(childIndex);
+                                                        if (isClockwise)
                                                         {
                                                             if (child9.name.ToLower().Contains("_a"))
                                                             {
@@ -494,9 +494,9 @@ public partial class CHouse3D : MonoBehaviour
                                         child3.GetComponent<Renderer>().enabled = show;
                                     }
                                     child3.gameObject.SetActive(show);
-                                    for (int num2 = 0; num2 < child3.childCount; num2++)
+                                    for (int grandchildIndex = 0; grandchildIndex < child3.childCount; grandchildIndex++)
                                     {
-                                        child3.GetChild(num2).gameObject.SetActive(show);
+                                        child3.GetChild(grandchildIndex).gameObject.SetActive(show);
                                     }
                                 }
                             }
@@ -506,41 +506,41 @@ public partial class CHouse3D : MonoBehaviour
                 break;
             }
         }
-        for (int num3 = 0; num3 < GlobalObject.tijiaoxianParent.transform.childCount; num3++)
+        for (int tijiaoxianIndex = 0; tijiaoxianIndex < GlobalObject.tijiaoxianParent.transform.childCount; tijiaoxianIndex++)
         {
-            GameObject gameObject = GlobalObject.tijiaoxianParent.transform.GetChild(num3).gameObject;
+            GameObject tijiaoxianObj = GlobalObject.tijiaoxianParent.transform.GetChild(tijiaoxianIndex).gameObject;
             // Objects are matched by the wall GUID appearing anywhere in their name.
-            if (gameObject.name.Contains(wallguid))
+            if (tijiaoxianObj.name.Contains(wallguid))
             {
-                gameObject.SetActive(show);
+                tijiaoxianObj.SetActive(show);
             }
         }
-        for (int num4 = 0; num4 < GlobalObject.dingxianParent.transform.childCount; num4++)
+        for (int dingxianIndex = 0; dingxianIndex < GlobalObject.dingxianParent.transform.childCount; dingxianIndex++)
         {
-            GameObject gameObject2 = GlobalObject.dingxianParent.transform.GetChild(num4).gameObject;
-            if (gameObject2.name.Contains(wallguid))
+            GameObject dingxianObj = GlobalObject.dingxianParent.transform.GetChild(dingxianIndex).gameObject;
+            if (dingxianObj.name.Contains(wallguid))
             {
-                gameObject2.SetActive(show);
+                dingxianObj.SetActive(show);
             }
         }
         if (wallData.YaoXianList != null && wallData.YaoXianList.Count > 0)
         {
-            for (int num5 = 0; num5 < wallData.YaoXianList.Count; num5++)
+            for (int yaoXianIndex = 0; yaoXianIndex < wallData.YaoXianList.Count; yaoXianIndex++)
             {
-                YaoXianDto yaoXianDto = wallData.YaoXianList[num5];
+                YaoXianDto yaoXianDto = wallData.YaoXianList[yaoXianIndex];
                 if (yaoXianDto.DeleteStatus == 0)
                 {
-                    GameObject product3DGObj2 = ShareMethods.GetProduct3DGObj(yaoXianDto.GUID);
+                    GameObject yaoXianObj = ShareMethods.GetProduct3DGObj(yaoXianDto.GUID);
                     // Each live YaoXian entry has two scene objects, its own and its WallTex one;
                     // each is toggled only if it is found.
-                    GameObject product3DGObj3 = ShareMethods.GetProduct3DGObj(yaoXianDto.WallTex.GUID);
-                    if (product3DGObj2 != null)
+                    GameObject wallTexObj = ShareMethods.GetProduct3DGObj(yaoXianDto.WallTex.GUID);
+                    if (yaoXianObj != null)
                     {
-                        product3DGObj2.SetActive(show);
+                        yaoXianObj.SetActive(show);
                     }
-                    if (product3DGObj3 != null)
+                    if (wallTexObj != null)
                     {
-                        product3DGObj3.SetActive(show);
+                        wallTexObj.SetActive(show);
                     }
                 }
             }
@@ -696,11 +696,11 @@ public partial class CHouse3D : MonoBehaviour
         // Waits at most this budget for the file to appear. Each 0.1 s wait takes off only one
         // frame's deltaTime, for example about 0.017 at 60 fps, so the budget is not measured in
         // seconds.
-        float num = 5f;
-        while (!File.Exists(url.Replace("file://", string.Empty)) && num > 0f)
+        float waitBudget = 5f;
+        while (!File.Exists(url.Replace("file://", string.Empty)) && waitBudget > 0f)
         {
             yield return new WaitForSeconds(0.1f);
-            num -= Time.deltaTime;
+            waitBudget -= Time.deltaTime;
         }
         bts = null;
         CSencesController.Instance.fnCreateSmallImgByLocalPath(url.Replace("file://", string.Empty));
@@ -732,9 +732,9 @@ public partial class CHouse3D : MonoBehaviour
         cutImage = null;
         if (isSaveCutIamge)
         {
-            string[] array = path.Split('/');
+            string[] pathParts = path.Split('/');
             // Only the file name, the last path segment, is kept as the main image name.
-            ShareMethods.currentProgramData.MainImageFullName = array[array.Length - 1];
+            ShareMethods.currentProgramData.MainImageFullName = pathParts[pathParts.Length - 1];
             if (ShareMethods.is3D)
             {
                 GlobalObject.camera3D.targetTexture = null;
@@ -816,55 +816,55 @@ public partial class CHouse3D : MonoBehaviour
 	{
 		alreadydetectionwall = string.Empty;
 		BuyProductsData buyProductsData = new BuyProductsData();
-		List<ProductDtos> list = new List<ProductDtos>();
+		List<ProductDtos> allProducts = new List<ProductDtos>();
 		foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
 		{
 			if (room.DeleteStatus != 1)
 			{
 				List<ProductDtos> ProductsList;
 				GetProductAndWuCaiList(room, out ProductsList);
-				list.AddRange(ProductsList);
+				allProducts.AddRange(ProductsList);
 			}
 		}
-		// list2 holds product IDs as strings, one per item, so repeated products appear more than
-		// once. list3 holds their default price IDs.
-		List<string> list2 = new List<string>();
-		List<string> list3 = new List<string>();
-		foreach (ProductDtos item in list)
+		// productIDs holds product IDs as strings, one per item, so repeated products appear more than
+		// once. priceIDs holds their default price IDs.
+		List<string> productIDs = new List<string>();
+		List<string> priceIDs = new List<string>();
+		foreach (ProductDtos productDto in allProducts)
 		{
-			if (item.IfShowPrice)
+			if (productDto.IfShowPrice)
 			{
-				list2.Add(item.productID + string.Empty);
+				productIDs.Add(productDto.productID + string.Empty);
 			}
 		}
-        Dictionary<int, Products> dictionary;
-        CSencesController.Instance.GetProductInfoByProducts(string.Join(",", list2.ToArray()), out dictionary);
-		foreach (string item3 in list2)
+        Dictionary<int, Products> productsByID;
+        CSencesController.Instance.GetProductInfoByProducts(string.Join(",", productIDs.ToArray()), out productsByID);
+		foreach (string productID in productIDs)
 		{
 			Products products = null;
 			// Products missing from the batch lookup are fetched one at a time. Products that
 			// still resolve to null are dropped.
-			if (dictionary.ContainsKey(int.Parse(item3)))
+			if (productsByID.ContainsKey(int.Parse(productID)))
 			{
-				products = dictionary[int.Parse(item3)];
+				products = productsByID[int.Parse(productID)];
 			}
 			else
 			{
-				products = CSencesController.Instance.fnGetProducts(item3);
+				products = CSencesController.Instance.fnGetProducts(productID);
 			}
 			// A DefaultPriceID of 0 or less means there are no price options to look up.
 			if (products != null && products.DefaultPriceID > 0)
 			{
-				list3.Add(products.DefaultPriceID + string.Empty);
+				priceIDs.Add(products.DefaultPriceID + string.Empty);
 			}
 		}
-        Dictionary<int, int> dictionary2;
-        CSencesController.Instance.GetProductIfShowPriceByProducts(string.Join(",", list2.ToArray()), out dictionary2);
-        Dictionary<int, List<string>> dictionary3 = null;
-		// With no price IDs, dictionary3 stays null, and items get no priceOption.
-		if (list3.Count > 0)
+        Dictionary<int, int> ifShowPriceByID;
+        CSencesController.Instance.GetProductIfShowPriceByProducts(string.Join(",", productIDs.ToArray()), out ifShowPriceByID);
+        Dictionary<int, List<string>> priceOptionsByPriceID = null;
+		// With no price IDs, priceOptionsByPriceID stays null, and items get no priceOption.
+		if (priceIDs.Count > 0)
 		{
-			CSencesController.Instance.GetProductPriceOptionTitleByPriceIDs(string.Join(",", list3.ToArray()), out dictionary3);
+			CSencesController.Instance.GetProductPriceOptionTitleByPriceIDs(string.Join(",", priceIDs.ToArray()), out priceOptionsByPriceID);
 		}
 		if (buyProductsData.CompanyList == null)
 		{
@@ -878,41 +878,41 @@ public partial class CHouse3D : MonoBehaviour
 		{
 			buyProductsData.onlineList = new List<BuyProduct>();
 		}
-		foreach (ProductDtos item2 in list)
+		foreach (ProductDtos productDto in allProducts)
 		{
-			if (!item2.IfShowPrice)
+			if (!productDto.IfShowPrice)
 			{
 				continue;
 			}
 			Products products2 = null;
-			if (dictionary.ContainsKey(item2.productID))
+			if (productsByID.ContainsKey(productDto.productID))
 			{
-				products2 = dictionary[item2.productID];
+				products2 = productsByID[productDto.productID];
 			}
 			else
 			{
-				products2 = CSencesController.Instance.fnGetProducts(item2.productID.ToString());
+				products2 = CSencesController.Instance.fnGetProducts(productDto.productID.ToString());
 			}
             if (products2 != null)
             {
                 BuyProduct buyProduct = new BuyProduct();
-                buyProduct.productID = item2.productID + string.Empty;
+                buyProduct.productID = productDto.productID + string.Empty;
                 buyProduct.imageurl = products2.SmallImageURL;
                 buyProduct.title = products2.Name;
-                buyProduct.priceID = item2.productPriceID;
-                buyProduct.count = item2.count;
-                buyProduct.price = item2.price;
+                buyProduct.priceID = productDto.productPriceID;
+                buyProduct.count = productDto.count;
+                buyProduct.price = productDto.price;
                 // priceID must parse as an int here; int.Parse throws on anything else and the
                 // whole request fails.
-                if (dictionary3 != null && dictionary3.ContainsKey(int.Parse(buyProduct.priceID)))
+                if (priceOptionsByPriceID != null && priceOptionsByPriceID.ContainsKey(int.Parse(buyProduct.priceID)))
                 {
-                    buyProduct.priceOption = dictionary3[int.Parse(buyProduct.priceID)];
+                    buyProduct.priceOption = priceOptionsByPriceID[int.Parse(buyProduct.priceID)];
                 }
                 // An ifShowPrice flag of 1 sends the item to onlineList. Any other value, or a
                 // product missing from the map, sends it to lineList.
-                if (dictionary2.ContainsKey(item2.productID))
+                if (ifShowPriceByID.ContainsKey(productDto.productID))
                 {
-                    if (dictionary2[item2.productID] == 1)
+                    if (ifShowPriceByID[productDto.productID] == 1)
                     {
                         buyProductsData.onlineList.Add(buyProduct);
                     }
