@@ -561,9 +561,8 @@ public class CHouse3D_Drag : MonoBehaviour
 								float depth = (float)Convert.ToDouble(sizeParts[1]);
 								List<Vector2> vertexsByPoint = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(width / ShareMethods.furnitureScale / ShareMethods.exceptNum, depth / ShareMethods.furnitureScale / ShareMethods.exceptNum, new Vector2(dropPoint.x, dropPoint.z), Mathf.Deg2Rad * (float)roomProductDto.angle);
 								bool blocked = false;
-								// Ceiling and beam items are the reverse case. They move only when
-								// none of the four corners and none of the centre hit a room
-								// floor.
+								// Ceiling and beam items need less: they move when any of the four
+								// corners or the centre is over a room floor.
 								if (furnitureInfo.myProSort == ProduceSortList.defaultDiaoDing || furnitureInfo.myProSort == ProduceSortList.defaultLiang)
 								{
 									vertexsByPoint.Add(new Vector2(dropPoint.x, dropPoint.z));
