@@ -457,8 +457,8 @@ public partial class CHouse3D : MonoBehaviour {
 					cbdpZhuanJiao.CenterPoint.Z = bdpgobjarc.transform.localPosition.y;
 					cbdpZhuanJiao.ScaleX = bdpgobjarc.transform.localScale.x;
 					cbdpZhuanJiao.ScaleY = bdpgobjarc.transform.localScale.z;
-					// Angle is set to the same localScale.z as ScaleY.
-					cbdpZhuanJiao.Angle = bdpgobjarc.transform.localScale.z;
+					// Angle is the corner piece's turn about the vertical axis, in degrees.
+					cbdpZhuanJiao.Angle = bdpgobjarc.transform.localEulerAngles.y;
 					bdx.ZhuanJiaos.Add(cbdpZhuanJiao);
 				}
 				CloudRenderPointDto crpd=new CloudRenderPointDto();

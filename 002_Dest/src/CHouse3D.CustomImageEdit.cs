@@ -201,9 +201,9 @@ public partial class CHouse3D : MonoBehaviour
 			currentChooseCustomData = CHouse3D_DragObject.current._lastCustomImage;
 		}
 			
-		// Returns when the object passed in is null, even if a record was found through
-		// _lastCustomImage. Everything after this line dereferences currentChooseCustomObj.
-		if ( currentChooseCustomData == null || currentChooseCustomObj == null) return;
+		// A centred image is rebuilt on its own object, so it needs the object passed in. A
+		// stretched or tiled image is laid on its surface, found from the record.
+		if ( currentChooseCustomData == null || (currentChooseCustomObj == null && paramsArr.isJuZhong == 1)) return;
 	
 		GameObject currentModel = GetCustomCurrentWallObj (currentChooseCustomData);
 

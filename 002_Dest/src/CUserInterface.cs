@@ -1862,7 +1862,7 @@ public class CUserInterface: MonoBehaviour
             }
             else
             {
-                UnityCallAndroid("_DrawFacsimileComplete", string.Empty);
+                UnityCallAndroid("_DrawFacsimileComplete", jsonvalue);
             }
         }
     }

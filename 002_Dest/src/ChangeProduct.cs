@@ -829,6 +829,9 @@ public class ChangeProduct : MonoBehaviour
     {
         if (_2dObj == null)
             return;
+        // Nothing is taken down or recorded when the user may not control the plan.
+        if (!DrawRoomScript.drawRoomScript.IsUserCntrol)
+            return;
 
         ShareMethods.shareMethods.AddLogStrMessage("WallFineTuning begin");
         // Both maps are rebuilt on every call, so nothing left from an earlier nudge is reused.
@@ -937,11 +940,6 @@ public class ChangeProduct : MonoBehaviour
         Vector3 dis = pos2 - pos3;
 
         RoomWallDto movedWall = ShareMethods.GetWallDataByGUID(_2dObj.name);
-
-        // Stops right after recording undo when the user may not control the plan.
-        // isDragWallandPoint and isMovePointOrWall stay set in that case.
-        if (!DrawRoomScript.drawRoomScript.IsUserCntrol)
-            return;
 
         DrawRoomScript.drawRoomScript.MoveWall_New(_2dObj, dis);
 

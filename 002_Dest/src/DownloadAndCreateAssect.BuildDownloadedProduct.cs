@@ -776,37 +776,38 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                         }
                                     }
 
-                                    //资源装载完成
-                                    if (ShareMethods.is3D && proDto != null)
-                                    {
-                                        // In 3D mode the model's load status is marked complete,
-                                        // even if no model could be built.
-                                        CSencesController.Instance.fnSetModelLoadStatus(proDto.ID, SourcesLoadStatus.DownloadComplete);
-                                    }
-
-           
-                                    if (_2DBox != null)
-                                    {
-                                        Destroy(_2DBox);//删除加载文字
-                                    }
-                                    if (_2DLoadingBoxDic != null && _2DLoadingBoxDic.ContainsKey(tempGUID))
-                                    {
-                                        _2DLoadingBoxDic.Remove(tempGUID);
-                                    }
-                                    if (_3DBox != null)
-                                    {
-                                        Destroy(_3DBox);//删除加载文字
-                                    }
-                                    if (_3DLoadingBoxDic.ContainsKey(tempGUID))
-                                    {
-                                        _3DLoadingBoxDic.Remove(tempGUID);
-                                    }
-                                    if (loadingBoxs.ContainsKey(tempGUID))
-                                    {
-                                        loadingBoxs.Remove(tempGUID);
-                                    }
-
                                 }
+
+                                //资源装载完成
+                                if (ShareMethods.is3D && proDto != null)
+                                {
+                                    // In 3D mode the model's load status is marked complete,
+                                    // even if no model could be built.
+                                    CSencesController.Instance.fnSetModelLoadStatus(proDto.ID, SourcesLoadStatus.DownloadComplete);
+                                }
+
+       
+                                if (_2DBox != null)
+                                {
+                                    Destroy(_2DBox);//删除加载文字
+                                }
+                                if (_2DLoadingBoxDic != null && _2DLoadingBoxDic.ContainsKey(tempGUID))
+                                {
+                                    _2DLoadingBoxDic.Remove(tempGUID);
+                                }
+                                if (_3DBox != null)
+                                {
+                                    Destroy(_3DBox);//删除加载文字
+                                }
+                                if (_3DLoadingBoxDic.ContainsKey(tempGUID))
+                                {
+                                    _3DLoadingBoxDic.Remove(tempGUID);
+                                }
+                                if (loadingBoxs.ContainsKey(tempGUID))
+                                {
+                                    loadingBoxs.Remove(tempGUID);
+                                }
+
 
                                 CHouse3D.cHouse3D.ShowModelMeshList();
                             }

@@ -247,9 +247,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour{
                                 roomDto = ShareMethods.GetRoomDtoDataByGUID(roomGUID);
                             }
                             if (roomDto != null) {
-                                // TexSize "w_h" is read as the tile size. Both branches below then
-                                // reset the size to 600 by 600 and clear isNewAndProgram, so the
-                                // mesh refresh further down always runs for this product type.
+                                // TexSize "w_h" is read as the tile size. A size that is not
+                                // square, such as the floor boards' default, is reset to 600 by
+                                // 600 and clears isNewAndProgram, so the mesh refresh further
+                                // down runs; a square size keeps its own tiling.
                                 if (roomDto.FloorTex != null &&
                                 roomDto.FloorTex.TexSize != string.Empty &&
                                 roomDto.FloorTex.TexSize != null &&
@@ -259,11 +260,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour{
                                     Debug.Log("texWtexWtexWtexWtexW" + texWidth);
                                     Debug.Log("texHtexHtexHtexHtexH" + texHeight);
                                     if (texWidth != texHeight) {
-                                        texWidth = 600f;
-                                        texHeight = 600f;
-                                        isNewAndProgram = false;
-                                    }
-                                    if (texWidth == texHeight) {
                                         texWidth = 600f;
                                         texHeight = 600f;
                                         isNewAndProgram = false;

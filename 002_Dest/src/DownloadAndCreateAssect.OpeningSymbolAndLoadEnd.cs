@@ -572,7 +572,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         RoomWallDto delwallBDto = ShareMethods.GetWallDataByGUID(idGUID);
                         if (delwallBDto != null)
                         {
-                            delwallBDto.WallmeshATextureID = string.Empty;
+                            delwallBDto.WallmeshBTextureID = string.Empty;
                         }
                         break;
                     case "yaoxian":
@@ -592,7 +592,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         //删除组合body此时应主动删除组合产品
                         HouseGroupProduct groupDtoTmp;
                         HouseGroupProduct level1ParentGroupTmp;
-                        ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(delproDto2.gUID, out groupDtoTmp, out level1ParentGroupTmp);
+                        ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(idGUID, out groupDtoTmp, out level1ParentGroupTmp);
                         if (level1ParentGroupTmp != null && level1ParentGroupTmp.Products != null && level1ParentGroupTmp.Products.Length > 0)
                         {
                             // The product is removed from the comma list, keeping the order of the
@@ -603,7 +603,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             List<string> oldProductsList = new List<string>();
                             for (int i = 0; i < tempArray.Length; i++)
                             {
-                                if (tempArray[i] == delproDto2.gUID)
+                                if (tempArray[i] == idGUID)
                                 {
                                     continue;
                                 }
@@ -633,7 +633,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             List<string> oldProductsList = new List<string>();
                             for (int i = 0; i < tempArray.Length; i++)
                             {
-                                if (tempArray[i] == delproDto2.gUID)
+                                if (tempArray[i] == idGUID)
                                 {
                                     continue;
                                 }

@@ -192,11 +192,11 @@ public class DragPoingOrWall : MonoBehaviour {
 
 
 
-		// These lookups read _lastWall and _nextWall without a null check, so a wall with no
-		// neighbour at either end fails here rather than moving.
+		// A wall with no neighbour at one end (the first or last wall of an open chain) passes
+		// null for that side, and the engine checks only the other.
 		BrareNia.GaiaWall curWall = AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetWall(currentWall.gUID);
-		BrareNia.GaiaWall lastWall = AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetWall(_lastWall.gUID);
-		BrareNia.GaiaWall nextWall = AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetWall(_nextWall.gUID);
+		BrareNia.GaiaWall lastWall = _lastWall == null ? null : AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetWall(_lastWall.gUID);
+		BrareNia.GaiaWall nextWall = _nextWall == null ? null : AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetWall(_nextWall.gUID);
 
 		// The begin and end points passed in are their positions before this step; the check is
 		// given the step separately as totalDeltaPos.

@@ -609,13 +609,15 @@ public partial class DrawRoomScript : MonoBehaviour
             Products pro=CSencesController.Instance.fnGetProducts(roomdto.ceilingTextureID);
             detailedList.CeilData.CategoryName = pro.categoryName;
             detailedList.CeilData.ProductID = int.Parse(pro.ID);
-            detailedList.CeilData.Specification = roomdto.FloorTex.TexSize;            
+            detailedList.CeilData.Specification = roomdto.CeilingTex.TexSize;            
             float ceillingArea = (float)detailedList.FloorArea;
             detailedList.CeilData.Area = ceillingArea;
-            string[] floortexsize = detailedList.CeilData.Specification.Split(Convert.ToChar("_"));
+            // The ceiling's tile size may be unset, as most ceiling materials leave it.
+            string[] floortexsize = (detailedList.CeilData.Specification ?? "0_0").Split(Convert.ToChar("_"));
             float floortexsizew = float.Parse(floortexsize[0]);
             float floortexsizeh = float.Parse(floortexsize[1]);
-            // For the ceiling, a zero dimension always falls back to 300×300 (0.09 m² per piece).
+            // For the ceiling, an unset size or a zero dimension always falls back to 300×300
+            // (0.09 m² per piece).
             if (floortexsizew == 0 || floortexsizeh == 0)
             {
                 floortexsizew = 300;

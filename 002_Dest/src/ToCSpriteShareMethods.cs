@@ -1328,6 +1328,10 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 		}
 
 		Debug.Log ("_2DObjfurData"+_2DfurData);
+		// Nothing selected, or a product ID the catalogue does not know, replaces nothing.
+		if (_2DfurData == null) {
+			return;
+		}
 		// The sort from the 2D data decides which loader runs, in both 2D and 3D mode.
 		if (_2DfurData.myProSort == ProduceSortList.defaultMenID) {
             
@@ -1403,9 +1407,9 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 					string currCorrspriteMakeID = myCurP.ModelList [0].ModelMakeUPList [0].ID.ToString ();
 					ProductModels proDtoModel = CSencesController.Instance.fnGetProductModels (currCorrspriteModelID);
 
-					// A product is reloaded only when the model ID actually changes; same model,
-					// different makeup is skipped.
-					if (currCorrspriteModelID != curMyProduct.ModelID) {
+					// The old 3D object is gone, so the product is reloaded when its model or its
+					// makeup changes.
+					if (currCorrspriteModelID != curMyProduct.ModelID || currCorrspriteMakeID != curMyProduct.MakeupID) {
 						RoomProductDto curP = ShareMethods.GetProductDataByGUID (_2DfurData.myProGUID);
 						CHous3D_UndoAndRedo.isRecordHave3D = true;
 						CHouse2D_UndoAndRedo.isRecordHave2D = true;
@@ -1533,7 +1537,7 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 	{
 		if (CHouse3D.cHouse3D.currentChooseProduct != null && CHouse3D.cHouse3D.currentChooseProduct.CompareTag("Wall"))
 		{
-			// Only face A data is cleared, whichever face was selected.
+			// The selected face's data is cleared: "_A" in the name picks face A, any other face B.
 			CHouse3D.cHouse3D.currentChooseProduct.GetComponent<Renderer>().material = GlobalObject.defWallColorMat;
 			string myWallGUID  = CHouse3D.cHouse3D.currentChooseProduct.name.Split('_')[0];
 			RoomWallDto tempCWall = ShareMethods.GetWallDataByGUID(CHouse3D.cHouse3D.currentChooseProduct.transform.parent.name);
@@ -1546,12 +1550,19 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 					break;
 				}
 			}
-			if (tempCWall != null)
+			if (tempCWall != null && CHouse3D.cHouse3D.currentChooseProduct.name.Contains ("_A"))
 			{
 					tempCWall.WallmeshATextureID = string.Empty;
 					tempCWall.WallMeshATex.ProductID = string.Empty;
 					tempCWall.WallmeshAcolor = string.Empty;
 					tempCWall.WallMeshATex.TexColor = string.Empty;
+			}
+			else if (tempCWall != null)
+			{
+					tempCWall.WallmeshBTextureID = string.Empty;
+					tempCWall.WallMeshBTex.ProductID = string.Empty;
+					tempCWall.WallmeshBcolor = string.Empty;
+					tempCWall.WallMeshBTex.TexColor = string.Empty;
 			}
 		}
 	}

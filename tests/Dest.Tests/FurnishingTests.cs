@@ -222,6 +222,10 @@ namespace Dest.Tests
                 Assert.Equal(CustomImageType.ZhengPu, floorImage.ShowType);
                 Assert.Equal("5000_5000", s.h.House.RoomList[0].FloorTex.TexSize);
                 Assert.Null(s.h.Find(floorImage.gUID));
+                // With its object gone, the next edit goes to the image placed last.
+                s.h.Send("fnsendCilckCustomObject {\"paramsAry\":{\"width\":800,\"height\":400,\"isJuZhong\":0,\"isPingPu\":1}}");
+                Assert.Equal(CustomImageType.PingPu, floorImage.ShowType);
+                Assert.Equal("800_400", s.h.House.RoomList[0].FloorTex.TexSize);
             }
         }
 

@@ -65,9 +65,10 @@ namespace Dest.Tests
 
         /// <summary>
         /// A saved house of one closed 500 by 500 room (corners at plus and minus 250) for
-        /// fnLoadProgectList, from the consumer side (isFromC 1) or the designer's.
+        /// fnLoadProgectList, from the consumer side (isFromC 1) or the designer's; with fewer
+        /// than 4 walls the room is left open after its last wall.
         /// </summary>
-        static string RectangleHouse(int isFromC)
+        static string RectangleHouse(int isFromC, int walls = 4)
         {
             string[] p = { "250\" Y=\"0\" Z=\"-250", "-250\" Y=\"0\" Z=\"-250", "-250\" Y=\"0\" Z=\"250", "250\" Y=\"0\" Z=\"250" };
             string xml = "<?xml version=\"1.0\" encoding=\"utf-16\"?>\n<DrawingEnginee>\n<Version Version=\"1\" VersionDescription=\"1.0\" />\n"
@@ -76,13 +77,13 @@ namespace Dest.Tests
             {
                 xml += "<GaiaPoint GUID=\"point-0000-" + i + "\" X=\"" + p[i] + "\" />\n";
             }
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < walls; i++)
             {
                 xml += "<GaiaWall GUID=\"wall-0000-" + i + "\" StartingPointGUID=\"point-0000-" + i + "\" EndingPointGUID=\"point-0000-" + (i + 1) % 4
                     + "\" RoomGUID=\"room-0000-0001\" MeasureDistance=\"\" />\n";
             }
-            xml += "<GaiaRoom GUID=\"room-0000-0001\" FirstPointGUID=\"point-0000-0\" EntranceGUID=\"\" IsClosed=\"True\" "
-                + "WallGUIDs=\"wall-0000-0,wall-0000-1,wall-0000-2,wall-0000-3\">\n<ClosingFlagPoint X=\"-1000000\" Y=\"-1000000\" Z=\"-1000000\" />\n"
+            xml += "<GaiaRoom GUID=\"room-0000-0001\" FirstPointGUID=\"point-0000-0\" EntranceGUID=\"\" IsClosed=\"" + (walls == 4 ? "True" : "False") + "\" "
+                + "WallGUIDs=\"" + string.Join(",", Enumerable.Range(0, walls).Select(i => "wall-0000-" + i)) + "\">\n<ClosingFlagPoint X=\"-1000000\" Y=\"-1000000\" Z=\"-1000000\" />\n"
                 + "</GaiaRoom>\n</DataContext>\n</DrawingResult>\n</DrawingEnginee>";
             JsonData house = new JsonData();
             house["gUID"] = "house-0000-0001";
@@ -477,6 +478,18 @@ namespace Dest.Tests
                 // A step that leaves a neighbour under 10 long is refused; the last accepted one stays.
                 Assert.Equal((float)wallX, Mathf.Round(Engine.Result.DataContext.GetPoint("point-0000-1").X));
                 Assert.Equal((float)wallX, Mathf.Round(Engine.Result.DataContext.GetPoint("point-0000-2").X));
+            }
+        }
+
+        // The last wall of an open room has no next wall: it moves with its corners alone.
+        [Fact]
+        public void DragWall_TheLastWallOfAnOpenRoomMoves()
+        {
+            using (Harness h = Started())
+            {
+                h.Send(RectangleHouse(1, 3), "fnCommonFromIOS EedDrawHouse", "tap 512 634", "drag 512 634 512 684");
+
+                Assert.Equal("(250,-250) (-250,-250) (-250,290) (250,290)", Corners(Room));
             }
         }
 

@@ -455,6 +455,7 @@ namespace Dest.Tests
                 Assert.False(GlobalObject.facsimileTexture.activeSelf);
                 h.Send("fnShowHideFloor show");
                 Assert.True(GlobalObject.facsimileTexture.activeSelf);
+                Assert.Equal(new[] { "_DrawFacsimileComplete {\"done\":1}" }, h.Send("CSencesController.fnDrawFacsimileComplete {\"done\":1}"));
             }
         }
 

@@ -71,6 +71,26 @@ namespace Dest.Tests
             }
         }
 
+        // A product without a 3D model is still placed in 3D: its loading boxes go.
+        [Fact]
+        public void PlaceAProductWithoutAModelIn3D_LeavesNoLoadingBox()
+        {
+            using (Served served = new Served())
+            using (Harness h = Room(served))
+            {
+                h.Sql("INSERT INTO Products (ID, Name, CategoryID, CanUseIn3D) VALUES (203, 'p203', 10, 1)");
+                h.Sql("INSERT INTO ProductModels (ID, ProductID, PlanformUrl, Length, Weight, Height, ProductLength, ProductWeight, ProductHeight) " +
+                    "VALUES (2030, 203, @p0, 500, 500, 500, 500, 500, 500)", served.Url + "plan.png");
+                h.Sql("INSERT INTO ProductModelTextures (ID, ModelID, ImageU3DUrl, smallImageU3DUrl) VALUES (20300, 2030, @p0, @p0)", served.Url + "tex.png");
+                Go3D(h, 0f, 2f, 0f);
+                Drop(h, "3D", "203", 512, 600);
+
+                Assert.Single(h.House.RoomProductDtoList);
+                Assert.Empty(DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic);
+                Assert.Empty(DownloadAndCreateAssect.downloadAndCreateAssect.loadingBoxs);
+            }
+        }
+
         [Fact]
         public void SaveARoomWithACeilingMaterialAndNoFloorMaterial_ListsTheCeiling()
         {
@@ -82,7 +102,8 @@ namespace Dest.Tests
                 Drop(h, "3D", "1401", 512, 168);
                 HouseLayoutSolutionDto saved = JsonMapper.ToObject<HouseLayoutSolutionDto>(Harness.Arg(h.Send("fnModifySaveDataBase"), "_HouseSaveToDataBase"));
                 Assert.Equal("1401", saved.RoomList.Single().ceilingTextureID);
-                Assert.Equal(new[] { 1401, 222 }, new[] { saved.DetailedList.CeilData.ProductID, saved.DetailedList.CeilData.Count });
+                // The ceiling material sets no tile size: 25.01 m² in pieces of 300 by 300.
+                Assert.Equal(new[] { 1401, 277 }, new[] { saved.DetailedList.CeilData.ProductID, saved.DetailedList.CeilData.Count });
             }
         }
 
@@ -256,6 +277,14 @@ namespace Dest.Tests
                 Assert.Equal(new[] { "_SetLoadingView 1", "_SetLoadingView 0" }, h.Send("fnSetTextureQuality Low_iOSSet"));
                 Assert.Empty(h.Send("fnSetTextureQuality Low_iOSSet", "fnSetTextureQuality High_U3DGet"));
                 Assert.Equal("High", ShareMethods.shareMethods.curTextureQuality);
+
+                // The design opened again keeps the tiles' size.
+                Dictionary<string, object> open = new Dictionary<string, object>
+                {
+                    { "houseLayoutSolutionData", JsonMapper.ToJson(h.House) }, { "houseLayoutSolutionID", 1 }, { "ProviderVersion", 2 },
+                };
+                h.Send("fnCommonFromIOS Return_3D", "fnLoadProgectList " + JsonMapper.ToJson(open));
+                Assert.Equal("400_400", h.House.RoomList.Single().FloorTex.TexSize);
             }
         }
 
@@ -354,6 +383,24 @@ namespace Dest.Tests
                 h.Send("CreateBoDaXianByStr Hand", "tap 420 300", "tap 604 300", "CSencesController.fnCancelHandBoDaXian");
                 Assert.Equal(2, borders.Count);
                 Assert.Equal(10, GlobalObject.boDaXianParent.transform.childCount);
+            }
+        }
+
+        // A floor border's corner pieces go to the cloud render with their turn.
+        [Fact]
+        public void FloorBorderCorners_GoToTheCloudRenderTurned()
+        {
+            using (Served served = new Served())
+            using (Harness h = Room(served))
+            {
+                h.Sql("UPDATE Products SET AroundCornerURL = @p0 WHERE ID = 1101", served.Url + "tex.png");
+                Drop(h, "2D", "602", 512, 384);
+                Go3D(h, 0f, 2f, 0f);
+                Drop(h, "3D", "1101", 512, 600);
+                h.Send("AutoCreateBoDaXian 100_100");
+
+                JsonData corners = JsonMapper.ToObject(Harness.Arg(h.Send("fnGetCloudRenderJSON"), "_CreateCloudRenderResultEnd"))["BoDaXians"][0]["ZhuanJiaos"];
+                Assert.Equal(new[] { 0.0, 90.0, 180.0, 270.0 }, Enumerable.Range(0, corners.Count).Select(i => System.Math.Round((double)corners[i]["Angle"], 3)).OrderBy(a => a));
             }
         }
 
