@@ -1328,7 +1328,7 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 		}
 
 		Debug.Log ("_2DObjfurData"+_2DfurData);
-		// Nothing selected, or a product ID the catalogue does not know, replaces nothing.
+		// With nothing selected there is nothing to replace.
 		if (_2DfurData == null) {
 			return;
 		}
@@ -1550,19 +1550,19 @@ public class ToCSpriteShareMethods : MonoBehaviour {
 					break;
 				}
 			}
-			if (tempCWall != null && CHouse3D.cHouse3D.currentChooseProduct.name.Contains ("_A"))
+			if (tempCWall != null)
 			{
+				if (CHouse3D.cHouse3D.currentChooseProduct.name.Contains ("_A")) {
 					tempCWall.WallmeshATextureID = string.Empty;
 					tempCWall.WallMeshATex.ProductID = string.Empty;
 					tempCWall.WallmeshAcolor = string.Empty;
 					tempCWall.WallMeshATex.TexColor = string.Empty;
-			}
-			else if (tempCWall != null)
-			{
+				} else {
 					tempCWall.WallmeshBTextureID = string.Empty;
 					tempCWall.WallMeshBTex.ProductID = string.Empty;
 					tempCWall.WallmeshBcolor = string.Empty;
 					tempCWall.WallMeshBTex.TexColor = string.Empty;
+				}
 			}
 		}
 	}
